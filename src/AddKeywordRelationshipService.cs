@@ -1,0 +1,38 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+using System.Collections.Generic;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Endpoint that links one keyword to another with a given relationship type.
+    /// </summary>
+    public class AddKeywordRelationshipService : MethodServiceBase, IMainObjectActionService
+    {
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.Keyword };
+            }
+        }
+
+        public object Post(AddKeywordRelationship request)
+        {
+            return doPost(request, (Keyword trimMainObject) =>
+            {
+                // A missing related keyword fails before the activity check, using a message from
+                // the database.
+                if (request.relatedKeyword == null)
+                {
+                    throw new ParameterRequiredException(TrimApplicationBase.GetMessage(this.Database, MessageIds.CannotRelateIfPrimaryIsKeywordAndSecondaryIsDataset));
+                }
+                if (trimMainObject != null)
+                {
+                    // If the lookup is not a Keyword, the cast passes null to AddRelationship.
+                    trimMainObject.AddRelationship(request.relatedKeyword.FindTrimObject(Database) as Keyword, request.relationshipType);
+                }
+            });
+        }
+    }
+}

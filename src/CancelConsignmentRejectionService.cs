@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+
+using IXVEVO.GARROLOR.Framework;
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Cancels a ConsignmentRejection.
+    /// </summary>
+    public class CancelConsignmentRejectionService : MethodServiceBase, IMainObjectActionService
+    {
+        /// <summary>REQUIRED SERVICE METHOD 
+        /// </summary>
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.ConsignmentRejection };
+            }
+        }
+
+        /// <summary>
+        /// No parameters are read beyond the target. A null rejection object is skipped without
+        /// error, so the call still returns normally.
+        /// </summary>
+        public object Post(CancelConsignmentRejection request)
+        {
+            return doPost<ConsignmentRejection>(request,
+                (trimMainObject) =>
+                {
+                    if (trimMainObject != null)
+                        trimMainObject.Cancel();
+                });
+        }
+
+    }
+}

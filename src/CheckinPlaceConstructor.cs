@@ -1,0 +1,34 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+
+
+namespace IXVEVO.GARROLOR.Service
+{
+	public class CheckinPlaceConstructor : BaseTrimMainObjectConverter
+	{
+		public override IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes TypeToConvert
+		{
+			get { return IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes.Checkin_Place; }
+		}
+
+		public override IXVEVO.GARROLOR.SDK.TrimMainObject Construct(Database database, TrimObject trimObject)
+		{
+			// CheckinAs is required, and without it the error names CheckinStyle.
+			if ((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).CheckinAs != null)
+			{
+				// PlaceType defaults to Directory when the request leaves it out.
+				CheckinPlaceTypes typeCheckinAs = CheckinPlaceTypes.Directory;
+				if ((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceType != null)
+				{
+					typeCheckinAs = (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceType.Value.Value;
+				}
+
+				// The style referenced by CheckinAs is looked up in this database, and the place
+				// comes from it with the chosen type and PlaceId.
+				return (((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).CheckinAs as CheckinStyleRef).FindTrimObject(database) as IXVEVO.GARROLOR.SDK.CheckinStyle).FindOrCreatePlace(typeCheckinAs, (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceId);
+			}
+
+			throw new ParameterRequiredException(PropertyIds.CheckinStyle);
+		}
+	}
+}

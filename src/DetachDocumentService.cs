@@ -1,0 +1,30 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+using System.Collections.Generic;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Endpoint that detaches the document from a record.
+    /// </summary>
+    public class DetachDocumentService : MethodServiceBase, IMainObjectActionService
+    {
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.Record };
+            }
+        }
+
+        public object Post(DetachDocument request)
+        {
+            // Unlike most endpoints here, there is no null check, so a missing record fails on the
+            // call.
+            return doPost<Record>(request, record =>
+            {
+                record.DetachDocument();
+            });
+        }
+    }
+}

@@ -1,0 +1,32 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+using System.Collections.Generic;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Endpoint that finalises a record's document review, optionally purging old revisions.
+    /// </summary>
+    public class FinalizeDocumentReviewService : MethodServiceBase, IMainObjectActionService
+    {
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.Record };
+            }
+        }
+
+        public object Post(FinalizeDocumentReview request)
+        {
+            return doPost(request, (Record record) =>
+            {
+                // The review state is set to Final before SetAsFinal runs, so that call sees the
+                // final state.
+                record.ReviewState = DocumentReviewStates.Final;
+                var purge = request.PurgeOldRevisions;
+                record.SetAsFinal(purge);
+            });
+        }
+    }
+}

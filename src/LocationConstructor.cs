@@ -1,0 +1,28 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+using ServiceStack;
+
+namespace IXVEVO.GARROLOR.Service
+{
+	public class LocationConstructor : BaseTrimMainObjectConverter
+	{
+		public override IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes TypeToConvert
+		{
+			get { return IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes.Location; }
+		}
+
+		public override TrimMainObject Construct(Database database, TrimObject trimObject)
+		{
+			// A location type equal to LocationType.None counts as missing, and the error names
+			// LocationType.
+			if ((trimObject as IXVEVO.GARROLOR.ServiceModel.Location).TypeOfLocation != IXVEVO.GARROLOR.ServiceModel.LocationType.None)
+			{
+				return new IXVEVO.GARROLOR.SDK.Location(database, (trimObject as IXVEVO.GARROLOR.ServiceModel.Location).TypeOfLocation.Value.Value);
+			}
+			else
+			{
+				throw new ParameterRequiredException(PropertyIds.LocationType);
+			}
+		}
+	}
+}

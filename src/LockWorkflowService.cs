@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+
+using IXVEVO.GARROLOR.Framework;
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Locks a Workflow.
+    /// </summary>
+    public class LockWorkflowService : MethodServiceBase, IMainObjectActionService
+    {
+        /// <summary>REQUIRED SERVICE METHOD 
+        /// </summary>
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.Workflow };
+            }
+        }
+
+        /// <summary>
+        /// This takes no parameters beyond the target. A null workflow is skipped silently, and the
+        /// call still returns normally.
+        /// </summary>
+        public object Post(LockWorkflow request)
+        {
+            return doPost<Workflow>(request,
+                (trimMainObject) =>
+                {
+                    if (trimMainObject != null)
+                        trimMainObject.Lock();
+                });
+        }
+
+    }
+}

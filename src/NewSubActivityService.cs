@@ -1,0 +1,9 @@
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// No members.
+    /// </summary>
+    public class NewSubActivityService
+    {
+    }
+}

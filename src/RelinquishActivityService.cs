@@ -1,0 +1,32 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+using System.Collections.Generic;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Endpoint that gives up the caller's hold on a workflow activity.
+    /// </summary>
+    public class RelinquishActivityService : MethodServiceBase, IMainObjectActionService
+    {
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.Activity };
+            }
+        }
+
+        public object Post(RelinquishActivity request)
+        {
+            return doPost(request, (Activity trimMainObject) =>
+            {
+                // A null activity makes the request a no-op.
+                if (trimMainObject != null)
+                {
+                    trimMainObject.Relinquish();
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+using System.Collections.Generic;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Endpoint that clears a field definition's use for the target named in the request; it
+    /// accepts only QualifierDef objects.
+    /// </summary>
+    public class RemoveIsUsedForService : MethodServiceBase, IMainObjectActionService
+    {
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.QualifierDef };
+            }
+        }
+
+        public object Post(RemoveIsUsedFor request)
+        {
+            return doPost(request, (FieldDefinition fieldDef) =>
+            {
+                // Passing false removes the usage, where true would set it.
+                request.IsUsedFor(fieldDef, false);
+            });
+        }
+    }
+}

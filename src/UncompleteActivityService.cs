@@ -1,0 +1,32 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+using System.Collections.Generic;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Endpoint that reverts a completed activity, recording the reason.
+    /// </summary>
+    public class UncompleteActivityService : MethodServiceBase, IMainObjectActionService
+    {
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.Activity };
+            }
+        }
+
+        public object Post(UncompleteActivity request)
+        {
+            return doPost(request, (Activity trimMainObject) =>
+            {
+                // A null activity skips the action without raising an error.
+                if (trimMainObject != null)
+                {
+                    trimMainObject.Uncomplete(request.Reason);
+                }
+            });
+        }
+    }
+}

@@ -1,0 +1,39 @@
+using System.Collections.Generic;
+
+using IXVEVO.GARROLOR.Framework;
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceModel;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Unlocks a WorkflowTemplate.
+    /// </summary>
+    public class UnlockWorkflowTemplateService : MethodServiceBase, IMainObjectActionService
+    {
+        /// <summary>REQUIRED SERVICE METHOD 
+        /// </summary>
+        public IEnumerable<BaseObjectTypes> SupportedTrimTypes
+        {
+            get
+            {
+                return new BaseObjectTypes[] { BaseObjectTypes.WorkflowTemplate };
+            }
+        }
+        
+        /// <summary>
+        /// This takes no parameters beyond the target. A null template is skipped silently, and the
+        /// call still returns normally, reporting no error.
+        /// </summary>
+        public object Post(UnlockWorkflowTemplate request)
+        {
+            return doPost<WorkflowTemplate>(request,
+                (trimMainObject) =>
+                {
+                    if (trimMainObject != null)
+                        trimMainObject.Unlock();
+                });
+        }
+        
+    }
+}

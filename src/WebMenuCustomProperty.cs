@@ -1,0 +1,53 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceAPI;
+using IXVEVO.GARROLOR.ServiceModel;
+using ServiceStack;
+using System;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Reads or stores the web client menu of any object through the database manager.
+    /// </summary>
+    [Api(Description = "Menu items for use in Web Client.")]
+    public class WebMenuCustomProperty : BaseCustomProperty
+    {
+        public override void updateProperty(TrimObject tmo, object val, PropertySet request)
+        {
+            // The object's database is disposed when the update ends.
+            using (var db = tmo.Database)
+            {
+                var manager = new TrimDatabaseManager(db);
+                // A value that is not a MenuPopup arrives here as null.
+                manager.SetObjectWebMenu(tmo, val as MenuPopup);
+            }
+        }
+
+        public override object GetProperty(TrimObject tmo, Database database, IMainObjectRequest request)
+        {
+            var manager = new TrimDatabaseManager(database);
+            return manager.GetObjectWebMenu(tmo);
+        }
+
+        public override string PropertyName
+        {
+            get
+            {
+                return "WebMenu";
+            }
+        }
+
+        public override bool IsUsedFor(TrimObject tmo, string propName)
+        {
+            // For any TrimObject;
+            return tmo != null;
+        }
+        public override Type Parameters 
+        {
+            get
+            {
+                return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,73 @@
+using IXVEVO.GARROLOR.SDK;
+using IXVEVO.GARROLOR.ServiceAPI;
+using IXVEVO.GARROLOR.ServiceModel;
+using ServiceStack;
+using System.Collections.Generic;
+
+namespace IXVEVO.GARROLOR.Service
+{
+    /// <summary>
+    /// Document list of a workflow; each new child is a reference to an existing record.
+    /// </summary>
+    public class Workflow_ChildDocumentsCustomProperty : BaseChildCollectionCustomProperty
+    {
+        private Dictionary<string, BaseObjectTypes> _objectPropertyIdsToValidate;
+        /// <summary>
+        /// Built once per instance and cached; the WorkflowDocumentRecord property must name a
+        /// Record object.
+        /// </summary>
+        public override Dictionary<string, BaseObjectTypes> ObjectPropertyIdsToValidate
+        {
+            get
+            {
+                if (_objectPropertyIdsToValidate == null)
+                {
+                    _objectPropertyIdsToValidate = new Dictionary<string, BaseObjectTypes>();
+                    _objectPropertyIdsToValidate.Add(PropertyIds.WorkflowDocumentRecord.ToString(), BaseObjectTypes.Record);
+                }
+                return _objectPropertyIdsToValidate;
+            }
+        }
+
+        /// <summary>
+        /// Looks up the record named by the incoming document in the list's database and adds a
+        /// reference to it.
+        /// </summary>
+        public override TrimChildObject NewChild(TrimChildObjectList list, ServiceModel.TrimObject childObject, TrimMainObject mainObject)
+        {
+            // The list's database is disposed when this call ends, after the reference is created.
+            using (var db = list.Database)
+            {
+                Record r = (childObject as ServiceModel.WorkflowDocument).Record.FindTrimObject(db) as Record;
+                return (list as WorkflowDocuments).NewReference(r);
+            }
+        }
+
+        public override ServiceModel.BaseObjectTypes ChildType
+        {
+            get
+            {
+                return ServiceModel.BaseObjectTypes.WorkflowDocument;
+            }
+        }
+
+        /// <summary>
+        /// Same name as the workflow template property; IsUsedFor picks between the two by object
+        /// type.
+        /// </summary>
+        public override string PropertyName
+        {
+            get { return "ChildDocuments";}
+        }
+
+        public override bool IsUsedFor(SDK.TrimObject tmo, string propName)
+        {
+            return tmo is Workflow;
+        }
+
+        public override object GetProperty(TrimObject tmo, Database database, IMainObjectRequest request)
+        {
+            return getChildCollection<ServiceModel.WorkflowDocument>(tmo, database, request);
+        }
+    }
+}
