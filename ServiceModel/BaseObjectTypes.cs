@@ -111,5 +111,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
         WorkingCopy = 1104,
         WorkpointConversionRun = 1105,
         ZipCode = 1106,
+        RecordJurisdiction = 1107,
+        RecordKeyword = 1108,
+        RecordRelationship = 1109,
+        RecordRendition = 1110,
     }
 }

@@ -6,6 +6,7 @@ using RecordFunction = IXVEVO.GARROLOR.ServiceModel.RecordFunction;
 using IXVEVO.GARROLOR.Service.ModelToSDKconvert;
 using SdkObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
 using ExObjectTypes = IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes;
+using Database = IXVEVO.GARROLOR.SDK.Database;
 
 
 namespace IXVEVO.GARROLOR.Service

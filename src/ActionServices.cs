@@ -6,6 +6,14 @@ using IXVEVO.GARROLOR.ServiceModel;
 using System.Security;
 using IXVEVO.GARROLOR.ServiceAPI.Model;
 using TrimDateTime = IXVEVO.GARROLOR.SDK.TrimDateTime;
+using Location = IXVEVO.GARROLOR.SDK.Location;
+using ActionDef = IXVEVO.GARROLOR.SDK.ActionDef;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Classification = IXVEVO.GARROLOR.SDK.Classification;
+using ProductFeatures = IXVEVO.GARROLOR.SDK.ProductFeatures;
+using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
+using Request = IXVEVO.GARROLOR.SDK.Request;
+using RequestPriority = IXVEVO.GARROLOR.SDK.RequestPriority;
 
 namespace IXVEVO.GARROLOR.Service
 {
@@ -511,7 +519,7 @@ namespace IXVEVO.GARROLOR.Service
             return doPost<SDK.FieldDefinition>(request, (fieldDef) =>
             {
                 // Marks the field definition as used for the object types in the request.
-                request.IsUsedFor(fieldDef, makeUsedFor:true);
+                request.IsUsedFor(fieldDef, turnUsageOn:true);
             }
             );
         }

@@ -1,6 +1,10 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.ServiceModel.TrimObject;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
+using WorkflowTemplate = IXVEVO.GARROLOR.SDK.WorkflowTemplate;
 
 namespace IXVEVO.GARROLOR.Service
 {

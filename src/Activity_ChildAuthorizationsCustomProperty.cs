@@ -1,6 +1,7 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using System.Collections.Generic;
+using Database = IXVEVO.GARROLOR.SDK.Database;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -1,5 +1,6 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using Database = IXVEVO.GARROLOR.SDK.Database;
 
 namespace IXVEVO.GARROLOR.Service
 {

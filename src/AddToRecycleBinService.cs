@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using Utils;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Location = IXVEVO.GARROLOR.SDK.Location;
+using Record = IXVEVO.GARROLOR.SDK.Record;
 
 namespace IXVEVO.GARROLOR.Service
 {

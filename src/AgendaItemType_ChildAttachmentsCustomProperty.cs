@@ -2,6 +2,7 @@ using System;
 
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using Database = IXVEVO.GARROLOR.SDK.Database;
 
 namespace IXVEVO.GARROLOR.Service
 {

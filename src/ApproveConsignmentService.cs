@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using ConsignmentApprover = IXVEVO.GARROLOR.SDK.ConsignmentApprover;
 
 namespace IXVEVO.GARROLOR.Service
 {

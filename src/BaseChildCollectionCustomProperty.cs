@@ -10,7 +10,7 @@ namespace IXVEVO.GARROLOR.Service
     /// Base for custom properties that expose a child collection of a main object and apply client
     /// edits to it, creating, updating or deleting each child.
     /// </summary>
-    public abstract class BaseChildCollectionCustomProperty : BaseCustomProperty
+    public abstract partial class BaseChildCollectionCustomProperty : BaseCustomProperty
     {
         public abstract ServiceModel.BaseObjectTypes ChildType { get; }
         /// <summary>

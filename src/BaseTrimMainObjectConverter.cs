@@ -1,5 +1,8 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.ServiceModel.TrimObject;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -22,6 +22,8 @@ using Record = IXVEVO.GARROLOR.ServiceModel.Record;
 using RecordType = IXVEVO.GARROLOR.SDK.RecordType;
 using TrimDateTime = IXVEVO.GARROLOR.SDK.TrimDateTime;
 using TrimMainObject = IXVEVO.GARROLOR.ServiceModel.TrimMainObject;
+using Enum = System.Enum;
+using PropertyFormats = IXVEVO.GARROLOR.SDK.PropertyFormats;
 
 
 namespace IXVEVO.GARROLOR.Service

@@ -5,6 +5,11 @@ using ServiceStack;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
+using Enum = System.Enum;
+using FieldDefinition = IXVEVO.GARROLOR.SDK.FieldDefinition;
+using LocationType = IXVEVO.GARROLOR.SDK.LocationType;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -1,6 +1,7 @@
 using System;
 using IXVEVO.GARROLOR.SDK;
 using ServiceStack;
+using Enum = System.Enum;
 namespace IXVEVO.GARROLOR.Service
 {
     [Api(Description = "Tests whether the specified disposal type is appropriate for this record. If property returns false, you can get more details by looking at the Reason property.")]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using IXVEVO.GARROLOR.SDK;
+using Enum = System.Enum;
 namespace IXVEVO.GARROLOR.Service
 {
     /// <summary>

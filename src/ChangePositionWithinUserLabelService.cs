@@ -1,6 +1,10 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using System.Collections.Generic;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using ObjectDef = IXVEVO.GARROLOR.SDK.ObjectDef;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
+using UserLabel = IXVEVO.GARROLOR.SDK.UserLabel;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -1,5 +1,10 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.ServiceModel.TrimObject;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
+using CheckinPlaceTypes = IXVEVO.GARROLOR.SDK.CheckinPlaceTypes;
+using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
 
 
 namespace IXVEVO.GARROLOR.Service

@@ -1,5 +1,9 @@
 using IXVEVO.GARROLOR.ServiceModel;
 using IXVEVO.GARROLOR.SDK;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.ServiceModel.TrimObject;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
+using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -7,6 +7,11 @@ using LocationFields = IXVEVO.GARROLOR.Service.ModelToSDKconvert;
 using IXVEVO.GARROLOR.Service;
 using IXVEVO.GARROLOR.Framework.Services;
 using ServiceStack.Logging;
+using PropertyOrFieldDef = IXVEVO.GARROLOR.SDK.PropertyOrFieldDef;
+using Enum = System.Enum;
+using PropertyOrFieldFormat = IXVEVO.GARROLOR.ServiceModel.PropertyOrFieldFormat;
+using PropertyFormats = IXVEVO.GARROLOR.SDK.PropertyFormats;
+using DataEntryPageType = IXVEVO.GARROLOR.SDK.DataEntryPageType;
 
 namespace IXVEVO.GARROLOR.Service
 {
@@ -505,7 +510,7 @@ namespace IXVEVO.GARROLOR.Service
 					case "RecordSecurity":
 						if (_source.HasSecurity)
 						{
-							picast.CustomValue = ModelToSDKconvert.ModelToSDKconvert.SecurityToModel(_source.Security, _source.Database);
+							picast.CustomValue = ModelToSDKconvert.ModelToSDKconvert.SecurityToModel(_source.Security, _source.Database, null);
 						}
 						break;
 				}

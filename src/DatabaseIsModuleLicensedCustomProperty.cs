@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using IXVEVO.GARROLOR.SDK;
+using Enum = System.Enum;
 namespace IXVEVO.GARROLOR.Service
 {
     public class DatabaseIsModuleLicensedCustomProperty : BaseCustomProperty

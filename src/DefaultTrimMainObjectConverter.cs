@@ -4,6 +4,9 @@ using ServiceStack;
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.ServiceModel.TrimObject;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
 
 namespace IXVEVO.GARROLOR.Service
 {

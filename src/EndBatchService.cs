@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Origin = IXVEVO.GARROLOR.SDK.Origin;
+using OriginHistory = IXVEVO.GARROLOR.SDK.OriginHistory;
 
 namespace IXVEVO.GARROLOR.Service
 {

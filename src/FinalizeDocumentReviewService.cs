@@ -1,6 +1,9 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using System.Collections.Generic;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using DocumentReviewStates = IXVEVO.GARROLOR.SDK.DocumentReviewStates;
+using Record = IXVEVO.GARROLOR.SDK.Record;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -1,6 +1,7 @@
 using System;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using Classification = IXVEVO.GARROLOR.SDK.Classification;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Consignment = IXVEVO.GARROLOR.SDK.Consignment;
+using Record = IXVEVO.GARROLOR.SDK.Record;
+using RecordType = IXVEVO.GARROLOR.SDK.RecordType;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -5,6 +5,9 @@ using System.Linq;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using IXVEVO.GARROLOR.Framework.Core;
+using PropertyOrFieldDef = IXVEVO.GARROLOR.SDK.PropertyOrFieldDef;
+using PropertyOrFieldDefList = IXVEVO.GARROLOR.SDK.PropertyOrFieldDefList;
+using Enum = System.Enum;
 
 namespace IXVEVO.GARROLOR.Service
 {

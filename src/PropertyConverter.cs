@@ -5,6 +5,19 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
+using FieldDefinition = IXVEVO.GARROLOR.SDK.FieldDefinition;
+using AllEnumerations = IXVEVO.GARROLOR.SDK.AllEnumerations;
+using UserOptionSetIds = IXVEVO.GARROLOR.ServiceModel.UserOptionSetIds;
+using Enum = System.Enum;
+using UserFieldFormats = IXVEVO.GARROLOR.SDK.UserFieldFormats;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
+using TrimChildObject = IXVEVO.GARROLOR.SDK.TrimChildObject;
+using TrimMainObjectSearch = IXVEVO.GARROLOR.ServiceModel.TrimMainObjectSearch;
+using PropertyFormats = IXVEVO.GARROLOR.SDK.PropertyFormats;
+using EnumItem = IXVEVO.GARROLOR.SDK.EnumItem;
+using StringDisplayType = IXVEVO.GARROLOR.ServiceModel.StringDisplayType;
 
 namespace IXVEVO.GARROLOR.Service {
     /// <summary>

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
 
 namespace IXVEVO.GARROLOR.Service
 {

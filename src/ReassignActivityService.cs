@@ -1,6 +1,9 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using System.Collections.Generic;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Activity = IXVEVO.GARROLOR.SDK.Activity;
+using Location = IXVEVO.GARROLOR.SDK.Location;
 
 namespace IXVEVO.GARROLOR.Service
 {

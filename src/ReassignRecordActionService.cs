@@ -7,6 +7,7 @@ using IXVEVO.GARROLOR.ServiceModel;
 
 using ServiceStack;
 using Throw = IXVEVO.GARROLOR.Framework.Services.Util.Throw;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
 
 namespace IXVEVO.GARROLOR.Service
 {

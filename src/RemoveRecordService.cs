@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Consignment = IXVEVO.GARROLOR.SDK.Consignment;
+using ObjectDef = IXVEVO.GARROLOR.SDK.ObjectDef;
+using Record = IXVEVO.GARROLOR.SDK.Record;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Hold = IXVEVO.GARROLOR.SDK.Hold;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -1,6 +1,8 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using System.Collections.Generic;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using RecordType = IXVEVO.GARROLOR.SDK.RecordType;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using ConsignmentIssue = IXVEVO.GARROLOR.SDK.ConsignmentIssue;
 
 namespace IXVEVO.GARROLOR.Service
 {

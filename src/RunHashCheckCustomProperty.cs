@@ -1,6 +1,8 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using Record = IXVEVO.GARROLOR.SDK.Record;
 
 
 namespace IXVEVO.GARROLOR.Service

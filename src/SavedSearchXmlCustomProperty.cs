@@ -6,6 +6,11 @@ using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.Service.ModelToSDKconvert;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
+using FieldDefinition = IXVEVO.GARROLOR.SDK.FieldDefinition;
+using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
+using SavedSearch = IXVEVO.GARROLOR.SDK.SavedSearch;
+using TrimMainObjectSearch = IXVEVO.GARROLOR.SDK.TrimMainObjectSearch;
+using TrimSearchStack = IXVEVO.GARROLOR.SDK.TrimSearchStack;
 
 namespace IXVEVO.GARROLOR.Service
 {

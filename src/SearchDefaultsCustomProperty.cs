@@ -3,6 +3,9 @@ using IXVEVO.GARROLOR.Service.ModelToSDKconvert;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
 using System;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using Location = IXVEVO.GARROLOR.SDK.Location;
+using TrimMainObjectSearch = IXVEVO.GARROLOR.SDK.TrimMainObjectSearch;
 
 namespace IXVEVO.GARROLOR.Service
 {

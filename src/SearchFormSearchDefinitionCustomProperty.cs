@@ -6,6 +6,12 @@ using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
 using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using Enum = System.Enum;
+using SearchForm = IXVEVO.GARROLOR.SDK.SearchForm;
+using FieldDefinition = IXVEVO.GARROLOR.SDK.FieldDefinition;
+using SearchClauseDef = IXVEVO.GARROLOR.SDK.SearchClauseDef;
+using SearchClauseIds = IXVEVO.GARROLOR.SDK.SearchClauseIds;
 
 
 

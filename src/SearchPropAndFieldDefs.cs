@@ -3,6 +3,7 @@ using IXVEVO.GARROLOR.ServiceModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Database = IXVEVO.GARROLOR.SDK.Database;
 
 namespace IXVEVO.GARROLOR.Service
 {

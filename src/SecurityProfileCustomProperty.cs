@@ -1,6 +1,8 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.Service.ModelToSDKconvert;
 using IXVEVO.GARROLOR.ServiceModel;
+using SecurityCaveat = IXVEVO.GARROLOR.SDK.SecurityCaveat;
+using SecurityLevel = IXVEVO.GARROLOR.SDK.SecurityLevel;
 
 
 namespace IXVEVO.GARROLOR.Service

@@ -1,6 +1,9 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using System.Collections.Generic;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using RecLocSubTypes = IXVEVO.GARROLOR.SDK.RecLocSubTypes;
+using Record = IXVEVO.GARROLOR.SDK.Record;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -1,6 +1,8 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using System.Collections.Generic;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using Activity = IXVEVO.GARROLOR.SDK.Activity;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -3,6 +3,7 @@ using IXVEVO.GARROLOR.Service;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
+using Database = IXVEVO.GARROLOR.SDK.Database;
 
 namespace IXVEVO.GARROLOR.Service
 {

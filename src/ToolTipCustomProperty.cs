@@ -1,5 +1,7 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
+using StringDisplayType = IXVEVO.GARROLOR.SDK.StringDisplayType;
 
 
 

@@ -11,6 +11,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using ServiceStack.Web;
+using Enum = System.Enum;
 
 namespace IXVEVO.GARROLOR.Service
 {
@@ -1268,7 +1269,7 @@ namespace IXVEVO.GARROLOR.Service
                 // The stream is left at the end after Save. HttpResult is handed the stream as it
                 // is.
                 thumb.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
-                return new ServiceStack.HttpResult(ms, MimeTypes.Png);
+                return new ServiceStack.HttpResult(ms, MimeTypes.ImagePng);
             }
             else
             {

@@ -4,6 +4,8 @@ using System;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using IXVEVO.GARROLOR.ServiceModel;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using Enum = System.Enum;
 
 namespace IXVEVO.GARROLOR.Service
 {

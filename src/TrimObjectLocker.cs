@@ -55,7 +55,7 @@ namespace IXVEVO.GARROLOR.Service
         /// Each call counts as a holder and must be paired with exactly one ReleaseLock, or the
         /// entry never becomes stale.
         /// </summary>
-        private static TrimObjectLock GetLock(SDK.ElectronicDocument record)
+        private static TrimObjectLock GetLock(ElectronicDocument record)
                 {
                     TrimObjectLock theLock = null;
                     lock (myLock)
@@ -83,7 +83,7 @@ namespace IXVEVO.GARROLOR.Service
         /// <summary>
         /// An unknown Id is ignored.
         /// </summary>
-        private static void ReleaseLock(SDK.ElectronicDocument record, LockType lockType)
+        private static void ReleaseLock(ElectronicDocument record, LockType lockType)
         {
             lock (myLock)
             {

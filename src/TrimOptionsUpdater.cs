@@ -14,6 +14,15 @@ using ServiceStack.Logging;
 using ServiceStack.Web;
 using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.Web.Configuration;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using Enum = System.Enum;
+using GenericPermissions = IXVEVO.GARROLOR.SDK.GenericPermissions;
+using ObjectDef = IXVEVO.GARROLOR.SDK.ObjectDef;
+using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
+using SearchClauseDef = IXVEVO.GARROLOR.SDK.SearchClauseDef;
+using TrimSearchClause = IXVEVO.GARROLOR.SDK.TrimSearchClause;
+using TrimSearchStackItem = IXVEVO.GARROLOR.SDK.TrimSearchStackItem;
+using TrimParserException = IXVEVO.GARROLOR.SDK.TrimParserException;
 
 #pragma warning disable 618
 
@@ -39,7 +48,7 @@ namespace IXVEVO.GARROLOR.Service
         public void update(PropertySet request, TrimUserOptionSet optionSet)
         {
 
-            updateProperties(request, optionSet, optionSet.OptionSetType.ToString());
+            updateProperties(request, optionSet, optionSet.OptionSetType.ToString(), null);
 
 
 
@@ -680,7 +689,7 @@ namespace IXVEVO.GARROLOR.Service
                     // need to be logged in externally to view the object
                     tmor.TotalResults = 1;
                     List<R> results = new List<R>();
-                    results.Add((R)_propertyConverter.Convert(_database, request, new IXVEVO.GARROLOR.Service.ModelToSDKconvert.PropertyBuilder(_database, request as IBaseMainObjectRequest), false, null));
+                    results.Add((R)_propertyConverter.Convert(_database, request, new IXVEVO.GARROLOR.Service.PropertyBuilder(_database, request as IBaseMainObjectRequest), false, null));
 
                     tmor.Results = results;
 

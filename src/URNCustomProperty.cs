@@ -1,5 +1,7 @@
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
 
 
 

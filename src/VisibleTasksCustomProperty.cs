@@ -5,6 +5,12 @@ using ServiceStack;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using CommandDef = IXVEVO.GARROLOR.SDK.CommandDef;
+using CommandIds = IXVEVO.GARROLOR.SDK.CommandIds;
+using RecordType = IXVEVO.GARROLOR.SDK.RecordType;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -3,6 +3,9 @@ using IXVEVO.GARROLOR.ServiceAPI;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
 using System;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
+using MenuPopup = IXVEVO.GARROLOR.ServiceModel.MenuPopup;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -3,6 +3,14 @@ using IXVEVO.GARROLOR.ServiceAPI;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
 using System.Collections.Generic;
+using Database = IXVEVO.GARROLOR.SDK.Database;
+using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
+using TrimMainObject = IXVEVO.GARROLOR.SDK.TrimMainObject;
+using TrimChildObject = IXVEVO.GARROLOR.SDK.TrimChildObject;
+using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
+using Record = IXVEVO.GARROLOR.SDK.Record;
+using WorkflowTemplate = IXVEVO.GARROLOR.SDK.WorkflowTemplate;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes;
+using CommandIds = IXVEVO.GARROLOR.SDK.CommandIds;
 
 namespace IXVEVO.GARROLOR.Service.CommandEnabler
 {

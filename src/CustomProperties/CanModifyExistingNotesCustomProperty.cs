@@ -2,6 +2,9 @@ using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.Service;
 using IXVEVO.GARROLOR.ServiceModel;
 using ServiceStack;
+using TrimObject = IXVEVO.GARROLOR.SDK.TrimObject;
+using Jurisdiction = IXVEVO.GARROLOR.SDK.Jurisdiction;
+using ScheduledTaskHistory = IXVEVO.GARROLOR.SDK.ScheduledTaskHistory;
 
 namespace IXVEVO.GARROLOR.Service.CustomProperties
 {

@@ -11,16 +11,35 @@ namespace IXVEVO.GARROLOR.SDK
         public TrimURI(long value) { Value = value; }
         public long Value { get; }
         public bool IsNull => Value == 0;
-        public static explicit operator TrimURI(long value) => new TrimURI(value);
+        public static implicit operator TrimURI(long value) => new TrimURI(value);
         public static implicit operator long(TrimURI uri) => uri.Value;
         public override string ToString() => Value.ToString();
     }
 
+    /// <summary>How bad an SDK error is.</summary>
+    public enum TrimErrorLevel
+    {
+        Good = 0,
+        Warning = 1,
+        Bad = 2,
+    }
+
     public class TrimException : Exception
     {
-        public TrimException(string message) : base(message) { }
-        public TrimException(MessageIds id, params string[] replacements) : base(TrimApplicationBase.GetMessage(id, replacements)) { MessageId = id; }
+        readonly List<TrimException> _warnings = new List<TrimException>();
+
+        public TrimException(string message) : base(message) { Level = TrimErrorLevel.Bad; }
+        public TrimException(MessageIds id, params string[] replacements) : base(TrimApplicationBase.GetMessage(id, replacements)) { MessageId = id; ErrorCode = (int)id; Level = TrimErrorLevel.Bad; }
+        public TrimException(int errorCode, string message, TrimErrorLevel level) : base(message) { ErrorCode = errorCode; Level = level; }
         public MessageIds MessageId { get; }
+        public int ErrorCode { get; }
+        public TrimErrorLevel Level { get; protected set; }
+        public bool Bad => Level == TrimErrorLevel.Bad;
+        public bool Good => !Bad;
+        public bool Warning => Level == TrimErrorLevel.Warning || _warnings.Count > 0;
+        public uint warningsCount() => (uint)_warnings.Count;
+        public TrimException getOneWarning(uint index) => _warnings[(int)index];
+        internal void AddWarning(TrimException warning) { _warnings.Add(warning); }
     }
 
     /// <summary>
@@ -36,21 +55,34 @@ namespace IXVEVO.GARROLOR.SDK
         public virtual object GetProperty(PropertyIds id)
         {
             object value;
-            return Values.TryGetValue(id, out value) ? value : null;
+            return Values.TryGetValue(id, out value) ? load(value) : null;
         }
 
         public virtual void SetProperty(PropertyIds id, object value)
         {
-            Values[id] = value;
+            Values[id] = store(value);
         }
 
         protected T Get<T>(PropertyIds id, T fallback = default(T))
         {
             object value;
-            return Values.TryGetValue(id, out value) && value is T ? (T)value : fallback;
+            return Values.TryGetValue(id, out value) && load(value) is T ? (T)load(value) : fallback;
         }
 
-        protected void Set(PropertyIds id, object value) { Values[id] = value; }
+        protected void Set(PropertyIds id, object value) { Values[id] = store(value); }
+
+        /// <summary>A saved main object is kept as a link (type and Uri) and read back as a fresh copy.</summary>
+        static object store(object value)
+        {
+            var obj = value as TrimMainObject;
+            return obj != null && !obj.IsNew ? new TrimObjectLink(obj.TrimType, obj.Uri.Value) : value;
+        }
+
+        object load(object value)
+        {
+            var link = value as TrimObjectLink;
+            return link == null ? value : Database?.FindTrimObjectByUri(link.Type, link.Uri);
+        }
 
         /// <summary>Members with no PropertyIds name keep their value under their own name.</summary>
         internal Dictionary<string, object> Named = new Dictionary<string, object>();
@@ -58,10 +90,21 @@ namespace IXVEVO.GARROLOR.SDK
         protected T GetNamed<T>(string name, T fallback = default(T))
         {
             object value;
-            return Named.TryGetValue(name, out value) && value is T ? (T)value : fallback;
+            return Named.TryGetValue(name, out value) && load(value) is T ? (T)load(value) : fallback;
         }
 
-        protected void SetNamed(string name, object value) { Named[name] = value; }
+        protected void SetNamed(string name, object value) { Named[name] = store(value); }
+
+        /// <summary>The property's value as text (a date's display string, an object's name, an enum's caption ...).</summary>
+        public virtual string GetPropertyAsString(PropertyIds id, StringDisplayType displayType, bool includeUnits) =>
+            PropertyCatalog.AsString(PropertyCatalog.ValueOf(this, id), Database);
+    }
+
+    internal sealed class TrimObjectLink
+    {
+        internal TrimObjectLink(BaseObjectTypes type, long uri) { Type = type; Uri = uri; }
+        internal BaseObjectTypes Type { get; }
+        internal long Uri { get; }
     }
 
     public abstract class TrimObject : TrimPropertySet
@@ -80,7 +123,7 @@ namespace IXVEVO.GARROLOR.SDK
             get
             {
                 BaseObjectTypes type;
-                return Enum.TryParse(GetType().Name, out type) ? type : BaseObjectTypes.Unknown;
+                return System.Enum.TryParse(GetType().Name, out type) ? type : BaseObjectTypes.Unknown;
             }
         }
 
@@ -91,6 +134,9 @@ namespace IXVEVO.GARROLOR.SDK
         }
 
         public virtual string NameString => Name ?? string.Empty;
+
+        /// <summary>The stock icon of the object's type.</summary>
+        public virtual TrimIcon Icon => TrimIcon.For(TrimType);
 
         public string ErrorMessage { get; protected internal set; }
 
@@ -103,6 +149,27 @@ namespace IXVEVO.GARROLOR.SDK
         protected TrimMainObject(Database database) : base(database) { }
 
         public bool IsNew => Uri.Value == 0;
+
+        /// <summary>Whether the object is in one of the current user's favorites labels.</summary>
+        public bool IsInFavorites => UserLabel.IsInFavorites(this);
+
+        /// <summary>What the last Verify found wrong, or null.</summary>
+        public TrimException Error { get; protected internal set; }
+
+        /// <summary>Checks the object could be saved as it is; false (with Error and ErrorMessage set) when it could not.</summary>
+        public virtual bool Verify(bool includeWarnings)
+        {
+            var problem = VerifyProblem();
+            ErrorMessage = problem;
+            Error = problem == null ? null : new TrimException(problem);
+            return problem == null;
+        }
+
+        /// <summary>What stops the object being saved, or null; the classes with required values override it.</summary>
+        protected virtual string VerifyProblem() => null;
+
+        /// <summary>Whether other objects may sit below this one (a container's contents, a classification's children ...).</summary>
+        public virtual bool PossiblyHasSubordinates => false;
 
         /// <summary>Stores the object; a new one gets its Uri here.</summary>
         public virtual void Save()
@@ -130,9 +197,12 @@ namespace IXVEVO.GARROLOR.SDK
         {
             TrimChildObjectList list;
             if (!_children.TryGetValue(childType, out list))
-                _children[childType] = list = new TrimChildObjectList(this, childType);
+                _children[childType] = list = NewChildList(childType);
             return list;
         }
+
+        /// <summary>The list a child type is kept in; owners with typed lists (ActivityResults ...) override it.</summary>
+        protected internal virtual TrimChildObjectList NewChildList(BaseObjectTypes childType) => new TrimChildObjectList(this, childType);
 
         internal IEnumerable<TrimChildObjectList> ChildLists => _children.Values;
     }
@@ -191,7 +261,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         internal TrimChildObjectList CopyFor(TrimMainObject owner)
         {
-            var copy = new TrimChildObjectList(owner, ChildType) { _lastUri = _lastUri };
+            var copy = owner.NewChildList(ChildType);
+            copy._lastUri = _lastUri;
             foreach (var item in _items)
             {
                 var clone = (TrimChildObject)Activator.CreateInstance(item.GetType(), true);

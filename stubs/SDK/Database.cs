@@ -92,7 +92,7 @@ namespace IXVEVO.GARROLOR.SDK
         }
     }
 
-    public class Database : TrimObject, IDisposable
+    public partial class Database : TrimObject, IDisposable
     {
         public Database() { Database = this; }
 

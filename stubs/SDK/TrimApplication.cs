@@ -13,5 +13,28 @@ namespace IXVEVO.GARROLOR.SDK
         }
 
         public static string GetMessage(Database database, MessageIds id, params string[] replacements) => GetMessage(id, replacements);
+
+        public static bool IsInitialized { get; private set; }
+
+        /// <summary>Readies the SDK: makes sure the web server work folder exists.</summary>
+        public static void Initialize()
+        {
+            System.IO.Directory.CreateDirectory(TrimApplication.WebServerWorkPath);
+            IsInitialized = true;
+        }
+    }
+
+    /// <summary>The SDK's paths and versions.</summary>
+    public class TrimApplication : TrimApplicationBase
+    {
+        /// <summary>The folder the web server keeps work files in (a folder under the temp folder unless set).</summary>
+        public static string WebServerWorkPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "IXVEVO.GARROLOR", "work");
+
+        /// <summary>The folder the SDK runs from.</summary>
+        public static string BinaryPath => System.AppDomain.CurrentDomain.BaseDirectory;
+
+        public static string SDKVersion => typeof(TrimApplication).Assembly.GetName().Version.ToString();
+
+        public static string SoftwareVersion => SDKVersion;
     }
 }

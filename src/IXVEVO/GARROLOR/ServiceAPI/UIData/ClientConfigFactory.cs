@@ -6,6 +6,7 @@ using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.Service;
 using ServiceStack;
 using IXVEVO.GARROLOR.ServiceModel;
+using BaseObjectTypes = IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes;
 
 namespace IXVEVO.GARROLOR.ServiceAPI.UIData
 {

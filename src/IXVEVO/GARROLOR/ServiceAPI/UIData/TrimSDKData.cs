@@ -690,7 +690,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             lock (_databaseLock)
             {
                 // The cache lives under the system temp path.
-                DocumentBuilder dp = new DocumentBuilder(db.get(), new IXVEVO.GARROLOR.Service.Utils.CachePath(Path.GetTempPath()));
+                DocumentBuilder dp = new DocumentBuilder(db.get(), new IXVEVO.GARROLOR.Service.Utils.CachePath(Path.GetTempPath(), AppDomain.CurrentDomain.BaseDirectory));
 
                 Record rec = null;
                 SDK.Record sdkRecord = getRecord(record.Uri);
