@@ -115,5 +115,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
         RecordKeyword = 1108,
         RecordRelationship = 1109,
         RecordRendition = 1110,
+        LocationAddress = 1111,
+        MeetingInvitation = 1112,
+        RecordLocation = 1113,
+        RecordRevision = 1114,
     }
 }

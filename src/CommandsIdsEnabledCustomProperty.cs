@@ -32,7 +32,7 @@ namespace IXVEVO.GARROLOR.Service
                 {
                     var cd = new SDK.CommandDef((SDK.CommandIds)cid, database);
                     if (cd.IsEnabled(tmo as SDK.TrimMainObject))
-                        cids.Add(cd.CommandId);
+                        cids.Add((ServiceModel.CommandIds)cd.CommandId);
                 }
             }
             else
@@ -41,7 +41,7 @@ namespace IXVEVO.GARROLOR.Service
                 foreach (SDK.CommandDef cd in SDK.CommandDef.GetAllCommands(tmo.TrimType, database))
                 {
                     if (cd.IsEnabled(tmo as SDK.TrimMainObject))
-                        cids.Add(cd.CommandId);
+                        cids.Add((ServiceModel.CommandIds)cd.CommandId);
                 }
             }
             return cids.ToArray();

@@ -526,7 +526,7 @@ namespace IXVEVO.GARROLOR.Service
           DataEntryFormDefinitionExtensions.ToPropertyOrFieldDef(pageItemDefinition);
 			if (pf != null)
 			{
-				(pageItem as PageItemPropertyAndFieldBase).Format = pf.PFFormat;
+				(pageItem as PageItemPropertyAndFieldBase).Format = (ServiceModel.PropertyOrFieldFormat)(int)pf.PFFormat;
 				(pageItem as PageItemPropertyAndFieldBase).ObjectType = (Service.BaseObjectTypes)pf.ObjectType;
 			}
 
@@ -578,14 +578,14 @@ namespace IXVEVO.GARROLOR.Service
 					if (pf != null)
 					{
 						var pDef = new PropertyDef(pf.PropertyId, _source.Database);
-						(pageItem as PageItemProperty).EnumName = pDef.EnumType;
-                  var itemsDict = Extensions.GetEnumItems(new [] { pDef.EnumType}, _source.Database, true);
-						if (!itemsDict.ContainsKey(pDef.EnumType))
+						(pageItem as PageItemProperty).EnumName = (ServiceModel.AllEnumerations)pDef.EnumType;
+                  var itemsDict = Extensions.GetEnumItems(new [] { (ServiceModel.AllEnumerations)pDef.EnumType}, _source.Database, true);
+						if (!itemsDict.ContainsKey((ServiceModel.AllEnumerations)pDef.EnumType))
 						{
 							throw new ApplicationException(string.Format("Details not found for enum: {0}", pDef.EnumType.ToString()));
 						}
-						var allitems = itemsDict[pDef.EnumType];
-						(pageItem as PageItemProperty).EnumItems = Extensions.GetFormEnumItems(pDef.EnumType, _source.Database, allitems);
+						var allitems = itemsDict[(ServiceModel.AllEnumerations)pDef.EnumType];
+						(pageItem as PageItemProperty).EnumItems = Extensions.GetFormEnumItems((ServiceModel.AllEnumerations)pDef.EnumType, _source.Database, allitems);
 					}
 				   
 				}

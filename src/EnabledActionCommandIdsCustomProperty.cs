@@ -29,7 +29,7 @@ namespace IXVEVO.GARROLOR.Service
                 // The record is not null-checked; IsUsedFor limits this property to Record.
                 if (record.IsActionCommandEnabled(def, selectedAction))
                 {
-                    cmdId.Add(def.CommandId);
+                    cmdId.Add((ServiceModel.CommandIds)def.CommandId);
                 }
             }
 

@@ -376,7 +376,7 @@ namespace IXVEVO.GARROLOR.Service {
 					// so this is a way to filter
 					if (allEnums == null || allEnums.Length == 0 || allEnums.Contains((ServiceModel.AllEnumerations)e)) {
 						var trimEnum = new SDK.Enum((SDK.AllEnumerations)e, database);
-						retVal[trimEnum.EnumType] = new ServiceModel.EnumItemList(
+						retVal[(ServiceModel.AllEnumerations)trimEnum.EnumType] = new ServiceModel.EnumItemList(
 							trimEnum.GetItemArray(null, excludeUneditedCustomValues).Select(ei => 
                 new ServiceModel.EnumItem {
 									Caption = ei.Caption,

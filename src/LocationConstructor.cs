@@ -21,7 +21,7 @@ namespace IXVEVO.GARROLOR.Service
 			// LocationType.
 			if ((trimObject as IXVEVO.GARROLOR.ServiceModel.Location).TypeOfLocation != IXVEVO.GARROLOR.ServiceModel.LocationType.None)
 			{
-				return new IXVEVO.GARROLOR.SDK.Location(database, (trimObject as IXVEVO.GARROLOR.ServiceModel.Location).TypeOfLocation.Value.Value);
+				return new IXVEVO.GARROLOR.SDK.Location(database, (IXVEVO.GARROLOR.SDK.LocationType)(trimObject as IXVEVO.GARROLOR.ServiceModel.Location).TypeOfLocation.Value.Value);
 			}
 			else
 			{

@@ -238,7 +238,7 @@ namespace IXVEVO.GARROLOR.Service {
                 }
 
                 try {
-                    property.StringValue = (tmo as ITrimUserFields).GetFieldValueAsString(fieldDefinition, sdt, false);
+                    property.StringValue = (tmo as ITrimUserFields).GetFieldValueAsString(fieldDefinition, (SDK.StringDisplayType)sdt, false);
                 }
                 catch {
                     //Collection field not selected

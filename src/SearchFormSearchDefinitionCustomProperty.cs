@@ -12,6 +12,7 @@ using SearchForm = IXVEVO.GARROLOR.SDK.SearchForm;
 using FieldDefinition = IXVEVO.GARROLOR.SDK.FieldDefinition;
 using SearchClauseDef = IXVEVO.GARROLOR.SDK.SearchClauseDef;
 using SearchClauseIds = IXVEVO.GARROLOR.SDK.SearchClauseIds;
+using PropertyOrFieldFormat = IXVEVO.GARROLOR.SDK.PropertyOrFieldFormat;
 
 
 
@@ -44,7 +45,7 @@ namespace IXVEVO.GARROLOR.Service
 					item.ClauseName = searchDef.Name;
 					if (item.Format == PropertyOrFieldFormat.Enumerated)
 					{
-						item.EnumName = searchDef.GetEnumTypeParameter();
+						item.EnumName = (ServiceModel.AllEnumerations)searchDef.GetEnumTypeParameter();
 						// Enumerated clauses carry their enum items, so a client can show a pick
 						// list.
 						item.EnumItems = item.EnumName.GetFormEnumItems(database, null);

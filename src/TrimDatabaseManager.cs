@@ -622,7 +622,7 @@ namespace IXVEVO.GARROLOR.Service
             sdef.MenuEntryString = cdef.GetMenuEntryString(trimType);
             sdef.Tooltip = cdef.GetTooltip(trimType);
             sdef.StatusBarMessage = cdef.GetStatusBarMessage(trimType);
-            sdef.MenuItemType = cdef.MenuItemType;
+            sdef.MenuItemType = (IXVEVO.GARROLOR.ServiceModel.MenuItemTypes)cdef.MenuItemType;
             return sdef;
         }
 
@@ -1164,7 +1164,7 @@ namespace IXVEVO.GARROLOR.Service
                 {
                     // Default search forms are built for every type that passes the filter,
                     // including records.
-                    defaultSearchFormDefinition = _database.GetDefaultSearchForm(odef.Id).MakeForm(_database, odef.Id);
+                    defaultSearchFormDefinition = SearchFormSearchDefinitionCustomProperty.MakeForm(_database.GetDefaultSearchForm(odef.Id), _database, odef.Id);
                 }
 
                 IXVEVO.GARROLOR.ServiceModel.ObjectDef result = new IXVEVO.GARROLOR.ServiceModel.ObjectDef()

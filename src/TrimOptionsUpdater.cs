@@ -22,7 +22,6 @@ using PropertyIds = IXVEVO.GARROLOR.SDK.PropertyIds;
 using SearchClauseDef = IXVEVO.GARROLOR.SDK.SearchClauseDef;
 using TrimSearchClause = IXVEVO.GARROLOR.SDK.TrimSearchClause;
 using TrimSearchStackItem = IXVEVO.GARROLOR.SDK.TrimSearchStackItem;
-using TrimParserException = IXVEVO.GARROLOR.SDK.TrimParserException;
 
 #pragma warning disable 618
 
@@ -645,7 +644,7 @@ namespace IXVEVO.GARROLOR.Service
             }
 
             // parse the request and search object into the search object
-            TrimParserException error = ModelToSDKconvert.ModelToSDKconvert.SetSearch(uriSearch, request, query as ServiceStack.Web.INameValueCollection, _config as IXVEVO.GARROLOR.Web.Configuration.WebClientSearching );
+            SDK.TrimParserException error = ModelToSDKconvert.ModelToSDKconvert.SetSearch(uriSearch, request, query as ServiceStack.Web.INameValueCollection, _config as IXVEVO.GARROLOR.Web.Configuration.WebClientSearching );
 
             // do we need to throw the exception.
             if (error.Bad)

@@ -163,6 +163,8 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public RecordRelationship() : base(BaseObjectTypes.RecordRelationship) { }
 
+        protected RecordRelationship(BaseObjectTypes trimType) : base(trimType) { }
+
         [DataMember(Name = "RelationRecord")]
         public RecordRef RelatedRecord { get; set; }
 
@@ -174,6 +176,8 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class RecordRendition : TrimChildObject
     {
         public RecordRendition() : base(BaseObjectTypes.RecordRendition) { }
+
+        protected RecordRendition(BaseObjectTypes trimType) : base(trimType) { }
 
         /// <summary>An uploaded file to add as a new rendition.</summary>
         [DataMember]
@@ -208,5 +212,19 @@ namespace IXVEVO.GARROLOR.ServiceModel
 
         [DataMember(Name = "WorkflowTemplateDocumentRecord")]
         public RecordRef Record { get; set; }
+    }
+
+    /// <summary>A relationship of a record as its list of relationships (object type RecordRelation) gives it.</summary>
+    [DataContract]
+    public class RecordRelation : RecordRelationship
+    {
+        public RecordRelation() : base(BaseObjectTypes.RecordRelation) { }
+    }
+
+    /// <summary>A rendition of a record as its list of renditions (object type Rendition) gives it.</summary>
+    [DataContract]
+    public class Rendition : RecordRendition
+    {
+        public Rendition() : base(BaseObjectTypes.Rendition) { }
     }
 }

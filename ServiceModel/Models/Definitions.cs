@@ -20,9 +20,6 @@ namespace IXVEVO.GARROLOR.ServiceModel
 
         [DataMember]
         public BaseObjectTypes ObjectType { get; set; }
-
-        [DataMember]
-        public bool IsAField { get; set; }
     }
 
     /// <summary>A list of property and field definitions.</summary>
@@ -190,8 +187,15 @@ namespace IXVEVO.GARROLOR.ServiceModel
         public EnumItemList(IEnumerable<EnumItem> items) : base(items) { }
     }
 
-    /// <summary>The values of several enumerations, by enumeration.</summary>
-    public class EnumItemDetailDictionary : Dictionary<AllEnumerations, EnumItemList> { }
+    /// <summary>The values of several enumerations, by enumeration (by the model's or the SDK's enumeration id, which share their numbers).</summary>
+    public class EnumItemDetailDictionary : Dictionary<AllEnumerations, EnumItemList>
+    {
+        public EnumItemList this[SDK.AllEnumerations enumType]
+        {
+            get { return this[(AllEnumerations)enumType]; }
+            set { this[(AllEnumerations)enumType] = value; }
+        }
+    }
 
     /// <summary>An enumeration value as a data-entry form offers it.</summary>
     [DataContract]

@@ -193,7 +193,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
         public string ClauseName { get; set; }
 
         [DataMember]
-        public PropertyOrFieldFormat Format { get; set; }
+        public SDK.PropertyOrFieldFormat Format { get; set; }
 
         [DataMember]
         public BaseObjectTypes ObjectType { get; set; }

@@ -233,9 +233,6 @@ namespace IXVEVO.GARROLOR.ServiceModel
 
         [DataMember]
         public MultiFieldSearchForm DefinitionForm { get; set; }
-
-        [DataMember]
-        public SearchDefaultsDictionary SearchDefaults { get; set; }
     }
 
     [DataContract]

@@ -131,6 +131,31 @@ namespace IXVEVO.GARROLOR.ServiceModel
         UserFieldFormats = 31,
         UserOptionSetIds = 32,
         UserPermissions = 33,
+        ArchiveEventOccurrenceType = 34,
+        AssigneeOption = 35,
+        BulkLoaderCopyMode = 36,
+        ClientMatterInterestTypes = 37,
+        ClientMatterPartyType = 38,
+        ClientMatterRoleType = 39,
+        ConsignmentApprovalStatus = 40,
+        ConsignmentRejectionStatus = 41,
+        EditFormStyle = 42,
+        EmailAddressType = 43,
+        FavoriteType = 44,
+        FrequencyType = 45,
+        InsertPos = 46,
+        KeywordRelationshipType = 47,
+        LicenseTypes = 48,
+        LocRelationshipType = 49,
+        OriginType = 50,
+        PopupIds = 51,
+        RecordRelationshipType = 52,
+        RenditionType = 53,
+        StoreType = 54,
+        StringDisplayType = 55,
+        TrimErrorLevel = 56,
+        TrimIcons = 57,
+        TrimSearchOperatorType = 58,
     }
 
     /// <summary>The kinds of location.</summary>
@@ -460,5 +485,191 @@ namespace IXVEVO.GARROLOR.ServiceModel
         Date = 10,
         Object = 11,
         NoParameter = 12,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum ArchiveEventOccurrenceType
+    {
+        Once = 1,
+        Recurring = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum AssigneeOption
+    {
+        UseActionDefault = 0,
+        UseSpecified = 1,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum BulkLoaderCopyMode
+    {
+        Copy = 0,
+        Move = 1,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum ClientMatterInterestTypes
+    {
+        None = 0,
+        Direct = 1,
+        Indirect = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum ClientMatterPartyType
+    {
+        Client = 1,
+        OtherParty = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum ClientMatterRoleType
+    {
+        Responsible = 1,
+        Assisting = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum ConsignmentApprovalStatus
+    {
+        Pending = 0,
+        Approved = 1,
+        Rejected = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum ConsignmentRejectionStatus
+    {
+        Pending = 0,
+        Confirmed = 1,
+        Cancelled = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum EditFormStyle
+    {
+        Full = 0,
+        Simple = 1,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum EmailAddressType
+    {
+        Smtp = 0,
+        Other = 1,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum FrequencyType
+    {
+        Days = 1,
+        Weeks = 2,
+        Months = 3,
+        Years = 4,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum InsertPos
+    {
+        AtStart = 0,
+        AtEnd = 1,
+        Before = 2,
+        After = 3,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum KeywordRelationshipType
+    {
+        Related = 1,
+        Broader = 2,
+        Narrower = 3,
+        UseInstead = 4,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum LicenseTypes
+    {
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum LocRelationshipType
+    {
+        MemberOf = 1,
+        ReportsTo = 2,
+        RelatedTo = 3,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum OriginType
+    {
+        Folder = 1,
+        MailBox = 2,
+        BulkLoader = 3,
+        Scanner = 4,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum PopupIds
+    {
+        None = 0,
+        Custom = 1,
+        ObjectMenu = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum RecordRelationshipType
+    {
+        IsRelatedTo = 1,
+        IsAlternativeOf = 2,
+        IsSupersededBy = 3,
+        IsRedactionOf = 4,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum RenditionType
+    {
+        Other = 0,
+        Longevity = 1,
+        Thumbnail = 2,
+        Redaction = 3,
+        Ocr = 4,
+        Summary = 5,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum StoreType
+    {
+        FileSystem = 1,
+        Database = 2,
+        Cloud = 3,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum TrimErrorLevel
+    {
+        Good = 0,
+        Warning = 1,
+        Bad = 2,
+    }
+
+    /// <summary>Mirrors the SDK enum of the same name (same members and numbers).</summary>
+    public enum TrimIcons
+    {
+        None = 0,
+        Generic = 1,
+        Record = 2,
+        Location = 3,
+        Activity = 4,
+        Workflow = 5,
+        Classification = 6,
+        Keyword = 7,
+        Request = 8,
+        Consignment = 9,
+        SavedSearch = 10,
+        UserLabel = 11,
+        FieldDefinition = 12,
+        Origin = 13,
+        Document = 14,
     }
 }

@@ -247,5 +247,6 @@ namespace IXVEVO.GARROLOR.ServiceModel
         WorkflowLockedBy = 3193,
         WorkflowTemplate = 3194,
         WorkflowTemplateIsLocked = 3195,
+        DisplayStrings = 3196,
     }
 }

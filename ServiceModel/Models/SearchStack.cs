@@ -23,7 +23,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class TrimSearchOperator : TrimSearchStackItem
     {
         [DataMember]
-        public TrimSearchOperatorType OperatorType { get; set; }
+        public SDK.TrimSearchOperatorType OperatorType { get; set; }
     }
 
     /// <summary>A search clause: a search method (a clause id, or a field) and its criteria.</summary>

@@ -29,6 +29,17 @@ namespace IXVEVO.GARROLOR.ServiceModel
         [DataMember]
         public string StringValue { get; set; }
 
+        // Values of the referenced object a response may carry.
+
+        [DataMember]
+        public TrimStringProperty Name { get; set; }
+
+        [DataMember]
+        public TrimIcon Icon { get; set; }
+
+        [DataMember]
+        public string ToolTip { get; set; }
+
         /// <summary>User-defined field values of the referenced object, when asked for.</summary>
         [DataMember]
         public FieldDictionary Fields { get; set; }
@@ -49,6 +60,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class RecordRef : TrimMainObjectRef
     {
         public RecordRef() : base(BaseObjectTypes.Record) { }
+
+        [DataMember(Name = "RecordTitle")]
+        public TrimStringProperty Title { get; set; }
 
         [DataMember]
         public string Number { get; set; }
@@ -90,6 +104,12 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class SecurityCaveatRef : TrimMainObjectRef, IRemoveAble
     {
         public SecurityCaveatRef() : base(BaseObjectTypes.SecurityCaveat) { }
+
+        [DataMember(Name = "SecurityCaveatAbbreviation")]
+        public TrimStringProperty Abbreviation { get; set; }
+
+        [DataMember(Name = "SecurityCaveatCaveatNumber")]
+        public TrimProperty<int> CaveatNumber { get; set; }
 
         [DataMember]
         public bool? Remove { get; set; }
@@ -405,10 +425,17 @@ namespace IXVEVO.GARROLOR.ServiceModel
         public SecurityGuideRef() : base(BaseObjectTypes.SecurityGuide) { }
     }
 
+    /// <summary>The security level of a security profile.</summary>
     [DataContract]
     public class SecurityLevelRef : TrimMainObjectRef
     {
         public SecurityLevelRef() : base(BaseObjectTypes.SecurityLevel) { }
+
+        [DataMember(Name = "SecurityLevelAbbreviation")]
+        public TrimStringProperty Abbreviation { get; set; }
+
+        [DataMember(Name = "SecurityLevelLevelNumber")]
+        public TrimProperty<int> LevelNumber { get; set; }
     }
 
     [DataContract]

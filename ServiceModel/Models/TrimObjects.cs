@@ -213,7 +213,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
         [DataMember]
         public StringDisplayType? StringDisplayType { get; set; }
 
-        [DataMember]
+        [DataMember(EmitDefaultValue = false)]
         public bool IncludePropertyDefs { get; set; }
 
         [DataMember]

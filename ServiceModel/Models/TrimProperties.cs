@@ -58,13 +58,15 @@ namespace IXVEVO.GARROLOR.ServiceModel
         /// <summary>Reads the JSON of a request: the object form, or a bare value ("5", "Person", true).</summary>
         public static TrimProperty<T> ParseJson(string text)
         {
-            return read(text, PropertyText.ReadJson(text));
+            var obj = PropertyText.ReadJson(text);
+            return read(obj == null ? PropertyText.JsonString(text) : text, obj);
         }
 
         /// <summary>Reads the JSV of a request (a query string or form value): the object form, or a bare value.</summary>
         public static TrimProperty<T> ParseJsv(string text)
         {
-            return read(text, PropertyText.ReadJsv(text));
+            var obj = PropertyText.ReadJsv(text);
+            return read(obj == null ? PropertyText.JsvString(text) : text, obj);
         }
 
         static TrimProperty<T> read(string text, JsonObject obj)
@@ -139,13 +141,15 @@ namespace IXVEVO.GARROLOR.ServiceModel
         /// <summary>Reads the JSON of a request: the object form, or a bare text.</summary>
         public static TrimStringProperty ParseJson(string text)
         {
-            return read(text, PropertyText.ReadJson(text));
+            var obj = PropertyText.ReadJson(text);
+            return read(obj == null ? PropertyText.JsonString(text) : text, obj);
         }
 
         /// <summary>Reads the JSV of a request (a query string or form value): the object form, or a bare text.</summary>
         public static TrimStringProperty ParseJsv(string text)
         {
-            return read(text, PropertyText.ReadJsv(text));
+            var obj = PropertyText.ReadJsv(text);
+            return read(obj == null ? PropertyText.JsvString(text) : text, obj);
         }
 
         static TrimStringProperty read(string text, JsonObject obj)
@@ -200,13 +204,15 @@ namespace IXVEVO.GARROLOR.ServiceModel
         /// <summary>Reads the JSON of a request: the object form, or a bare date text.</summary>
         public static TrimDateTime ParseJson(string text)
         {
-            return read(text, PropertyText.ReadJson(text));
+            var obj = PropertyText.ReadJson(text);
+            return read(obj == null ? PropertyText.JsonString(text) : text, obj);
         }
 
         /// <summary>Reads the JSV of a request (a query string or form value): the object form, or a bare date text.</summary>
         public static TrimDateTime ParseJsv(string text)
         {
-            return read(text, PropertyText.ReadJsv(text));
+            var obj = PropertyText.ReadJsv(text);
+            return read(obj == null ? PropertyText.JsvString(text) : text, obj);
         }
 
         /// <summary>
@@ -247,6 +253,18 @@ namespace IXVEVO.GARROLOR.ServiceModel
         public static JsonObject ReadJsv(string text)
         {
             return isObject(text) ? JsvReader.GetParseFn(typeof(JsonObject))(text) as JsonObject : null;
+        }
+
+        /// <summary>A bare JSON value as text, with its escapes undone.</summary>
+        public static string JsonString(string text)
+        {
+            return text == null ? null : ("\"" + text + "\"").FromJson<string>();
+        }
+
+        /// <summary>A bare JSV value as text, with its quoting undone.</summary>
+        public static string JsvString(string text)
+        {
+            return text == null ? null : TypeSerializer.DeserializeFromString<string>(text);
         }
 
         static bool isObject(string text)

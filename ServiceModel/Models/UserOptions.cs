@@ -9,13 +9,8 @@ namespace IXVEVO.GARROLOR.ServiceModel
     /// two flags say whether the global setting is read or written instead of the user's own.
     /// </summary>
     [DataContract]
-    public abstract class UserOptionsBase : PropertySet, IUserOptions, IReturn<UserOptionsResponse>
+    public abstract class UserOptionsBase : IUserOptions, IReturn<UserOptionsResponse>
     {
-        [DataMember]
-        public bool LoadFromGlobalSetting { get; set; }
-
-        [DataMember]
-        public bool SaveAsGlobalSetting { get; set; }
     }
 
     [DataContract]

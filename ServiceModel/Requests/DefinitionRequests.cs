@@ -62,6 +62,10 @@ namespace IXVEVO.GARROLOR.ServiceModel
     /// <summary>A change to the property and field definitions the client keeps (see PropertyOrFieldDefFetch.Update).</summary>
     public class PropertyOrFieldDefUpdate
     {
+        public BaseObjectTypes TrimType { get; set; }
+
+        /// <summary>The properties and fields chosen, by Id.</summary>
+        public PropertyOrFieldDefList PropertiesAndFields { get; set; }
     }
 
     /// <summary>The document of a child object of a record (a rendition ...).</summary>

@@ -1,3 +1,4 @@
+using System.Runtime.Serialization;
 using System.Collections.Generic;
 
 namespace IXVEVO.GARROLOR.ServiceModel
@@ -121,11 +122,17 @@ namespace IXVEVO.GARROLOR.ServiceModel
         string q { get; set; }
     }
 
-    /// <summary>A set of user options, kept for the user or as the global setting.</summary>
-    public interface IUserOptions
+    /// <summary>
+    /// A set of user options, kept for the user or as the global setting. A class, since the
+    /// options updater takes it as the PropertySet it updates.
+    /// </summary>
+    [DataContract]
+    public abstract class IUserOptions : PropertySet
     {
-        bool LoadFromGlobalSetting { get; set; }
+        [DataMember]
+        public bool LoadFromGlobalSetting { get; set; }
 
-        bool SaveAsGlobalSetting { get; set; }
+        [DataMember]
+        public bool SaveAsGlobalSetting { get; set; }
     }
 }

@@ -50,8 +50,3 @@ namespace Utils
     internal static class NamespaceDoc { }
 }
 
-namespace IXVEVO.GARROLOR.Framework.Core
-{
-    /// <summary>The framework's core types.</summary>
-    internal static class NamespaceDoc { }
-}

@@ -14,6 +14,7 @@ using IXVEVO.Trim.UserDataLayer.Component;
 using ServiceStack.Web;
 using IXVEVO.GARROLOR.ServiceAPI;
 using IXVEVO.GARROLOR.Web.Configuration;
+using TrimSearchOperatorType = IXVEVO.GARROLOR.SDK.TrimSearchOperatorType;
 
 namespace IXVEVO.GARROLOR.Service.ModelToSDKconvert
 {
@@ -77,7 +78,7 @@ namespace IXVEVO.GARROLOR.Service.ModelToSDKconvert
                 {
                     AsString = trimAclList.get_AsString(enumItem.Value),
                     Caption = enumItem.Caption,
-                    Setting = trimAclList.get_CurrentSetting(enumItem.Value),
+                    Setting = (AccessControlSettings)trimAclList.get_CurrentSetting(enumItem.Value),
                     ReferenceStyle = trimAclList.get_ReferenceStyle(enumItem.Value),
                     AccessLocations = trimAclList.GetAccessLocations(enumItem.Value).Select(sdkLoc => new LocationRef() { Uri = sdkLoc.Uri, SortName = sdkLoc.SortName, FullFormattedName = sdkLoc.FullFormattedName }).ToList()
                 });
@@ -236,7 +237,7 @@ namespace IXVEVO.GARROLOR.Service.ModelToSDKconvert
             var searchClauseDef = new SDK.SearchClauseDef((item as SDK.TrimSearchClause).ClauseId, database);
             if (searchClauseDef.ParameterFormat == SDK.PropertyFormats.Enum)
             {
-                ret.EnumName = searchClauseDef.GetEnumTypeParameter();
+                ret.EnumName = (AllEnumerations)searchClauseDef.GetEnumTypeParameter();
                 ret.EnumItems = ret.EnumName.GetFormEnumItems(database);
             }
             // we work a bit harder on sub query objects and return the trim object if its not a complex type still. we want the string info to display next to the uri

@@ -98,6 +98,10 @@ namespace IXVEVO.GARROLOR.SDK
         /// <summary>The property's value as text (a date's display string, an object's name, an enum's caption ...).</summary>
         public virtual string GetPropertyAsString(PropertyIds id, StringDisplayType displayType, bool includeUnits) =>
             PropertyCatalog.AsString(PropertyCatalog.ValueOf(this, id), Database);
+
+        /// <summary>Takes the service model's StringDisplayType as the SDK's (same names and numbers).</summary>
+        public string GetPropertyAsString(PropertyIds id, System.Enum displayType, bool includeUnits) =>
+            GetPropertyAsString(id, EnumBridge.To<StringDisplayType>(displayType), includeUnits);
     }
 
     internal sealed class TrimObjectLink
@@ -138,6 +142,15 @@ namespace IXVEVO.GARROLOR.SDK
         /// <summary>The stock icon of the object's type.</summary>
         public virtual TrimIcon Icon => TrimIcon.For(TrimType);
 
+        /// <summary>The object's name where NameString shows something else; empty otherwise.</summary>
+        public virtual string NameStringExtra => !string.IsNullOrEmpty(Name) && Name != NameString ? Name : string.Empty;
+
+        /// <summary>The object's uniform resource name: trim:&lt;database id&gt;/&lt;type&gt;/&lt;uri&gt;.</summary>
+        public string URN => "trim:" + Database?.Id + "/" + TrimType + "/" + Uri.Value;
+
+        /// <summary>Whether the current user may use the object for the purpose (see AccessLevels).</summary>
+        public virtual bool IsValidFor(int purpose) => AccessCheck.IsValidFor(this, purpose);
+
         public string ErrorMessage { get; protected internal set; }
 
         public override string ToString() => NameString;
@@ -171,9 +184,16 @@ namespace IXVEVO.GARROLOR.SDK
         /// <summary>Whether other objects may sit below this one (a container's contents, a classification's children ...).</summary>
         public virtual bool PossiblyHasSubordinates => false;
 
+        /// <summary>When the object was last saved (clear until it is).</summary>
+        public TrimDateTime LastUpdatedOn => GetNamed<TrimDateTime>(nameof(LastUpdatedOn)) ?? new TrimDateTime();
+
+        /// <summary>Whether the current user holds the permission on the object (its access controls decide).</summary>
+        public virtual bool HasPermission(GenericPermissions permission) => AccessCheck.HasPermission(this, permission);
+
         /// <summary>Stores the object; a new one gets its Uri here.</summary>
         public virtual void Save()
         {
+            SetNamed(nameof(LastUpdatedOn), new TrimDateTime(DateTime.Now));
             Database.Store.Save(this);
         }
 

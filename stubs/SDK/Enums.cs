@@ -370,6 +370,7 @@ namespace IXVEVO.GARROLOR.SDK
         WorkflowLockedBy = 3193,
         WorkflowTemplate = 3194,
         WorkflowTemplateIsLocked = 3195,
+        DisplayStrings = 3196,
     }
 
     /// <summary>Message ids; named members start above the bare numbers the callers cast.</summary>

@@ -81,6 +81,10 @@ namespace IXVEVO.GARROLOR.SDK
 
         public void SetCurrentAccessControlSettings(int functionId, AccessControlSettings setting) => function(functionId).Setting = setting;
 
+        /// <summary>Takes the service model's AccessControlSettings as the SDK's (same names and numbers).</summary>
+        public void SetCurrentAccessControlSettings(int functionId, System.Enum setting) =>
+            SetCurrentAccessControlSettings(functionId, EnumBridge.To<AccessControlSettings>(setting));
+
         public AccessControlReferenceStyle get_ReferenceStyle(int functionId) => function(functionId).ReferenceStyle;
 
         public void SetReferenceStyle(int functionId, AccessControlReferenceStyle style) => function(functionId).ReferenceStyle = style;
@@ -129,5 +133,43 @@ namespace IXVEVO.GARROLOR.SDK
 
         public override string ToString() =>
             string.Join(", ", new Enum(FunctionEnum).GetItemArray().Select(i => i.Caption + ": " + get_AsString(i.Value)));
+    }
+}
+
+namespace IXVEVO.GARROLOR.SDK
+{
+    /// <summary>Purposes an object can be checked to be valid for (TrimObject.IsValidFor).</summary>
+    public static class AccessLevels
+    {
+        /// <summary>Full access, the document included.</summary>
+        public const int ForFullAccess = 1;
+    }
+
+    /// <summary>How objects answer access questions from their access controls.</summary>
+    internal static class AccessCheck
+    {
+        /// <summary>The access controls that govern the object: its own, or its owner's for a child object.</summary>
+        static TrimAccessControlList aclOf(TrimObject obj)
+        {
+            var holder = obj as ITrimAccessControl ?? (obj as TrimChildObject)?.Owner as ITrimAccessControl;
+            return holder?.AccessControlList;
+        }
+
+        static bool allows(TrimObject obj, RecordFunction recordFunction)
+        {
+            var acl = aclOf(obj);
+            if (acl == null)
+                return true;
+            return acl.FunctionEnum == AllEnumerations.RecordFunction
+                ? acl.GetAccessAllowed((int)recordFunction)
+                : acl.GetAccessAllowed((int)ObjectFunction.View);
+        }
+
+        /// <summary>Full access needs the right to view the document (or, for other objects, to view them).</summary>
+        internal static bool IsValidFor(TrimObject obj, int purpose) =>
+            purpose != AccessLevels.ForFullAccess || allows(obj, RecordFunction.ViewDocument);
+
+        /// <summary>Read and Browse need the right to view the object's properties.</summary>
+        internal static bool HasPermission(TrimMainObject obj, GenericPermissions permission) => allows(obj, RecordFunction.ViewMetadata);
     }
 }

@@ -39,6 +39,9 @@ namespace IXVEVO.GARROLOR.SDK
             Database = database;
         }
 
+        /// <summary>Takes the service model's CommandIds as the SDK's (same names and numbers).</summary>
+        public CommandDef(System.Enum commandId, Database database) : this(EnumBridge.To<CommandIds>(commandId), database) { }
+
         public CommandIds CommandId { get; }
         public Database Database { get; }
         public override MenuItemTypes MenuItemType => MenuItemTypes.CommandDef;

@@ -91,6 +91,13 @@ namespace IXVEVO.GARROLOR.SDK
         public void SetCriteriaFromDateComparison(ComparisonType comparison, TrimDateTime date) =>
             SetCriteriaFromString(date == null ? string.Empty : date.ToString(), comparison);
 
+        /// <summary>Takes the service model's ComparisonType as the SDK's (same names and numbers).</summary>
+        public void SetCriteriaFromDateComparison(System.Enum comparison, TrimDateTime date) =>
+            SetCriteriaFromDateComparison(EnumBridge.To<ComparisonType>(comparison), date);
+
+        public void SetCriteriaFromString(string criteria, System.Enum comparison) =>
+            SetCriteriaFromString(criteria, EnumBridge.To<ComparisonType>(comparison));
+
         public void SetCriteriaFromObject(TrimMainObject trimObject) => SetCriteriaFromUriArray(new[] { trimObject.Uri.Value });
 
         public void SetCriteriaFromSingleUri(long uri) => SetCriteriaFromUriArray(new[] { uri });

@@ -115,6 +115,10 @@ namespace IXVEVO.GARROLOR.SDK
 
         public void SetDefaultRecordSort(TrayType trayType, string sort) => SetOption("RecordSort:" + trayType, sort);
         public string GetDefaultRecordSort(TrayType trayType) => GetOption<string>("RecordSort:" + trayType);
+
+        /// <summary>Take the service model's TrayType as the SDK's (same names and numbers).</summary>
+        public void SetDefaultRecordFilters(System.Enum trayType, string filter) => SetDefaultRecordFilters(EnumBridge.To<TrayType>(trayType), filter);
+        public void SetDefaultRecordSort(System.Enum trayType, string sort) => SetDefaultRecordSort(EnumBridge.To<TrayType>(trayType), sort);
     }
 
     /// <summary>The menu entries the web client's command bar shows, per object type.</summary>

@@ -516,7 +516,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                 // Cached options are cleared before the update, so later reads reload from the
                 // database.
                 _userOptions.Clear();
-                return _databaseManager.UpdateUserOptions(userOptions as IUserOptions , userOptionsSetId) as UserOptionsResponse;
+                return _databaseManager.UpdateUserOptions(userOptions as IUserOptions , (SDK.UserOptionSetIds)userOptionsSetId) as UserOptionsResponse;
             }
         }
 
