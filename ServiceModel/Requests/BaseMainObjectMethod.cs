@@ -14,6 +14,15 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         SDK.TrimObject _mainObject;
 
+        /// <summary>The object type an action is for is the first part of its route, as in "/Record/{Id}/Checkout".</summary>
+        public BaseMainObjectMethod()
+        {
+            var route = GetType().GetCustomAttributes(typeof(ServiceStack.RouteAttribute), true).Cast<ServiceStack.RouteAttribute>().FirstOrDefault();
+            BaseObjectTypes trimType;
+            if (route != null && Enum.TryParse(route.Path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries).First(), out trimType))
+                TrimType = trimType;
+        }
+
         public BaseObjectTypes TrimType { get; set; }
 
         public string Id { get; set; }

@@ -259,6 +259,13 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             // shares this one object.
             container.Register<IXVEVO.GARROLOR.Service.Interfaces.IServiceDefaultsFactory>(new ServiceDefaultsFactory());
 
+            // Each request gets its own connection, stored where MethodServiceBase.Database reads
+            // it, and disposed when the request ends. The host gives no authenticated user here, so
+            // the pool's anonymous entry is used.
+            container.Register<IXVEVO.GARROLOR.Service.Interfaces.ITrimDatabaseFactory>(new TrimDatabaseFactory());
+            GlobalRequestFilters.Add((req, res, dto) => ServiceStack.RequestContext.Instance.Items["__trimDatabase"] =
+                container.Resolve<IXVEVO.GARROLOR.Service.Interfaces.ITrimDatabaseFactory>().Connect(null, req.GmtParameter(), req.RemoteIp));
+            OnEndRequestCallbacks.Add(req => (ServiceStack.RequestContext.Instance.Items["__trimDatabase"] as System.IDisposable)?.Dispose());
         }
 
         /// <summary>
