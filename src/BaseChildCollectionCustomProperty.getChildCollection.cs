@@ -11,6 +11,8 @@ namespace IXVEVO.GARROLOR.Service
         protected List<T> getChildCollection<T>(SDK.TrimObject tmo, SDK.Database database, ServiceModel.IMainObjectRequest request) where T : ServiceModel.TrimObject
         {
             var childRequest = request.makeChildRequest(ChildType);
+            // The model class is T (e.g. RecordKeyword for a record's Keyword list).
+            childRequest.TrimType = ((ServiceModel.TrimObject)System.Activator.CreateInstance(typeof(T))).TrimType;
             var converter = new PropertyConverter(database);
             var results = new List<T>();
             foreach (SDK.TrimChildObject child in (tmo as SDK.TrimMainObject).GetChildObjectList((SDK.BaseObjectTypes)ChildType))

@@ -27,8 +27,7 @@ namespace IXVEVO.GARROLOR.Service
         private const string FILE_NAME_DEFAULT = "default.html";
         private const string RESOURCE_PATH = "resource";
 
-        [DllImport("kernel32.dll", EntryPoint = "GetCurrentThreadId")]
-        private static extern uint GetCurrentThreadId();
+        private static int GetCurrentThreadId() { return System.Threading.Thread.CurrentThread.ManagedThreadId; }
 
         public DocumentBuilder(Database database, IPaths serverPaths)
         {

@@ -21,7 +21,16 @@ namespace IXVEVO.GARROLOR.Service
                 return null;
 
             mainObject.Save();
-            return MakeGenericMainObjectResponse.MakeResponse(mainObject, new PropertyConverter(this.Database), request as IMainObjectRequest);
+            // An action run by an update (ActionsToCall) passes no request filter, so its
+            // Properties may still be unset.
+            (request as IMainObjectRequest)?.InitProperties();
+            var response = MakeGenericMainObjectResponse.MakeResponse(mainObject, new PropertyConverter(this.Database), request as IMainObjectRequest);
+            // The request goes back on its object's property for it, so what the action sets on the
+            // request afterwards (a close or reopen log) comes back too.
+            var results = (response as ITrimMainObjectSearchResponse)?.GetSimpleResults();
+            if (results != null && results.Count > 0)
+                (request as BaseMainObjectMethod)?.UpdateResponseProperty(results[0] as ServiceModel.TrimObject);
+            return response;
         }
     }
 }

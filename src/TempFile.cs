@@ -80,6 +80,8 @@ namespace IXVEVO.GARROLOR.Service
         {
             if (_fileUpload)
             {
+                // Backslashes are read as this platform's separator, so the checks below see the folders.
+                file = file.Replace('\\', System.IO.Path.DirectorySeparatorChar);
                 if (Directory.Exists(basePath))
                 {
                     if (file.StartsWith(USER_FOLDER + System.IO.Path.DirectorySeparatorChar)
@@ -91,7 +93,7 @@ namespace IXVEVO.GARROLOR.Service
                     if (!System.IO.Path.IsPathRooted(file))
                     {
                         // e.g. "42\scan.tif" passes only for the user with uri 42.
-                        string[] split = file.Split('\\');
+                        string[] split = file.Split(System.IO.Path.DirectorySeparatorChar);
                         long folder = 0;
                         if (long.TryParse(split[0], out folder) && folder != _forUser.Uri)
                         {

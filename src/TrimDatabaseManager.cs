@@ -437,9 +437,9 @@ namespace IXVEVO.GARROLOR.Service
         }
 
         /// <summary>
-        /// The cache is filled lazily without a lock, and Dictionary.Add throws on a duplicate
-        /// display name. It is keyed by DisplayName because the database time zone string is
-        /// matched against display names.
+        /// The cache is filled lazily without a lock; a duplicate display name (Mono gives
+        /// abbreviations) keeps the last zone. It is keyed by DisplayName because the database
+        /// time zone string is matched against display names.
         /// </summary>
         static Dictionary<string, System.TimeZoneInfo> timeZonesByName; //cache, this is a very expensive operation
         private System.TimeZoneInfo getTimeZoneInfo()
@@ -449,7 +449,7 @@ namespace IXVEVO.GARROLOR.Service
                 timeZonesByName = new Dictionary<string, System.TimeZoneInfo>();
                 foreach (System.TimeZoneInfo tz in System.TimeZoneInfo.GetSystemTimeZones())
                 {
-                    timeZonesByName.Add(tz.DisplayName, tz);
+                    timeZonesByName[tz.DisplayName] = tz;
                 } 
             }
 
@@ -1266,9 +1266,9 @@ namespace IXVEVO.GARROLOR.Service
                     };
                 }
 
-                // The stream is left at the end after Save. HttpResult is handed the stream as it
-                // is.
+                // The stream is rewound after Save, so HttpResult serves the image from its start.
                 thumb.Save(ms, System.Drawing.Imaging.ImageFormat.Png);
+                ms.Position = 0;
                 return new ServiceStack.HttpResult(ms, MimeTypes.ImagePng);
             }
             else

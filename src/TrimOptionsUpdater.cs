@@ -649,7 +649,7 @@ namespace IXVEVO.GARROLOR.Service
             // do we need to throw the exception.
             if (error.Bad)
             {
-                throw new SDK.TrimParserException(error.Message);
+                throw new TrimParserException(error.Message);
 
             }
 

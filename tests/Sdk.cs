@@ -22,5 +22,16 @@ namespace IXVEVO.GARROLOR.Service.Tests
             record.Save();
             return record;
         }
+
+        /// <summary>Saves the object and gives it back.</summary>
+        public static T Saved<T>(T obj) where T : SDK.TrimMainObject
+        {
+            obj.Save();
+            return obj;
+        }
+
+        /// <summary>The object as the store now holds it, read through a fresh connection.</summary>
+        public static T Stored<T>(T obj) where T : SDK.TrimMainObject =>
+            (T)Connect().FindTrimObjectByUri(obj.TrimType, obj.Uri);
     }
 }

@@ -184,7 +184,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
         public string FromFileName { get; set; }
 
         [DataMember(Name = "TypeOfRendition")]
-        public TrimProperty<SDK.RenditionType> TypeOfRendition { get; set; }
+        public TrimProperty<RenditionType> TypeOfRendition { get; set; }
 
         [DataMember(Name = "Description")]
         public TrimStringProperty Description { get; set; }

@@ -468,6 +468,13 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Record() : base(BaseObjectTypes.Record) { }
 
+        /// <summary>Close and reopen run with an update, and come back with their log.</summary>
+        [DataMember, MainActionRoute]
+        public CloseRecord CloseRecord { get; set; }
+
+        [DataMember, MainActionRoute]
+        public ReopenRecord ReopenRecord { get; set; }
+
         [DataMember(Name = "RecordTitle")]
         public TrimStringProperty Title { get; set; }
 

@@ -188,7 +188,6 @@ namespace IXVEVO.GARROLOR.ServiceModel
         RecordDocumentSize = 3134,
         RecordDueForReturnOn = 3135,
         RecordExtension = 3136,
-        RecordExternalShareUrl = 3137,
         RecordHomeLocation = 3138,
         RecordHomeSpace = 3139,
         RecordIsCheckedOut = 3140,

@@ -71,7 +71,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
         public virtual BaseObjectTypes TrimType { get; set; }
 
         /// <summary>0 for an object to be made.</summary>
-        [DataMember]
+        [DataMember(Name = "Uri")]
         public long Uri { get; set; }
 
         /// <summary>User-defined field values, by field name.</summary>

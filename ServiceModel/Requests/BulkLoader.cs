@@ -10,6 +10,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
     }
 
     /// <summary>A bulk load of records and locations through an origin, as one run of that origin.</summary>
+    [Route("/BulkLoader", "GET,POST")]
     public class BulkLoader : BulkLoaderSimple, IReturn<BulkLoaderResponse>
     {
         /// <summary>The origin the run belongs to.</summary>

@@ -83,8 +83,14 @@ namespace IXVEVO.GARROLOR.ServiceModel
     }
 
     /// <summary>A search whose results are streamed page by page.</summary>
+    [ServiceStack.Route("/{TrimType}/Stream", "GET")]
     public class TrimStreamSearch : IBaseMainObjectRequest
     {
+        public TrimStreamSearch()
+        {
+            Properties = new List<string>();
+        }
+
         /// <summary>Names the stream, so later pages come from the same search.</summary>
         public string Id { get; set; }
 

@@ -27,8 +27,14 @@ namespace IXVEVO.GARROLOR.SDK
     /// <summary>The SDK's paths and versions.</summary>
     public class TrimApplication : TrimApplicationBase
     {
-        /// <summary>The folder the web server keeps work files in (a folder under the temp folder unless set).</summary>
-        public static string WebServerWorkPath { get; set; } = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "IXVEVO.GARROLOR", "work");
+        /// <summary>The folder the web server keeps work files in (a folder under the temp folder unless set); it exists once asked for, as a server's does.</summary>
+        public static string WebServerWorkPath
+        {
+            get { System.IO.Directory.CreateDirectory(s_workPath); return s_workPath; }
+            set { s_workPath = value; }
+        }
+
+        static string s_workPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "IXVEVO.GARROLOR", "work");
 
         /// <summary>The folder the SDK runs from.</summary>
         public static string BinaryPath => System.AppDomain.CurrentDomain.BaseDirectory;

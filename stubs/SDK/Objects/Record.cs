@@ -194,7 +194,7 @@ namespace IXVEVO.GARROLOR.SDK
         /// <summary>Clear while the record is open.</summary>
         public TrimDateTime DateClosed => Get<TrimDateTime>(PropertyIds.RecordDateClosed) ?? new TrimDateTime();
 
-        public string ExternalShareUrl => Get<string>(PropertyIds.RecordExternalShareUrl);
+        public string ExternalShareUrl => GetNamed<string>(nameof(ExternalShareUrl));
 
         public string Authors => string.Join("; ", ChildLocations.OfType<RecordLocation>()
             .Where(l => l.TypeOfContact == ContactType.Author).Select(l => l.NameString));
@@ -284,7 +284,7 @@ namespace IXVEVO.GARROLOR.SDK
         public void NotifyExternallyShared(ShareDetails shareDetails)
         {
             ObjectSupport.Require(shareDetails, "The share details");
-            Set(PropertyIds.RecordExternalShareUrl, shareDetails.Url);
+            SetNamed(nameof(ExternalShareUrl), shareDetails.Url);
             SetNamed("SharedWith", shareDetails.SharedWith);
             pending(History.New(this, "Shared externally" + (string.IsNullOrEmpty(shareDetails.SharedWith) ? "" : " with " + shareDetails.SharedWith)));
         }
@@ -437,9 +437,10 @@ namespace IXVEVO.GARROLOR.SDK
             return ErrorMessage == null || options.ContinueOnError;
         }
 
+        /// <summary>The log named in the options is made even when it has no lines (errors only, none found).</summary>
         static void writeLog(string path, List<string> lines)
         {
-            if (!string.IsNullOrEmpty(path) && lines.Count > 0)
+            if (!string.IsNullOrEmpty(path))
                 File.AppendAllLines(path, lines);
         }
 

@@ -149,6 +149,10 @@ namespace IXVEVO.GARROLOR.SDK
                 Extension = Path.GetExtension(fromFileName).TrimStart('.'),
                 DateModified = ObjectSupport.Now(),
             });
+
+        /// <summary>The same, with the rendition type given as the service model's copy of the enum.</summary>
+        public RecordRendition NewRendition(string fromFileName, System.Enum renditionType, string description) =>
+            NewRendition(fromFileName, EnumBridge.To<RenditionType>(renditionType), description);
     }
 
     /// <summary>A location linked to a record (a contact, an author).</summary>

@@ -1,0 +1,115 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using IXVEVO.GARROLOR.Service.Utils;
+using IXVEVO.GARROLOR.ServiceModel;
+using Xunit;
+using SDK = IXVEVO.GARROLOR.SDK;
+
+namespace IXVEVO.GARROLOR.Service.Tests
+{
+    public class DocumentAndBulkLoaderTests
+    {
+        /// <summary>A stored record with a text document checked in the way TrimSDKData's Post does.</summary>
+        static SDK.Record RecordWithText(string text)
+        {
+            var record = Sdk.NewRecord("Notes");
+            var path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".txt");
+            File.WriteAllText(path, text);
+            record.DoCheckin(path, new ServiceModel.Record { CheckinAs = "notes.txt" }, null, null);
+            record.Save();
+            return (SDK.Record)Sdk.Connect().FindTrimObjectByUri(SDK.BaseObjectTypes.Record, record.Uri);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task AFileCheckedInOnARecordIsDownloadedBack()
+        {
+            var record = RecordWithText("quarterly figures");
+
+            using (var writer = TrimDocumentStream.GetWriter(new ElectronicDocument(record), Disposition.attachment, false, null, false))
+            {
+                var body = new MemoryStream();
+                await writer.WriteToAsync(body);
+                Assert.Equal("quarterly figures", Encoding.UTF8.GetString(body.ToArray()));
+                Assert.Equal("attachment; filename=\"notes.txt\"", writer.Options["Content-Disposition"]);
+            }
+        }
+
+        [Fact]
+        public void TheHtmlPreviewOfATextDocumentHoldsItsText()
+        {
+            var record = RecordWithText("first line");
+            var builder = new DocumentBuilder(record.Database, new CachePath(Path.GetTempPath(), AppDomain.CurrentDomain.BaseDirectory));
+
+            var archive = builder.GetHtmlArchive(new ElectronicDocument(record)).FileInfo.FullName;
+
+            var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            System.IO.Compression.ZipFile.ExtractToDirectory(archive, folder);
+            Assert.Contains("first line", File.ReadAllText(Path.Combine(folder, "default.html")));
+            var reply = TestHost.Send("POST", "/Record/" + record.Uri + "/AddToRecycleBin?properties=HasValidHtml", "{}");
+            Assert.Contains("\"HasValidHtml\":{\"Value\":true}", reply.Body);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task ARecordWithoutAThumbnailGetsThePlaceholderImage()
+        {
+            var record = RecordWithText("no picture here");
+
+            var thumbnail = new TrimDatabaseManager(record.Database).GetThumbnail(record);
+
+            Assert.Equal("image/png", thumbnail.ContentType);
+            var png = new MemoryStream();
+            await thumbnail.WriteToAsync(png);
+            using (var image = new Bitmap(new MemoryStream(png.ToArray())))
+                Assert.Equal(256, image.Width);
+        }
+
+        [Fact]
+        public void AnUploadPathIsRefusedInAnotherUsersFolder()
+        {
+            var user = new SDK.Location(Sdk.Connect(), SDK.LocationType.Person);
+            user.Save();
+            var other = (user.Uri + 1).ToString();
+            var basePath = Path.GetTempPath();
+
+            Assert.EndsWith("scan.tif", new TempFile(@"ForUser\" + user.Uri + @"\scan.tif", false, basePath, user).Path);
+            Assert.Throws<ApplicationException>(() => new TempFile(@"ForUser\" + other + @"\scan.tif", false, basePath, user).Path);
+            Assert.Throws<ApplicationException>(() => new TempFile(other + @"\scan.tif", false, basePath, user).Path);
+        }
+
+        [Fact]
+        public void ABulkLoadStoresTwoLocationsAndTwoRecordsAndAnswersTheRun()
+        {
+            var origin = new SDK.Origin(Sdk.Connect(), SDK.OriginType.BulkLoader) { Name = "Import" };
+            origin.Save();
+            var recordType = Sdk.NewRecord("type holder").RecordType;
+            var record = "{\"RecordRecordType\":{\"Uri\":" + recordType.Uri + "},\"RecordTitle\":{\"Value\":\"Loaded ";
+
+            var reply = TestHost.Send("POST", "/BulkLoader", "{\"Origin\":{\"Uri\":" + origin.Uri + "},"
+                + "\"LocationsToImport\":[{\"LocationType\":{\"Value\":\"Organization\"}},{\"LocationType\":{\"Value\":\"Position\"}}],"
+                + "\"RecordsToImport\":[" + record + "one\"}}," + record + "two\"}}]}");
+
+            Assert.True(reply.Status == 200, reply.ToString());
+            var history = reply.As<BulkLoaderResponse>().History;
+            Assert.Equal(2L, history.RecordsCreated.Value);
+            Assert.Equal(2L, history.LocationsCreated.Value);
+            var search = new SDK.TrimMainObjectSearch(Sdk.Connect(), SDK.BaseObjectTypes.Record);
+            search.SelectAll();
+            var titles = search.Cast<SDK.Record>().Select(r => r.Title).ToList();
+            Assert.Contains("Loaded one", titles);
+            Assert.Contains("Loaded two", titles);
+            Assert.False(TestHost.Send("GET", "/BulkLoader?historyUri=" + history.Uri).As<BooleanWithReason>().Value);
+        }
+
+        [Fact]
+        public void ABulkLoadWithoutAnOriginIsABadRequest()
+        {
+            var reply = TestHost.Send("POST", "/BulkLoader", "{\"RecordsToImport\":[{\"RecordTitle\":{\"Value\":\"x\"}}]}");
+
+            Assert.Equal(400, reply.Status);
+            Assert.Contains("Origin not sent.", reply.Body);
+        }
+    }
+}

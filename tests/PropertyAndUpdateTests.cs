@@ -1,0 +1,133 @@
+using System.Collections.Generic;
+using System.Linq;
+using IXVEVO.GARROLOR.ServiceModel;
+using IXVEVO.GARROLOR.Web.Configuration;
+using ServiceStack;
+using Xunit;
+using Record = IXVEVO.GARROLOR.ServiceModel.Record;
+using SDK = IXVEVO.GARROLOR.SDK;
+
+namespace IXVEVO.GARROLOR.Service.Tests
+{
+    public class PropertyAndUpdateTests
+    {
+        /// <summary>
+        /// A posted model saved the way TrimSDKData.Post saves it: a TrimObjectUpdater over the
+        /// request's database, which is also the one its nested actions run on.
+        /// </summary>
+        static TrimMainObjectSearchResponse<T> Update<T>(T request, params string[] properties) where T : TrimMainObject
+        {
+            var host = TestHost.Instance;
+            var db = Sdk.Connect();
+            var search = new TrimMainObjectSearch { TrimType = request.TrimType, Properties = properties.ToList() };
+            var updater = new TrimObjectUpdater<T>(new TrimDatabaseManager(db), search, new ServiceDefaults { Searching = new WebClientSearching() });
+            RequestContext.Instance.Items["__trimDatabase"] = new TrimDatabase(db);
+            try { return updater.update(request); }
+            finally { RequestContext.Instance.Items.Remove("__trimDatabase"); }
+        }
+
+        [Fact]
+        public void AResponseCarriesTheChosenPropertiesWithCustomOnes()
+        {
+            var record = Sdk.NewRecord("Agenda");
+
+            var reply = TestHost.Send("POST", "/Record/" + record.Uri + "/AddToRecycleBin?properties=RecordTitle,Icon,URN", "{}");
+
+            Assert.Equal(200, reply.Status);
+            var result = reply.As<RecordsResponse>().Results.Single();
+            Assert.Equal("Agenda", result.Title.Value);
+            Assert.Equal(SDK.TrimIcons.Record, result.Icon.Id);
+            Assert.Equal("trim:1/Record/" + record.Uri, result.URN);
+            Assert.Null(result.NameString);
+        }
+
+        [Fact]
+        public void AChildCollectionAnswersInItsOwnModelWhenItsListTypeDiffers()
+        {
+            var record = Sdk.NewRecord("Levy");
+            var db = Sdk.Connect();
+            var north = new SDK.Jurisdiction(db) { Name = "North" };
+            north.Save();
+            var stored = (SDK.Record)db.FindTrimObjectByUri(SDK.BaseObjectTypes.Record, record.Uri);
+            stored.ChildJurisdictions.New(north);
+            stored.Save();
+
+            var reply = TestHost.Send("POST", "/Record/" + record.Uri + "/AddToRecycleBin?properties=ChildJurisdictions&descendantProperties=JurisdictionRecord", "{}");
+
+            Assert.Equal(200, reply.Status);
+            var child = reply.As<RecordsResponse>().Results.Single().ChildJurisdictions.Single();
+            Assert.Equal((long)north.Uri, child.Jurisdiction.Uri);
+        }
+
+        [Fact]
+        public void AChildCollectionEntryIsAddedAndRemoved()
+        {
+            var db = Sdk.Connect();
+            var north = new SDK.Jurisdiction(db) { Name = "North" };
+            north.Save();
+            var south = new SDK.Jurisdiction(db) { Name = "South" };
+            south.Save();
+
+            var added = Update(new Jurisdiction { Uri = north.Uri, ChildMembers = new List<JurisdictionMember> {
+                new JurisdictionMember { Jurisdiction = new JurisdictionRef { Uri = south.Uri } } } }, "ChildMembers");
+            var member = added.Results.Single().ChildMembers.Single();
+            Assert.Equal((long)south.Uri, member.Jurisdiction.Uri);
+
+            var removed = Update(new Jurisdiction { Uri = north.Uri, ChildMembers = new List<JurisdictionMember> {
+                new JurisdictionMember { Uri = member.Uri, Delete = true } } }, "ChildMembers");
+            Assert.Empty(removed.Results.Single().ChildMembers);
+            Assert.Empty(((SDK.Jurisdiction)Sdk.Connect().FindTrimObjectByUri(SDK.BaseObjectTypes.Jurisdiction, north.Uri)).ChildMembers);
+        }
+
+        [Fact]
+        public void ANewRecordIsMadeWithAFieldValueAndANestedAction()
+        {
+            var recordType = Sdk.NewRecord("Seed").RecordType;
+            var db = Sdk.Connect();
+            var shelf = new SDK.FieldDefinition(db) { Name = "Shelf", Format = SDK.UserFieldFormats.String };
+            shelf.SetIsUsedFor(SDK.BaseObjectTypes.Record);
+            shelf.Save();
+
+            var response = Update(new Record
+            {
+                Title = new TrimStringProperty("Budget"),
+                RecordType = new RecordTypeRef { Uri = recordType.Uri },
+                Fields = new FieldDictionary { { "Shelf", new TrimStringProperty { Value = "B4" } } },
+                ActionsToCall = new List<IMainObjectActionRequest> { new AddToRecycleBin { Reason = "draft" } },
+            }, "RecordTitle");
+
+            var result = response.Results.Single();
+            Assert.Equal("Budget", result.Title.Value);
+            Assert.Equal("B4", result.Fields["Shelf"].StringValue);
+            var stored = (SDK.Record)Sdk.Connect().FindTrimObjectByUri(SDK.BaseObjectTypes.Record, result.Uri);
+            Assert.Equal("Budget", stored.Title);
+            Assert.True(stored.IsInRecycleBin);
+            Assert.Equal("draft", stored.RecycleBinReason);
+        }
+
+        [Fact]
+        public void ADataEntryFormIsBuiltForARecordType()
+        {
+            var recordType = Sdk.NewRecord("Seed").RecordType;
+            var db = Sdk.Connect();
+            var room = new SDK.FieldDefinition(db) { Name = "Room", Format = SDK.UserFieldFormats.String };
+            room.Save();
+            recordType.SetUserFieldUsage(room, true);
+            recordType.Save();
+
+            var reply = TestHost.Send("POST", "/RecordType/" + recordType.Uri + "/Refresh?properties=DataEntryFormDefinition", "{}");
+
+            Assert.Equal(200, reply.Status);
+            var items = reply.As<RecordTypesResponse>().Results.Single().DataEntryFormDefinition.Pages.SelectMany(p => p.PageItems).ToList();
+            Assert.Contains(items.OfType<PageItemProperty>(), i => i.Name == "RecordTitle");
+            Assert.Contains(items.OfType<PageItemField>(), i => i.Name == "Room" && i.Uri == room.Uri);
+        }
+
+        [Fact]
+        public void MakingAnObjectWhoseConstructorRefusesCreationFails()
+        {
+            var error = Assert.Throws<CreationNotSupportedException>(() => Update(new ActionDef()));
+            Assert.Contains("Action", error.Message);
+        }
+    }
+}
