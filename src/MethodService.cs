@@ -106,16 +106,16 @@ namespace IXVEVO.GARROLOR.Service
                 // specific object can be added on top of either.
                 if (request.IsUsedForObjectType != 0)
                 {
-                    fieldDef.SetIsUsedFor((SDK.BaseObjectTypes)request.IsUsedForObjectType);
+                    fieldDef.SetIsUsedFor((SDK.BaseObjectTypes)request.IsUsedForObjectType, turnUsageOn);
                 }
                 else if (request.IsUsedForLocationType != 0)
                 {
-                    fieldDef.SetIsUsedForLocation(request.IsUsedForLocationType);
+                    fieldDef.SetIsUsedForLocation(request.IsUsedForLocationType, turnUsageOn);
                 }
 
                 if (request.IsUsedForObject != null)
                 {
-                    fieldDef.SetIsUsedFor(request.IsUsedForObject.FindTrimObject(db));
+                    fieldDef.SetIsUsedFor(request.IsUsedForObject.FindTrimObject(db), turnUsageOn);
                 }                
             }
         }

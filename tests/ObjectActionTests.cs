@@ -180,8 +180,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Post(recordType, "RemoveUsesField", useField);
             Assert.False(Sdk.Stored(field).IsUsedForAny(SDK.BaseObjectTypes.Record));
             Assert.True(Post(field, "SetIsUsedFor", "{\"IsUsedForObjectType\":\"Location\"}").IsUsedForAny(SDK.BaseObjectTypes.Location));
-            // The first commit's IsUsedFor never reads its turnUsageOn flag: RemoveIsUsedFor sets the usage too.
-            Assert.True(Post(field, "RemoveIsUsedFor", "{\"IsUsedForObjectType\":\"Location\"}").IsUsedForAny(SDK.BaseObjectTypes.Location));
+            Assert.False(Post(field, "RemoveIsUsedFor", "{\"IsUsedForObjectType\":\"Location\"}").IsUsedForAny(SDK.BaseObjectTypes.Location));
             Assert.False(Post(field, "SetValidLocationType", "{\"locType\":\"Position\",\"includeThisType\":false}").IsLocationTypeValid(SDK.LocationType.Position));
 
             Assert.True(Post(recordType, "EnableAllActiveAuditEvents").IsActiveAuditEventEnabled(SDK.Events.RecordViewed));

@@ -68,23 +68,21 @@ namespace IXVEVO.GARROLOR.SDK
 
         static string key(TrimObject obj) => obj.TrimType + ":" + obj.Uri.Value;
 
-        public void SetIsUsedFor(BaseObjectTypes trimType)
+        public void SetIsUsedFor(BaseObjectTypes trimType, bool isUsedFor = true)
         {
-            if (!usedForTypes.Contains(trimType))
-                SetNamed(nameof(usedForTypes), usedForTypes.Concat(new[] { trimType }).ToArray());
+            SetNamed(nameof(usedForTypes), usedForTypes.Where(t => t != trimType).Concat(isUsedFor ? new[] { trimType } : new BaseObjectTypes[0]).ToArray());
         }
 
         /// <summary>Uses the field for one object (e.g. one record type, whose records then carry it).</summary>
-        public void SetIsUsedFor(TrimMainObject trimObject)
+        public void SetIsUsedFor(TrimMainObject trimObject, bool isUsedFor = true)
         {
-            if (trimObject != null && !usedForObjects.Contains(key(trimObject)))
-                SetNamed(nameof(usedForObjects), usedForObjects.Concat(new[] { key(trimObject) }).ToArray());
+            if (trimObject != null)
+                SetNamed(nameof(usedForObjects), usedForObjects.Where(k => k != key(trimObject)).Concat(isUsedFor ? new[] { key(trimObject) } : new string[0]).ToArray());
         }
 
-        public void SetIsUsedForLocation(LocationType locationType)
+        public void SetIsUsedForLocation(LocationType locationType, bool isUsedFor = true)
         {
-            if (!usedForLocationTypes.Contains(locationType))
-                SetNamed(nameof(usedForLocationTypes), usedForLocationTypes.Concat(new[] { locationType }).ToArray());
+            SetNamed(nameof(usedForLocationTypes), usedForLocationTypes.Where(t => !t.Equals(locationType)).Concat(isUsedFor ? new[] { locationType } : new LocationType[0]).ToArray());
         }
 
         /// <summary>Which location types an Object field referring to locations accepts (all, unless some are excluded).</summary>
