@@ -102,8 +102,8 @@ namespace IXVEVO.GARROLOR.SDK
             usedForTypes.Contains(trimType)
             || usedForObjects.Any(k => k.StartsWith(trimType + ":", StringComparison.Ordinal))
             || (trimType == BaseObjectTypes.Location && usedForLocationTypes.Length > 0)
-            || (trimType == BaseObjectTypes.Record && Database != null
-                && Database.Store.All(BaseObjectTypes.RecordType, Database).Cast<RecordType>().Any(rt => rt.UsedFields.Contains(Uri.Value)));
+            || (trimType == BaseObjectTypes.Record && (usedForObjects.Any(k => k.StartsWith(BaseObjectTypes.RecordType + ":", StringComparison.Ordinal))
+                || Database != null && Database.Store.All(BaseObjectTypes.RecordType, Database).Cast<RecordType>().Any(rt => rt.UsedFields.Contains(Uri.Value))));
 
         /// <summary>A field can be searched by for the types it is used for.</summary>
         public bool CanSearch(BaseObjectTypes trimType, bool includeNonSearchable) => IsUsedForAny(trimType);
