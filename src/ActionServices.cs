@@ -380,8 +380,9 @@ namespace IXVEVO.GARROLOR.Service
             return doPost<SDK.Record>(request, (record) =>
             {
                 // Enhanced request management wins over advanced-security download when both are
-                // on.
-                if (Database.IsProductFeatureActivated(ProductFeatures.EnhancedRequestManagement))
+                // on; with neither on, the request is made from the body as well.
+                if (Database.IsProductFeatureActivated(ProductFeatures.EnhancedRequestManagement)
+                    || !Database.IsProductFeatureActivated(ProductFeatures.DownloadDocumentUnderAdvancedSecurity))
                 {
                     RequestPriority priority = request.Priority;
 
@@ -448,22 +449,12 @@ namespace IXVEVO.GARROLOR.Service
                     }
                     req.Save();
                 }
-                else if (Database.IsProductFeatureActivated(ProductFeatures.DownloadDocumentUnderAdvancedSecurity))
+                else
                 {
                     // Under advanced security every request is a high-priority record request and
                     // the request body's type, notes and date are not used.
                     RequestPriority priority = RequestPriority.High;
                     var req = new Request(SDK.RequestTypes.RequestRecord, record, priority);
-                    if (request.Requestor != null)
-                    {
-                        req.Requestor = request.Requestor.FindTrimObject (Database) as Location;
-                    }
-                    req.Save();
-                }
-                else
-                {
-                    // With neither feature on, a request is saved with only its requestor set.
-                    var req = new Request(Database, 0);
                     if (request.Requestor != null)
                     {
                         req.Requestor = request.Requestor.FindTrimObject (Database) as Location;

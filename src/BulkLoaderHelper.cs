@@ -130,6 +130,11 @@ namespace IXVEVO.GARROLOR.Service
                     // of being wrapped in the generic error below.
                     throw;
                 }
+                catch (WebException ex) when (ex.GetStatus() != null)
+                {
+                    // An error answer of the background service keeps its status and message.
+                    throw new HttpError(ex.GetStatus().Value, JsonObject.Parse(ex.GetResponseBody()).Get<ResponseStatus>("ResponseStatus").Message);
+                }
                 catch (Exception ex)
                 {
                     throw new HttpError(string.Format("Unable to connect to the bulk loader service. {0}", ex.Message));
@@ -161,6 +166,7 @@ namespace IXVEVO.GARROLOR.Service
             IXVEVO.GARROLOR.ServiceModel.BulkLoader request = requestFromStream<IXVEVO.GARROLOR.ServiceModel.BulkLoader>(requestStream);
 
             var historyUri = 0l;
+            string startError = null;
             int recCount = 0;
             int locCount = 0;
             if (request.RecordsToImport != null)
@@ -177,16 +183,22 @@ namespace IXVEVO.GARROLOR.Service
                     var loader = new BulkLoaderHelper(dbman, serviceDefaults);
                     if (loader.initialiseLoader(request))
                     {
-                        historyUri = loader.startRun(request);
+                        var uri = loader.startRun(request);
+                        // The run is in progress before the caller can see its uri.
+                        lock (_locker) _historyUris.Add(uri);
+                        historyUri = uri;
                         loader.doRun(request, historyUri);
                         _log.InfoFormat("Completed import of {0} records and {1} locations", recCount, locCount);
                     }
+                    else
+                        startError = loader._errorMessage;
                 }
                 catch (HttpError)
                 {
                 }
                 catch (Exception ex)
                 {
+                    startError = ex.Message;
                     _log.Error(ex.Message, ex);
                 }
                 finally 
@@ -195,23 +207,18 @@ namespace IXVEVO.GARROLOR.Service
 				}
             });
 
-            // This spins until the worker sets historyUri in its closure. If initialiseLoader
-            // fails, or startRun throws, historyUri stays 0 and the loop never ends while holding
-            // _locker, which also blocks IsProcessing.
-            lock (_locker)
+            // This spins until the worker sets historyUri in its closure, or fails to start the
+            // run, whose message then answers the request as the foreground run does.
+            while (historyUri == 0 && startError == null)
             {
-                while (historyUri == 0)
-                {
-                    Thread.Sleep(100);
-                }
-                // The uri is added only after startRun returns, so a fast run may finish and
-                // remove it first, leaving a stale entry here.
-                _historyUris.Add(historyUri);
-                
-                // The response is built with the caller's database manager, and shows the history
-                // totals as they stand when the run starts.
-                return makeResponse(historyUri, databaseManager);
+                Thread.Sleep(100);
             }
+            if (historyUri == 0)
+                throw new HttpError(HttpStatusCode.BadRequest, startError);
+
+            // The response is built with the caller's database manager, and shows the history
+            // totals as they stand when the run starts.
+            return makeResponse(historyUri, databaseManager);
         }
         #endregion
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using IXVEVO.GARROLOR.Service;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
@@ -8,18 +9,22 @@ using Database = IXVEVO.GARROLOR.SDK.Database;
 namespace IXVEVO.GARROLOR.Service
 {
     /// <summary>
-    /// Applies to records only; the getter always returns null, so any text must come from
-    /// elsewhere.
+    /// Applies to records only; the text of a text document, otherwise null.
     /// </summary>
     [Api(Description = "If the document is a text document (e.g. .txt or .log) then this will contain the text source of the document.")]
     public class TextPageCustomProperty : BaseCustomProperty
     {
         /// <summary>
-        /// Always returns null regardless of the object or request.
+        /// Extracts the record's document and reads it when it is a text document; otherwise null.
         /// </summary>
         public override object GetProperty(SDK.TrimObject tmo, Database database, IMainObjectRequest request)
         {
-            return null;
+            var record = (SDK.Record)tmo;
+            if (!record.IsElectronic || !(record.GetMimeType().StartsWith("text/") || record.Extension.Equals("log", StringComparison.OrdinalIgnoreCase)))
+                return null;
+            string path = record.GetDocument(Path.Combine(TrimApplication.WebServerWorkPath, Guid.NewGuid() + "." + record.Extension), false);
+            try { return File.ReadAllText(path); }
+            finally { File.Delete(path); }
         }
 
         public override string PropertyName

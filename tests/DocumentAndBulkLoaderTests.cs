@@ -2,9 +2,13 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using IXVEVO.GARROLOR.Service.Utils;
 using IXVEVO.GARROLOR.ServiceModel;
+using IXVEVO.GARROLOR.Web.Configuration;
+using ServiceStack;
 using Xunit;
 using SDK = IXVEVO.GARROLOR.SDK;
 
@@ -38,7 +42,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
         }
 
         [Fact]
-        public void TheHtmlPreviewOfATextDocumentHoldsItsText()
+        public void TheHtmlPreviewAndTextPageOfATextDocumentHoldItsText()
         {
             var record = RecordWithText("first line");
             var builder = new DocumentBuilder(record.Database, new CachePath(Path.GetTempPath(), AppDomain.CurrentDomain.BaseDirectory));
@@ -48,8 +52,11 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             System.IO.Compression.ZipFile.ExtractToDirectory(archive, folder);
             Assert.Contains("first line", File.ReadAllText(Path.Combine(folder, "default.html")));
-            var reply = TestHost.Send("POST", "/Record/" + record.Uri + "/AddToRecycleBin?properties=HasValidHtml", "{}");
+            var reply = TestHost.Send("POST", "/Record/" + record.Uri + "/AddToRecycleBin?properties=HasValidHtml,TextPage", "{}");
             Assert.Contains("\"HasValidHtml\":{\"Value\":true}", reply.Body);
+            Assert.Equal("first line", reply.As<RecordsResponse>().Results.Single().TextPage);
+            var empty = TestHost.Send("POST", "/Record/" + Sdk.NewRecord("Paper").Uri + "/AddToRecycleBin?properties=TextPage", "{}");
+            Assert.Null(empty.As<RecordsResponse>().Results.Single().TextPage);
         }
 
         [Fact]
@@ -104,12 +111,53 @@ namespace IXVEVO.GARROLOR.Service.Tests
         }
 
         [Fact]
-        public void ABulkLoadWithoutAnOriginIsABadRequest()
+        public void ABulkLoadWithoutAnOriginIsABadRequestInTheForegroundAndInTheBackground()
         {
-            var reply = TestHost.Send("POST", "/BulkLoader", "{\"RecordsToImport\":[{\"RecordTitle\":{\"Value\":\"x\"}}]}");
+            foreach (var background in new[] { false, true })
+            {
+                if (background) ListenAsTheBackgroundService();
+                var reply = TestHost.Send("POST", "/BulkLoader", "{\"ProcessInBackground\":" + background.ToString().ToLower() + ",\"RecordsToImport\":[{\"RecordTitle\":{\"Value\":\"x\"}}]}");
 
-            Assert.Equal(400, reply.Status);
-            Assert.Contains("Origin not sent.", reply.Body);
+                Assert.Equal(400, reply.Status);
+                Assert.Contains("Origin not sent.", reply.Body);
+            }
+        }
+
+        [Fact]
+        public void ABackgroundLoadRunsAsTheForwardedLoginAndEnds()
+        {
+            var client = new WebClient { BaseAddress = ListenAsTheBackgroundService() };
+            client.Headers.Add("userToImpersonate", "registrar");
+            var origin = Sdk.Saved(new SDK.Origin(Sdk.Connect(), SDK.OriginType.BulkLoader) { Name = "Nightly" });
+            var recordType = Sdk.NewRecord("type holder").RecordType;
+
+            var history = client.UploadString("BulkLoader", "{\"Origin\":{\"Uri\":" + origin.Uri + "},\"RecordsToImport\":[{\"RecordRecordType\":{\"Uri\":"
+                + recordType.Uri + "},\"RecordTitle\":{\"Value\":\"Loaded overnight\"}}]}").FromJson<BulkLoaderResponse>().History;
+
+            var until = DateTime.Now.AddSeconds(10);
+            while (TestHost.Send("GET", "/BulkLoader?historyUri=" + history.Uri).As<BooleanWithReason>().Value)
+                Assert.True(DateTime.Now < until, "the run never ended");
+            var search = new SDK.TrimMainObjectSearch(Sdk.Connect(), SDK.BaseObjectTypes.Record);
+            search.SelectAll();
+            Assert.Equal("registrar", search.Cast<SDK.Record>().Single(r => r.Title == "Loaded overnight").Creator.LogsInAs);
+        }
+
+        /// <summary>The test host also listens on the bulk loader port, as the background service.</summary>
+        static string ListenAsTheBackgroundService()
+        {
+            lock (typeof(DocumentAndBulkLoaderTests))
+            {
+                if (ServiceDefaults.Instance.BulkLoaderPort == 0)
+                {
+                    var probe = new TcpListener(IPAddress.Loopback, 0);
+                    probe.Start();
+                    var port = ((IPEndPoint)probe.LocalEndpoint).Port;
+                    probe.Stop();
+                    TestHost.Instance.Start("http://localhost:" + port + "/");
+                    ServiceDefaults.Instance.BulkLoaderPort = port;
+                }
+                return "http://localhost:" + ServiceDefaults.Instance.BulkLoaderPort + "/";
+            }
         }
     }
 }

@@ -115,7 +115,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Post(record, "SetAssignee", "{\"AssigneeType\":\"Missing\"}");
             Assert.Equal(SDK.RecLocSubTypes.Missing, Stored(record).AssigneeStatus);
             Post(record, "SetCreatorLocation", "{\"NewCreatorLocation\":" + Ref(clerk) + "}");
-            Post(record, "RequestRecord", "{\"Requestor\":" + Ref(clerk) + "}");
+            Post(record, "RequestRecord", "{\"Requestor\":" + Ref(clerk) + ",\"Priority\":\"High\",\"Notes\":\"For the hearing\"}");
             Post(record, "AttachContact", "{\"ContactLocation\":" + Ref(clerk) + ",\"AsContactType\":\"Author\"}");
             var keyed = Post(record, "AttachKeyword", "{\"KeywordToAttach\":" + Ref(keyword) + "}", "ChildKeywords");
             Assert.Single(Answer(keyed).ChildKeywords);
@@ -130,8 +130,12 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Assert.Equal((long)client.Uri, (long)stored.Client.Uri);
             Assert.Equal((long)folder.Uri, (long)stored.Matter.Uri);
             Assert.Contains(All<SDK.History>(SDK.BaseObjectTypes.History), h => h.ObjectUri == (long)record.Uri && h.Description == "Filed on paper");
-            // With no request feature switched on, the request is saved with its requestor only.
-            Assert.Single(All<SDK.Request>(SDK.BaseObjectTypes.Request), r => r.Requestor != null && (long)r.Requestor.Uri == (long)clerk.Uri);
+            // With no request feature switched on, the request is made from the body too.
+            var made = Assert.Single(All<SDK.Request>(SDK.BaseObjectTypes.Request), r => r.Requestor != null && (long)r.Requestor.Uri == (long)clerk.Uri);
+            Assert.Equal((long)record.Uri, (long)made.Record.Uri);
+            Assert.Equal(SDK.RequestTypes.RequestRecord, made.RequestType);
+            Assert.Equal(SDK.RequestPriority.High, made.Priority);
+            Assert.Equal("For the hearing", made.Notes);
         }
         static System.Collections.Generic.IEnumerable<T> All<T>(SDK.BaseObjectTypes type)
         {

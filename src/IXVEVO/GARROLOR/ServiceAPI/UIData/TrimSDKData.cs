@@ -543,10 +543,9 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
         /// <returns>MessagesDictionary</returns>
         public override MessagesDictionary GetMessages(string[] messageIds)
         {
-            // The ids are joined into one anchored alternation, so ["A","B"] becomes "^A|B$". The
-            // anchors bind only to the first and last alternatives, and the ids are not
-            // regex-escaped.
-            string regExMessageId = string.Format(@"^{0}$", messageIds.Join("|")) ; // to be tidy
+            // The ids are joined into one anchored group, so ["A","B"] becomes "^(A|B)$". The ids
+            // are not regex-escaped.
+            string regExMessageId = string.Format(@"^({0})$", messageIds.Join("|")) ; // to be tidy
             lock (_databaseLock)
             {
                 TrimMessages trimMessages = new TrimMessages(db.get());
@@ -666,12 +665,10 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             {
                 SDK.Record rec = getRecord(record.Uri);
                 // The output name is the record uri with .png, for example uri 42 gives "42.png".
-                // An existing file is overwritten from the start but not truncated.
+                // An existing file is overwritten.
                 string outFilePath = Path.Combine(path, String.Format("{0}.png", record.Uri));
                 HttpResult thumbnail = _databaseManager.GetThumbnail(rec);
-                // WriteToAsync is not awaited, so the stream can be disposed before the write
-                // completes.
-                using (FileStream fileStream = File.OpenWrite(outFilePath)) thumbnail.WriteToAsync(fileStream);
+                using (FileStream fileStream = File.Create(outFilePath)) thumbnail.WriteToAsync(fileStream).Wait();
                 return outFilePath;
             }
         }
