@@ -42,14 +42,16 @@ namespace IXVEVO.GARROLOR.Service
             };
         }
 
-        /// <summary>The full definitions of the properties and fields a client has chosen.</summary>
+        /// <summary>
+        /// Keeps the properties and fields a client has chosen as the grid columns of the type and
+        /// returns their full definitions.
+        /// </summary>
         public PropertyOrFieldDefDetailsResponse Update(PropertyOrFieldDefUpdate request)
         {
-            return Fetch(new PropertyOrFieldDefDetails
-            {
-                TrimType = request.TrimType,
-                GetProperties = (request.PropertiesAndFields ?? new PropertyOrFieldDefList()).Select(def => def.Id).ToArray()
-            });
+            var trimType = (SDK.BaseObjectTypes)request.TrimType;
+            SDK.PropertyOrFieldDef.SetDataGridVisiblePropertiesOrFields(_database, trimType, new SDK.PropertyOrFieldDefList(
+                (request.PropertiesAndFields ?? new PropertyOrFieldDefList()).Select(def => def.ToSDK(trimType, _database)).Where(def => def != null)));
+            return Fetch(new PropertyOrFieldDefDetails { TrimType = request.TrimType });
         }
 
         static ServiceModel.PropertyOrFieldDef toModel(SDK.PropertyOrFieldDef def)

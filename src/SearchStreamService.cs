@@ -7,7 +7,11 @@ namespace IXVEVO.GARROLOR.Service
     {
         public object Get(TrimStreamSearch request)
         {
-            return SearchStream.GetSearchStream(Database, request, ServiceDefaults.Searching).GetResult();
+            var stream = SearchStream.GetSearchStream(Database, request, ServiceDefaults.Searching);
+            // A cached stream keeps the request's database for its later pages and disposes it when it ends.
+            if (stream.IsNewInCache)
+                (ServiceStack.RequestContext.Instance.Items["__trimDatabase"] as Interfaces.ITrimDatabase).ByPassDispose();
+            return stream.GetResult();
         }
     }
 }

@@ -84,6 +84,22 @@ namespace IXVEVO.GARROLOR.Service.Tests
         }
 
         [Fact]
+        public void AStreamedSearchKeepsItsDatabaseOpenUntilItsLastPage()
+        {
+            var t = tag();
+            Sdk.NewRecord(t + " A");
+            Sdk.NewRecord(t + " B");
+            var path = "/Record/Stream?Id=" + t + "&q=title:" + t + "&pageSize=1";
+
+            var database = ((Interfaces.ITrimDatabase)TestHost.Send("GET", path).Items["__trimDatabase"]).Database;
+            Assert.False(database?.IsDisposed ?? true, "disposed before page 2");
+            var page2 = TestHost.Send("GET", path);
+
+            Assert.Single(JsonObject.Parse(page2.Body).ArrayObjects("Results"));
+            Assert.True(database.IsDisposed);
+        }
+
+        [Fact]
         public void ALaterPageMustRepeatTheFirstRequestsSearch()
         {
             var t = tag();
@@ -117,6 +133,17 @@ namespace IXVEVO.GARROLOR.Service.Tests
                 var methods = ((FavoriteSearchMethodsUserOptions)response.UserOptions).SearchClauses[BaseObjectTypes.Record];
                 Assert.Equal(new[] { "RecordTitle", "RecordNumber" }, methods.Select(m => m.ClauseId));
             }
+        }
+
+        [Fact]
+        public void ColumnsChosenForATypeAreItsGridColumnsFromThenOn()
+        {
+            var chosen = new PropertyOrFieldDefList { new PropertyOrFieldDef { Id = "ClassificationRecordPattern" }, new PropertyOrFieldDef { Id = "ClassificationParent" } };
+
+            new PropertyOrFieldDefFetch(Sdk.Connect()).Update(new PropertyOrFieldDefUpdate { TrimType = BaseObjectTypes.Classification, PropertiesAndFields = chosen });
+            var grid = new PropertyOrFieldDefFetch(Sdk.Connect()).Fetch(new PropertyOrFieldDefDetails { TrimType = BaseObjectTypes.Classification });
+
+            Assert.Equal(new[] { "ClassificationRecordPattern", "ClassificationParent" }, grid.PropertiesAndFields.Select(d => d.Id));
         }
 
         [Fact]

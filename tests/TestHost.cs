@@ -60,7 +60,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var res = new BasicResponse();
             lock (s_lock)
                 host.ProcessRequest(req, res);
-            return new Reply(res.StatusCode, Encoding.UTF8.GetString(res.GetBody()));
+            return new Reply(res.StatusCode, Encoding.UTF8.GetString(res.GetBody())) { Items = req.Items };
         }
     }
 
@@ -69,6 +69,8 @@ namespace IXVEVO.GARROLOR.Service.Tests
         public Reply(int status, string body) { Status = status; Body = body; }
         public int Status { get; }
         public string Body { get; }
+        /// <summary>The request's items, as they were when it ended (e.g. the database it was served through).</summary>
+        public System.Collections.Generic.Dictionary<string, object> Items { get; internal set; }
         public T As<T>() => ServiceStack.Text.JsonSerializer.DeserializeFromString<T>(Body);
         public override string ToString() => Status + " " + Body;
     }

@@ -409,12 +409,36 @@ namespace IXVEVO.GARROLOR.SDK
             return list;
         }
 
-        /// <summary>The properties of the object's own class that hold plain values (no inherited or reference properties).</summary>
+        /// <summary>
+        /// The columns the current user chose for the type's grids, else the properties of the
+        /// object's own class that hold plain values (no inherited or reference properties).
+        /// </summary>
         public static PropertyOrFieldDefList GetDataGridVisiblePropertiesOrFields(Database database, BaseObjectTypes trimType) =>
-            gridVisible(PropertyCatalog.ClassOf(trimType), database);
+            chosenColumns(database, trimType) ?? gridVisible(PropertyCatalog.ClassOf(trimType), database);
 
         public static PropertyOrFieldDefList GetDataGridVisiblePropertiesOrFields(TrimObject trimObject) =>
-            gridVisible(trimObject.GetType(), trimObject.Database);
+            chosenColumns(trimObject.Database, trimObject.TrimType) ?? gridVisible(trimObject.GetType(), trimObject.Database);
+
+        /// <summary>Keeps the columns as the current user's grid columns of the type.</summary>
+        public static void SetDataGridVisiblePropertiesOrFields(Database database, BaseObjectTypes trimType, PropertyOrFieldDefList columns)
+        {
+            lock (database.Store.Settings)
+                database.Store.Settings[columnsKey(database, trimType)] = columns.Select(c => c.IsAProperty ? (object)c.PropertyId : c.Field.Uri.Value).ToArray();
+        }
+
+        static string columnsKey(Database database, BaseObjectTypes trimType) =>
+            "GridColumns:" + (database.CurrentUser == null ? 0 : database.CurrentUser.Uri.Value) + ":" + trimType;
+
+        /// <summary>The kept columns read through this database: properties by id, fields by Uri (a field since deleted is left out).</summary>
+        static PropertyOrFieldDefList chosenColumns(Database database, BaseObjectTypes trimType)
+        {
+            object kept;
+            lock (database.Store.Settings)
+                database.Store.Settings.TryGetValue(columnsKey(database, trimType), out kept);
+            return kept == null ? null : new PropertyOrFieldDefList(((object[])kept)
+                .Select(c => c is PropertyIds ? new PropertyOrFieldDef((PropertyIds)c, database) : new PropertyOrFieldDef(database.FindTrimObjectByUri(BaseObjectTypes.FieldDefinition, (long)c) as FieldDefinition))
+                .Where(def => def.IsAProperty || def.IsAField));
+        }
 
         static PropertyOrFieldDefList gridVisible(Type cls, Database database) =>
             new PropertyOrFieldDefList(PropertyCatalog.ForClass(cls)
