@@ -209,6 +209,13 @@ namespace IXVEVO.GARROLOR.Service
         { return new ServiceModel.LocationsResponse() { TotalResults = resp.TotalResults, CountStringEx = resp.CountStringEx, MinimumCount = resp.MinimumCount, Count = resp.Count, SearchTitle = resp.SearchTitle, PropertiesAndFields = resp.PropertiesAndFields, ResponseStatus = resp.ResponseStatus, UpdateErrorResults = resp.UpdateErrorResults, Results = resp.Results, HasMoreItems = resp.HasMoreItems, HitHighlightString = resp.HitHighlightString }; }
 
         /// <summary>
+        /// LocationEAddress results become a LocationEAddressesResponse, with the same eleven
+        /// properties as every overload.
+        /// </summary>
+        public static ServiceModel.LocationEAddressesResponse ToResponse(this ServiceModel.TrimMainObjectSearchResponse<ServiceModel.LocationEAddress> resp)
+        { return new ServiceModel.LocationEAddressesResponse() { TotalResults = resp.TotalResults, CountStringEx = resp.CountStringEx, MinimumCount = resp.MinimumCount, Count = resp.Count, SearchTitle = resp.SearchTitle, PropertiesAndFields = resp.PropertiesAndFields, ResponseStatus = resp.ResponseStatus, UpdateErrorResults = resp.UpdateErrorResults, Results = resp.Results, HasMoreItems = resp.HasMoreItems, HitHighlightString = resp.HitHighlightString }; }
+
+        /// <summary>
         /// LookupItem results become a LookupItemsResponse. HasMoreItems is kept so the client can
         /// page.
         /// </summary>

@@ -66,7 +66,7 @@ namespace IXVEVO.GARROLOR.Service
 			// ExtraLocationsToApprove are then not passed.
 			if (consignment.SelectingTopContainers != null)
 			{
-				return new IXVEVO.GARROLOR.SDK.Consignment(database, consignment.DisposalMethod.Value.Value,
+				return new IXVEVO.GARROLOR.SDK.Consignment(database, (IXVEVO.GARROLOR.SDK.DisposalType)consignment.DisposalMethod.Value.Value,
 											   consignment.CutoffDate.ToTrimDateTime(database), true, srFilter, consignment.AllowOnHold,
 											   consignment.OwnerApproval, consignment.UseOwnerAdminForApproval);
 			}
@@ -85,12 +85,12 @@ namespace IXVEVO.GARROLOR.Service
 						sdkLocations.Add(trimRef.FindTrimObject(database) as IXVEVO.GARROLOR.SDK.Location);
 					}
 
-					return new IXVEVO.GARROLOR.SDK.Consignment(database, consignment.DisposalMethod.Value.Value, consignment.CutoffDate.ToTrimDateTime(database), srFilter, consignment.OnlyScheduledDisposal,
+					return new IXVEVO.GARROLOR.SDK.Consignment(database, (IXVEVO.GARROLOR.SDK.DisposalType)consignment.DisposalMethod.Value.Value, consignment.CutoffDate.ToTrimDateTime(database), srFilter, consignment.OnlyScheduledDisposal,
 											   consignment.AllowOutsideSchedule, consignment.AllowOnHold, consignment.OwnerApproval, consignment.UseOwnerAdminForApproval, sdkLocations);
 
 				}
 
-				return new IXVEVO.GARROLOR.SDK.Consignment(database, consignment.DisposalMethod.Value.Value, consignment.CutoffDate.ToTrimDateTime(database), srFilter, consignment.OnlyScheduledDisposal,
+				return new IXVEVO.GARROLOR.SDK.Consignment(database, (IXVEVO.GARROLOR.SDK.DisposalType)consignment.DisposalMethod.Value.Value, consignment.CutoffDate.ToTrimDateTime(database), srFilter, consignment.OnlyScheduledDisposal,
 											   consignment.AllowOutsideSchedule, consignment.AllowOnHold, consignment.OwnerApproval, consignment.UseOwnerAdminForApproval);
 			}
 		}

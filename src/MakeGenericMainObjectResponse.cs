@@ -110,6 +110,9 @@ namespace IXVEVO.GARROLOR.Service
                 case BaseObjectTypes.Location:
                     return tmo.MakeResponse<Location>(propertyConverter, propertyFilter)
                         .ToResponse();
+                case BaseObjectTypes.LocationEAddress:
+                    return tmo.MakeResponse<LocationEAddress>(propertyConverter, propertyFilter)
+                        .ToResponse();
                 case BaseObjectTypes.LookupItem:
                     return tmo.MakeResponse<LookupItem>(propertyConverter, propertyFilter)
                         .ToResponse();

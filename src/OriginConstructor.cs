@@ -21,7 +21,7 @@ namespace IXVEVO.GARROLOR.Service
         {
             ServiceModel.Origin TrimOrigin = trimObject as ServiceModel.Origin;
             // TypeOfOrigin wraps a nullable value, so the second Value unwraps the enum itself.
-            if (TrimOrigin.TypeOfOrigin != null) return new SDK.Origin(database, TrimOrigin.TypeOfOrigin.Value.Value);
+            if (TrimOrigin.TypeOfOrigin != null) return new SDK.Origin(database, (SDK.OriginType)TrimOrigin.TypeOfOrigin.Value.Value);
             throw new ObjectRequiredException(database, PropertyIds.OriginType, (BaseObjectTypes)trimObject.TrimType);
         }
     }

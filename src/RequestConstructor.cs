@@ -32,10 +32,10 @@ namespace IXVEVO.GARROLOR.Service
                 // The record is loaded by URI only, so the referenced record must already exist.
                 Record rec = new Record(database, (TrimRequest.Record as ServiceModel.TrimMainObjectRef).Uri);
                 SDK.RequestTypes reqType = SDK.RequestTypes.Standard;
-                if (TrimRequest.RequestType != null) reqType = TrimRequest.RequestType.Value.Value;
+                if (TrimRequest.RequestType != null) reqType = (SDK.RequestTypes)TrimRequest.RequestType.Value.Value;
 
                 SDK.RequestPriority RequestPriority = RequestPriority.Normal;
-                if (TrimRequest.Priority != null) RequestPriority = TrimRequest.Priority.Value.Value;
+                if (TrimRequest.Priority != null) RequestPriority = (SDK.RequestPriority)TrimRequest.Priority.Value.Value;
 
 
                 SDK.Request ret = null;
@@ -46,7 +46,7 @@ namespace IXVEVO.GARROLOR.Service
                     // All three schedule values are required together; any one missing rejects the
                     // request.
                     if (TrimRequest.EndDate == null || TrimRequest.FrequencyType == null || TrimRequest.Frequency == null ) throw new ApplicationException("If Request is recurring all of EndDate, FrequencyType and Frequency are required.");
-                    ret= new Request(rec, TrimRequest.FrequencyType.Value.Value, TrimRequest.Frequency.Value.Value, tdm.ToTrimDateTime(TrimRequest.EndDate.DateTime.Value));
+                    ret= new Request(rec, (SDK.FrequencyType)TrimRequest.FrequencyType.Value.Value, TrimRequest.Frequency.Value.Value, tdm.ToTrimDateTime(TrimRequest.EndDate.DateTime.Value));
                 }
                 else
                 {

@@ -4,6 +4,7 @@ using IXVEVO.GARROLOR.Framework;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
 using BaseObjectTypes = IXVEVO.GARROLOR.SDK.BaseObjectTypes;
+using LocationEAddress = IXVEVO.GARROLOR.SDK.LocationEAddress;
 
 namespace IXVEVO.GARROLOR.Service
 {

@@ -158,14 +158,9 @@ namespace IXVEVO.GARROLOR.Service.Tests
             }
             Assert.True(Post(staff, "SetPermission", "{\"Permission\":\"CreateRecords\",\"TurnOn\":true}").HasPermission(SDK.UserPermissions.CreateRecords));
             Assert.False(Post(staff, "Deactivate").IsActive);
-            // No response type is made for an e-mail address (the first commit's MakeResponse has no
-            // case for it): the change is saved, then the answer is the 500 of the missing case.
-            var address = Sdk.Saved(new SDK.LocationEAddress(db) { Location = staff });
-            var reply = TestHost.Send("POST", "/LocationEAddress/" + address.Uri + "/SetEmailAddress",
+            var address = Post(Sdk.Saved(new SDK.LocationEAddress(db) { Location = staff }), "SetEmailAddress",
                 "{\"EmailAddressString\":\"staff@example.org\",\"EmailName\":\"Staff\",\"EmailAddressType\":\"Smtp\"}");
-            Assert.Equal(500, reply.Status);
-            Assert.Contains("Unable to make a response", reply.Body);
-            Assert.Equal("Staff <staff@example.org>", Sdk.Stored(address).NameString);
+            Assert.Equal("Staff <staff@example.org>", address.NameString);
         }
 
         [Fact]
@@ -215,6 +210,26 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var range = Post(visitor, "SetActiveDateRange", "{\"ValidFromDate\":{\"DateTime\":\"2026-01-01T00:00:00\"},\"ValidToDate\":{\"DateTime\":\"2026-06-30T00:00:00\"}}");
             Assert.Equal(new System.DateTime(2026, 6, 30), range.DateActiveTo.ToDateTime());
             Assert.Equal("Visitor", Post(visitor, "Refresh").NameString);
+        }
+
+        [Fact]
+        public void EachModelMemberReadsThePropertyItStandsFor()
+        {
+            var db = Sdk.Connect();
+            var record = Sdk.NewRecord("Lease QZR");
+            T Read<T>(SDK.TrimMainObject obj, string properties) =>
+                TestHost.Send("POST", "/" + obj.TrimType + "/" + obj.Uri + "/Refresh?properties=" + properties, "{}").As<TrimMainObjectSearchResponse<T>>().Results.Single();
+
+            var request = Read<Request>(Sdk.Saved(new SDK.Request(SDK.RequestTypes.Service, record, SDK.RequestPriority.High)), "RequestType,RequestPriority");
+            Assert.Equal(RequestTypes.Service, request.RequestType.Value);
+            Assert.Equal(RequestPriority.High, request.Priority.Value);
+            var recurring = Sdk.Saved(new SDK.Request(record, SDK.FrequencyType.Weeks, 2, new SDK.TrimDateTime(2027, 1, 1)));
+            Assert.Equal(FrequencyType.Weeks, Read<Request>(recurring, "RequestFrequencyType").FrequencyType.Value);
+            Assert.Equal(OriginType.Folder, Read<Origin>(Sdk.Saved(new SDK.Origin(db, SDK.OriginType.Folder) { Name = "Inbox" }), "OriginType").TypeOfOrigin.Value);
+            var consignment = Sdk.Saved(NewConsignment(db, "title:QZR", Sdk.Saved(new SDK.Location(db) { Name = "Keeper" })));
+            Assert.Equal(DisposalType.Transfer, Read<Consignment>(consignment, "Consignment_Disposal").DisposalMethod.Value);
+            var rejection = Sdk.Saved(new SDK.ConsignmentRejection(record, "keep"));
+            Assert.Equal((long)record.Uri, Read<ConsignmentRejection>(rejection, "ConsignmentReject_RecordUri").Record.Uri);
         }
 
         [Fact]

@@ -124,6 +124,49 @@ namespace IXVEVO.GARROLOR.Service.Tests
         }
 
         [Fact]
+        public void NotesAreReadAndWrittenUnderTheTypesNotesName()
+        {
+            var record = Sdk.NewRecord("Minutes");
+            record.Notes = "agreed";
+            record.Save();
+
+            var reply = TestHost.Send("POST", "/Record/" + record.Uri + "/Refresh?properties=RecordTitle,RecordNotes", "{}");
+            Assert.Equal("agreed", reply.As<RecordsResponse>().Results.Single().Notes);
+
+            var result = Update(new Record { Uri = record.Uri, Notes = "signed", NotesUpdateType = NotesUpdateType.Append }, "RecordNotes").Results.Single();
+            Assert.Equal("agreed\nsigned", result.Notes);
+            Assert.Equal("agreed\nsigned", Sdk.Stored(record).Notes);
+        }
+
+        [Fact]
+        public void AnEnumValueAndARecordTypesFormAreStoredAsPosted()
+        {
+            var location = Update(new Location { TypeOfLocation = new TrimProperty<LocationType>(LocationType.Person) }, "LocationType").Results.Single();
+            Assert.Equal(SDK.LocationType.Person, ((SDK.Location)Sdk.Connect().FindTrimObjectByUri(SDK.BaseObjectTypes.Location, location.Uri)).TypeOfLocation);
+
+            var recordType = Sdk.Saved(new SDK.RecordType(Sdk.Connect()) { Name = "Deed" });
+            DataEntryForm Form(string caption, string item) => new DataEntryForm { Pages = new[] { new Page {
+                Type = SDK.DataEntryPageType.Generic, Caption = caption, PageItems = new PageItem[] { new PageItemProperty { Name = item } } } } };
+            Update(new RecordType { Uri = recordType.Uri, DataEntryFormDefinition = Form("Main", "RecordTitle") });
+            Assert.ThrowsAny<System.Exception>(() => Update(new RecordType { Uri = recordType.Uri, DataEntryFormDefinition = Form("Other", "NoSuchProperty") }));
+            Assert.Equal("Main", Sdk.Stored(recordType).RecordPropertiesFormDefinition.GetPage(0).Caption);
+        }
+
+        [Fact]
+        public void IsDeleteOkAndTheSecurityItemShowTheRecordsOwnState()
+        {
+            var record = Sdk.NewRecord("Lease");
+
+            var result = TestHost.Send("POST", "/Record/" + record.Uri + "/Refresh?properties=CanUndispose,IsDeleteOk,DataEntryFormDefinition", "{}")
+                .As<RecordsResponse>().Results.Single();
+
+            Assert.Equal("The record has not been disposed of.", result.CanUndispose.Reason);
+            Assert.Null(result.IsDeleteOk.Reason);
+            var security = result.DataEntryFormDefinition.Pages.SelectMany(p => p.PageItems).OfType<PageItemProperty>().Single(i => i.Name == "RecordSecurity");
+            Assert.Equal("[]", security.Value);
+        }
+
+        [Fact]
         public void MakingAnObjectWhoseConstructorRefusesCreationFails()
         {
             var error = Assert.Throws<CreationNotSupportedException>(() => Update(new ActionDef()));

@@ -118,6 +118,10 @@ namespace IXVEVO.GARROLOR.ServiceModel
     [DataContract]
     public class LocationsResponse : TrimMainObjectSearchResponse<Location> { }
 
+    /// <summary>The LocationEAddress objects a search or an update gives.</summary>
+    [DataContract]
+    public class LocationEAddressesResponse : TrimMainObjectSearchResponse<LocationEAddress> { }
+
     /// <summary>The LookupItem objects a search or an update gives.</summary>
     [DataContract]
     public class LookupItemsResponse : TrimMainObjectSearchResponse<LookupItem> { }

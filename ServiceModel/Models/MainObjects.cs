@@ -16,6 +16,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Activity() : base(BaseObjectTypes.Activity) { }
 
+        [DataMember(Name = "ActivityNotes")]
+        public string Notes { get; set; }
+
         /// <summary>The template of a new activity.</summary>
         [DataMember(Name = "ActivityTemplate")]
         public WorkflowTemplateRef Template { get; set; }
@@ -73,6 +76,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public ArchiveEvent() : base(BaseObjectTypes.ArchiveEvent) { }
 
+        [DataMember(Name = "ArchiveEventNotes")]
+        public string Notes { get; set; }
+
         /// <summary>What makes the event occur; needed to make one.</summary>
         [DataMember]
         public TrimProperty<SDK.ArchiveEventOccurrenceType> OccurrenceType { get; set; }
@@ -91,6 +97,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class Census : TrimMainObject, IReturn<CensusCollectionResponse>
     {
         public Census() : base(BaseObjectTypes.Census) { }
+
+        [DataMember(Name = "CensusNotes")]
+        public string Notes { get; set; }
     }
 
     [DataContract]
@@ -114,6 +123,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public CheckinStyle() : base(BaseObjectTypes.CheckinStyle) { }
 
+        [DataMember(Name = "CheckinStyleNotes")]
+        public string Notes { get; set; }
+
         [DataMember]
         public bool? NeedsDataEntryForm { get; set; }
 
@@ -125,6 +137,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class Classification : TrimMainObject, IReturn<ClassificationsResponse>
     {
         public Classification() : base(BaseObjectTypes.Classification) { }
+
+        [DataMember(Name = "ClassificationNotes")]
+        public string Notes { get; set; }
 
         [DataMember(Name = "ClassificationChildPattern")]
         public TrimStringProperty ChildPattern { get; set; }
@@ -141,6 +156,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Communication() : base(BaseObjectTypes.Communication) { }
 
+        [DataMember(Name = "CommunicationNotes")]
+        public string Notes { get; set; }
+
         [DataMember]
         public List<CommunicationDetail> ChildDetails { get; set; }
     }
@@ -150,9 +168,12 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Consignment() : base(BaseObjectTypes.Consignment) { }
 
+        [DataMember(Name = "ConsignmentNotes")]
+        public string Notes { get; set; }
+
         /// <summary>How the consignment disposes of its records; needed to make one.</summary>
-        [DataMember]
-        public TrimProperty<SDK.DisposalType> DisposalMethod { get; set; }
+        [DataMember(Name = "Consignment_Disposal")]
+        public TrimProperty<DisposalType> DisposalMethod { get; set; }
 
         [DataMember(Name = "Consignment_CutoffDate")]
         public TrimDateTime CutoffDate { get; set; }
@@ -210,7 +231,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public ConsignmentRejection() : base(BaseObjectTypes.ConsignmentRejection) { }
 
-        [DataMember]
+        [DataMember(Name = "ConsignmentReject_RecordUri")]
         public RecordRef Record { get; set; }
 
         [DataMember(Name = "ConsignmentReject_Reason")]
@@ -295,6 +316,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Hold() : base(BaseObjectTypes.Hold) { }
 
+        [DataMember(Name = "HoldNotes")]
+        public string Notes { get; set; }
+
         /// <summary>The number of records the last AddRecordsToHold, RemoveRecordsFromHold or RemoveAllRecordsFromHold on this hold added or removed.</summary>
         [DataMember]
         public long? AddedCount { get; set; }
@@ -319,12 +343,18 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class Keyword : TrimMainObject, IReturn<KeywordsResponse>
     {
         public Keyword() : base(BaseObjectTypes.Keyword) { }
+
+        [DataMember(Name = "KeywordNotes")]
+        public string Notes { get; set; }
     }
 
     [DataContract]
     public class Location : TrimMainObject, IReturn<LocationsResponse>
     {
         public Location() : base(BaseObjectTypes.Location) { }
+
+        [DataMember(Name = "LocationNotes")]
+        public string Notes { get; set; }
 
         /// <summary>The kind of location; needed to make one.</summary>
         [DataMember(Name = "LocationType")]
@@ -335,6 +365,12 @@ namespace IXVEVO.GARROLOR.ServiceModel
 
         [DataMember]
         public SearchDefaultsDictionary SearchDefaults { get; set; }
+    }
+
+    [DataContract]
+    public class LocationEAddress : TrimMainObject, IReturn<LocationEAddressesResponse>
+    {
+        public LocationEAddress() : base(BaseObjectTypes.LocationEAddress) { }
     }
 
     [DataContract]
@@ -422,9 +458,12 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Origin() : base(BaseObjectTypes.Origin) { }
 
+        [DataMember(Name = "OriginNotes")]
+        public string Notes { get; set; }
+
         /// <summary>The kind of origin; needed to make one.</summary>
-        [DataMember]
-        public TrimProperty<SDK.OriginType> TypeOfOrigin { get; set; }
+        [DataMember(Name = "OriginType")]
+        public TrimProperty<OriginType> TypeOfOrigin { get; set; }
     }
 
     [DataContract]
@@ -467,6 +506,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class Record : TrimMainObject, IReturn<RecordsResponse>
     {
         public Record() : base(BaseObjectTypes.Record) { }
+
+        [DataMember(Name = "RecordNotes")]
+        public string Notes { get; set; }
 
         /// <summary>Close and reopen run with an update, and come back with their log.</summary>
         [DataMember, MainActionRoute]
@@ -584,6 +626,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public RecordType() : base(BaseObjectTypes.RecordType) { }
 
+        [DataMember(Name = "RecordTypeNotes")]
+        public string Notes { get; set; }
+
         [DataMember(Name = "RecordTypeNumberPattern")]
         public TrimStringProperty NumberPattern { get; set; }
 
@@ -614,23 +659,26 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Request() : base(BaseObjectTypes.Request) { }
 
+        [DataMember(Name = "RequestNotes")]
+        public string Notes { get; set; }
+
         /// <summary>The record requested; needed to make a request.</summary>
         [DataMember(Name = "Record")]
         public RecordRef Record { get; set; }
 
         [DataMember]
-        public TrimProperty<SDK.RequestTypes> RequestType { get; set; }
+        public TrimProperty<RequestTypes> RequestType { get; set; }
 
-        [DataMember]
-        public TrimProperty<SDK.RequestPriority> Priority { get; set; }
+        [DataMember(Name = "RequestPriority")]
+        public TrimProperty<RequestPriority> Priority { get; set; }
 
         /// <summary>For a recurring request: the end of its range ...</summary>
         [DataMember(Name = "RequestRangeEndDate")]
         public TrimDateTime EndDate { get; set; }
 
         /// <summary>... the unit of its frequency ...</summary>
-        [DataMember]
-        public TrimProperty<SDK.FrequencyType> FrequencyType { get; set; }
+        [DataMember(Name = "RequestFrequencyType")]
+        public TrimProperty<FrequencyType> FrequencyType { get; set; }
 
         /// <summary>... and the number of units between requests.</summary>
         [DataMember]
@@ -641,6 +689,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class SavedSearch : TrimMainObject, IReturn<SavedSearchesResponse>
     {
         public SavedSearch() : base(BaseObjectTypes.SavedSearch) { }
+
+        [DataMember(Name = "SavedSearchNotes")]
+        public string Notes { get; set; }
 
         /// <summary>The type of object searched for; needed to make one.</summary>
         [DataMember(Name = "SavedSearchObjectType")]
@@ -658,6 +709,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class Schedule : TrimMainObject, IReturn<SchedulesResponse>
     {
         public Schedule() : base(BaseObjectTypes.Schedule) { }
+
+        [DataMember(Name = "ScheduleNotes")]
+        public string Notes { get; set; }
     }
 
     [DataContract]
@@ -740,6 +794,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Workflow() : base(BaseObjectTypes.Workflow) { }
 
+        [DataMember(Name = "WorkflowNotes")]
+        public string Notes { get; set; }
+
         /// <summary>The template a new workflow is made from ...</summary>
         [DataMember(Name = "WorkflowTemplate")]
         public WorkflowTemplateRef Template { get; set; }
@@ -756,6 +813,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class WorkflowTemplate : TrimMainObject, IReturn<WorkflowTemplatesResponse>
     {
         public WorkflowTemplate() : base(BaseObjectTypes.WorkflowTemplate) { }
+
+        [DataMember(Name = "WorkflowTemplateNotes")]
+        public string Notes { get; set; }
 
         [DataMember]
         public List<WorkflowTemplateDocument> ChildDocuments { get; set; }

@@ -142,7 +142,6 @@ namespace IXVEVO.GARROLOR.ServiceModel
         LocationSurname = 3088,
         LookupItemLookupSet = 3089,
         LookupItemParent = 3090,
-        Notes = 3091,
         OfflineRecordAutoCheckin = 3092,
         OfflineRecordFullFileName = 3093,
         OfflineRecordRecordUri = 3094,

@@ -133,9 +133,6 @@ namespace IXVEVO.GARROLOR.ServiceModel
         [DataMember]
         public string URN { get; set; }
 
-        [DataMember]
-        public string Notes { get; set; }
-
         /// <summary>How posted Notes are combined with the existing notes.</summary>
         [DataMember]
         public NotesUpdateType? NotesUpdateType { get; set; }

@@ -9,14 +9,16 @@ namespace IXVEVO.GARROLOR.ServiceModel
         Specific,
     }
 
-    /// <summary>The kinds of request RequestRecord makes.</summary>
+    /// <summary>The kinds of request RequestRecord makes; also a request's RequestType, so the SDK's members keep their numbers.</summary>
     public enum RequestTypes
     {
-        RequestRecord,
-        MailRecord,
-        TransferCustody,
-        Service,
-        RetrievalRequest,
+        Standard = 0,
+        Recurring = 1,
+        RequestRecord = 2,
+        MailRecord = 3,
+        TransferCustody = 6,
+        Service = 4,
+        RetrievalRequest = 5,
     }
 
     /// <summary>Which favorites label a user label request uses when it names no label; the same members and numbers as the SDK's.</summary>

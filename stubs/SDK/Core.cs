@@ -58,9 +58,11 @@ namespace IXVEVO.GARROLOR.SDK
             return Values.TryGetValue(id, out value) ? load(value) : null;
         }
 
+        /// <summary>An enum property given its number (as the service hands enums over) keeps the enum value.</summary>
         public virtual void SetProperty(PropertyIds id, object value)
         {
-            Values[id] = store(value);
+            var enumType = typeof(TrimPropertySet).Assembly.GetType("IXVEVO.GARROLOR.SDK." + PropertyCatalog.Get(id).EnumType);
+            Values[id] = store(value is int && enumType != null && enumType.IsEnum ? System.Enum.ToObject(enumType, value) : value);
         }
 
         protected T Get<T>(PropertyIds id, T fallback = default(T))
@@ -202,7 +204,7 @@ namespace IXVEVO.GARROLOR.SDK
             Database.Store.Delete(this);
         }
 
-        public virtual bool IsDeleteOk() => !IsNew;
+        public virtual bool IsDeleteOk() { ErrorMessage = null; return !IsNew; }
 
         /// <summary>Reads the stored values back, dropping unsaved changes.</summary>
         public virtual void Refresh()

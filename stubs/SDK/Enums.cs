@@ -265,7 +265,6 @@ namespace IXVEVO.GARROLOR.SDK
         LocationSurname = 3088,
         LookupItemLookupSet = 3089,
         LookupItemParent = 3090,
-        Notes = 3091,
         OfflineRecordAutoCheckin = 3092,
         OfflineRecordFullFileName = 3093,
         OfflineRecordRecordUri = 3094,

@@ -126,7 +126,7 @@ namespace IXVEVO.GARROLOR.SDK
         }
 
         /// <summary>The form a record's record type keeps (RecordPropertiesFormDefinition), if it keeps one.</summary>
-        static FormDefinition recordTypeForm(TrimObject trimObject) => (trimObject as Record)?.RecordType?.RecordPropertiesFormDefinition;
+        static FormDefinition recordTypeForm(TrimObject trimObject) => (trimObject as Record)?.RecordType?.KeptForm;
     }
 
     /// <summary>A page of a data-entry form.</summary>

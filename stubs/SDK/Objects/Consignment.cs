@@ -82,7 +82,7 @@ namespace IXVEVO.GARROLOR.SDK
 
         public override string NameString => Number + (string.IsNullOrEmpty(Description) ? "" : ": " + Description);
 
-        public DisposalType DisposalMethod => Get<DisposalType>(PropertyIds.Consignment_Disposal);
+        public DisposalType Disposal => Get<DisposalType>(PropertyIds.Consignment_Disposal);
         public TrimDateTime CutoffDate => Get<TrimDateTime>(PropertyIds.Consignment_CutoffDate) ?? new TrimDateTime();
         public bool AllowOnHold => Get<bool>(PropertyIds.ConsignmentAllowOnHold);
         public bool OwnerApproval => Get<bool>(PropertyIds.ConsignmentOwnerApproval);
@@ -185,7 +185,7 @@ namespace IXVEVO.GARROLOR.SDK
             ObjectSupport.Require(logRecordType, MessageIds.LogRecordTypeRequired);
             ObjectSupport.Require(logContainer, MessageIds.LogContainerRequired);
             var log = logRecord(logRecordType, logContainer, "Disposal of consignment " + Number);
-            finish(DisposalMethod, deleteRecordMetadata, ObjectSupport.Now());
+            finish(Disposal, deleteRecordMetadata, ObjectSupport.Now());
             _pending.Add(log);
         }
 
@@ -217,8 +217,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);

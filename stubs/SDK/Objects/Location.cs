@@ -181,8 +181,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);

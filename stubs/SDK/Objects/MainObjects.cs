@@ -42,9 +42,12 @@ namespace IXVEVO.GARROLOR.SDK
 
         public FormDefinition RecordPropertiesFormDefinition
         {
-            get { return GetNamed<FormDefinition>(nameof(RecordPropertiesFormDefinition)); }
+            get { return KeptForm?.Copy() ?? new FormDefinition(new Record(this)); }
             set { SetNamed(nameof(RecordPropertiesFormDefinition), value); }
         }
+
+        /// <summary>The form set for the type, if any; the getter hands out a copy of it, or a record's default form.</summary>
+        internal FormDefinition KeptForm => GetNamed<FormDefinition>(nameof(RecordPropertiesFormDefinition));
 
         Events[] auditEvents
         {
@@ -101,8 +104,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -187,8 +190,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -243,8 +246,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -341,8 +344,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -434,8 +437,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -568,8 +571,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -595,8 +598,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -903,8 +906,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -983,8 +986,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1022,8 +1025,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1098,8 +1101,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1128,8 +1131,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1189,8 +1192,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1254,8 +1257,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1319,8 +1322,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1481,8 +1484,8 @@ namespace IXVEVO.GARROLOR.SDK
     {
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -1498,8 +1501,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);

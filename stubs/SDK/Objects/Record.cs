@@ -974,8 +974,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -999,13 +999,13 @@ namespace IXVEVO.GARROLOR.SDK
             set { ObjectSecurity.Keep(this, value); }
         }
 
-        /// <summary>The security as text: "[" then the level's name, then ",caveat" for each caveat.</summary>
+        /// <summary>The security as text: the level's name in "[" "]", then ",caveat" for each caveat.</summary>
         public string Security
         {
             get
             {
                 var profile = SecurityProfile;
-                return "[" + profile.SecurityLevel?.Name + string.Concat(profile.Caveats.Select(c => "," + c.Name));
+                return "[" + profile.SecurityLevel?.Name + "]" + string.Concat(profile.Caveats.Select(c => "," + c.Name));
             }
         }
 

@@ -175,8 +175,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -414,8 +414,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
@@ -498,8 +498,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string Notes
         {
-            get { return Get<string>(PropertyIds.Notes) ?? string.Empty; }
-            set { Set(PropertyIds.Notes, value); }
+            get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
+            set { SetNamed(nameof(Notes), value); }
         }
 
         public void SetNotes(string notes, NotesUpdateType updateType) => Notes = ObjectSupport.UpdateNotes(Notes, notes, updateType);
