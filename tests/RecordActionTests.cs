@@ -115,7 +115,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Post(record, "SetAssignee", "{\"AssigneeType\":\"Missing\"}");
             Assert.Equal(SDK.RecLocSubTypes.Missing, Stored(record).AssigneeStatus);
             Post(record, "SetCreatorLocation", "{\"NewCreatorLocation\":" + Ref(clerk) + "}");
-            Post(record, "RequestRecord", "{\"Requestor\":" + Ref(clerk) + ",\"Priority\":\"High\",\"Notes\":\"For the hearing\"}");
+            Post(record, "RequestRecord", "{\"Requestor\":" + Ref(clerk) + ",\"RequestType\":\"RequestRecord\",\"Priority\":\"High\",\"Notes\":\"For the hearing\"}");
             Post(record, "AttachContact", "{\"ContactLocation\":" + Ref(clerk) + ",\"AsContactType\":\"Author\"}");
             var keyed = Post(record, "AttachKeyword", "{\"KeywordToAttach\":" + Ref(keyword) + "}", "ChildKeywords");
             Assert.Single(Answer(keyed).ChildKeywords);
