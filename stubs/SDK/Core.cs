@@ -61,8 +61,8 @@ namespace IXVEVO.GARROLOR.SDK
         /// <summary>An enum property given its number (as the service hands enums over) keeps the enum value.</summary>
         public virtual void SetProperty(PropertyIds id, object value)
         {
-            var enumType = typeof(TrimPropertySet).Assembly.GetType("IXVEVO.GARROLOR.SDK." + PropertyCatalog.Get(id).EnumType);
-            Values[id] = store(value is int && enumType != null && enumType.IsEnum ? System.Enum.ToObject(enumType, value) : value);
+            var enumType = value is int ? Enum.TypeOf(PropertyCatalog.Get(id).EnumType) : null;
+            Values[id] = store(enumType != null ? System.Enum.ToObject(enumType, value) : value);
         }
 
         protected T Get<T>(PropertyIds id, T fallback = default(T))
