@@ -7,6 +7,7 @@ namespace IXVEVO.GARROLOR.Service
     {
         public object Get(TrimStreamSearch request)
         {
+            SearchStream.OptimiseCache();
             var stream = SearchStream.GetSearchStream(Database, request, ServiceDefaults.Searching);
             // A cached stream keeps the request's database for its later pages and disposes it when it ends.
             if (stream.IsNewInCache)

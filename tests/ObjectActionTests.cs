@@ -184,6 +184,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var plant = Sdk.Saved(new SDK.Keyword(db) { Name = "Plant" });
             var tree = Sdk.Saved(new SDK.Keyword(db) { Name = "Tree" });
             Post(tree, "AddKeywordRelationship", "{\"relatedKeyword\":" + Ref(plant) + ",\"relationshipType\":\"Broader\"}");
+            Assert.Contains("\"PossiblyHasSubordinates\":true", TestHost.Send("POST", "/Keyword/" + plant.Uri + "/Refresh?properties=PossiblyHasSubordinates", "{}").Body);
             Post(tree, "RemoveKeywordRelationship", "{\"relatedKeyword\":" + Ref(plant) + "}");
 
             var oldSchedule = Sdk.Saved(new SDK.Schedule(db) { Name = "Keep 5" });
@@ -220,11 +221,15 @@ namespace IXVEVO.GARROLOR.Service.Tests
             T Read<T>(SDK.TrimMainObject obj, string properties) =>
                 TestHost.Send("POST", "/" + obj.TrimType + "/" + obj.Uri + "/Refresh?properties=" + properties, "{}").As<TrimMainObjectSearchResponse<T>>().Results.Single();
 
-            var request = Read<Request>(Sdk.Saved(new SDK.Request(SDK.RequestTypes.Service, record, SDK.RequestPriority.High)), "RequestType,RequestPriority");
+            var request = Read<Request>(Sdk.Saved(new SDK.Request(SDK.RequestTypes.Service, record, SDK.RequestPriority.High)), "RequestType,RequestPriority,RequestFrequencyType");
             Assert.Equal(RequestTypes.Service, request.RequestType.Value);
             Assert.Equal(RequestPriority.High, request.Priority.Value);
-            var recurring = Sdk.Saved(new SDK.Request(record, SDK.FrequencyType.Weeks, 2, new SDK.TrimDateTime(2027, 1, 1)));
-            Assert.Equal(FrequencyType.Weeks, Read<Request>(recurring, "RequestFrequencyType").FrequencyType.Value);
+            Assert.Equal(default(FrequencyType), request.FrequencyType.Value);
+            var recurring = Read<Request>(Sdk.Saved(new SDK.Request(record, SDK.FrequencyType.Weeks, 2, new SDK.TrimDateTime(2027, 1, 1))), "RequestFrequencyType,RequestFrequencyNumber");
+            Assert.Equal(FrequencyType.Weeks, recurring.FrequencyType.Value);
+            Assert.Equal(2, recurring.Frequency.Value);
+            Assert.Equal((long)db.CurrentUser.Uri, Read<UserLabel>(Sdk.Saved(new SDK.UserLabel(db) { Name = "Mine" }), "UserLabelOwner").Owner.Uri);
+            Assert.Equal("north note", Read<Jurisdiction>(Sdk.Saved(new SDK.Jurisdiction(db) { Name = "North", Notes = "north note" }), "JurisdictionComments").Comments);
             Assert.Equal(OriginType.Folder, Read<Origin>(Sdk.Saved(new SDK.Origin(db, SDK.OriginType.Folder) { Name = "Inbox" }), "OriginType").TypeOfOrigin.Value);
             var consignment = Sdk.Saved(NewConsignment(db, "title:QZR", Sdk.Saved(new SDK.Location(db) { Name = "Keeper" })));
             Assert.Equal(DisposalType.Transfer, Read<Consignment>(consignment, "Consignment_Disposal").DisposalMethod.Value);

@@ -164,6 +164,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Assert.Null(result.IsDeleteOk.Reason);
             var security = result.DataEntryFormDefinition.Pages.SelectMany(p => p.PageItems).OfType<PageItemProperty>().Single(i => i.Name == "RecordSecurity");
             Assert.Equal("[]", security.Value);
+            Assert.NotNull(result.DataEntryFormDefinition.Pages.SelectMany(p => p.PageItems).OfType<PageItemProperty>().Single(i => i.Name == "RecordAccessControl").CustomValue);
         }
 
         [Fact]

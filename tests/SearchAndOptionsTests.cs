@@ -136,6 +136,20 @@ namespace IXVEVO.GARROLOR.Service.Tests
         }
 
         [Fact]
+        public void TheOptionsLastSavedAsGlobalAreWhereAnotherUserStarts()
+        {
+            foreach (var filter in new[] { "title:Budget", "title:Alpha" })
+                new TrimDatabaseManager(Sdk.Connect()).UpdateUserOptions(new TraySortAndFilterUserOptions { SaveAsGlobalSetting = true,
+                    DefaultFavoriteFilter = new Dictionary<BaseObjectTypes, string> { { BaseObjectTypes.Record, filter } } }, SDK.UserOptionSetIds.TraySortAndFilterUserOptions);
+            var other = new SDK.Database { Id = Sdk.Connect().Id, TrustedUser = "second" };
+            other.Connect();
+
+            var read = (UserOptionsResponse)new TrimDatabaseManager(other).GetOptions(UserOptionSetIds.TraySortAndFilterUserOptions);
+
+            Assert.Equal("title:Alpha", ((TraySortAndFilterUserOptions)read.UserOptions).DefaultFavoriteFilter[BaseObjectTypes.Record]);
+        }
+
+        [Fact]
         public void ColumnsChosenForATypeAreItsGridColumnsFromThenOn()
         {
             var chosen = new PropertyOrFieldDefList { new PropertyOrFieldDef { Id = "ClassificationRecordPattern" }, new PropertyOrFieldDef { Id = "ClassificationParent" } };

@@ -194,6 +194,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class ScheduledTaskHistory : TrimChildObject
     {
         public ScheduledTaskHistory() : base(BaseObjectTypes.ScheduledTaskHistory) { }
+
+        [DataMember(Name = "ScheduledTaskHistoryDetails")]
+        public string Details { get; set; }
     }
 
     [DataContract]

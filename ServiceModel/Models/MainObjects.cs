@@ -276,6 +276,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class ExternalWorkflow : TrimMainObject, IReturn<ExternalWorkflowsResponse>
     {
         public ExternalWorkflow() : base(BaseObjectTypes.ExternalWorkflow) { }
+
+        [DataMember(Name = "ExternalWorkflowComments")]
+        public string Comments { get; set; }
     }
 
     [DataContract]
@@ -335,6 +338,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public Jurisdiction() : base(BaseObjectTypes.Jurisdiction) { }
 
+        [DataMember(Name = "JurisdictionComments")]
+        public string Comments { get; set; }
+
         [DataMember]
         public List<JurisdictionMember> ChildMembers { get; set; }
     }
@@ -377,6 +383,9 @@ namespace IXVEVO.GARROLOR.ServiceModel
     public class LookupItem : TrimMainObject, IReturn<LookupItemsResponse>
     {
         public LookupItem() : base(BaseObjectTypes.LookupItem) { }
+
+        [DataMember(Name = "LookupItemComments")]
+        public string Comments { get; set; }
 
         /// <summary>The item a new item goes under ...</summary>
         [DataMember(Name = "LookupItemParent")]
@@ -681,7 +690,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
         public TrimProperty<FrequencyType> FrequencyType { get; set; }
 
         /// <summary>... and the number of units between requests.</summary>
-        [DataMember]
+        [DataMember(Name = "RequestFrequencyNumber")]
         public TrimProperty<int> Frequency { get; set; }
     }
 
@@ -779,7 +788,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
     {
         public UserLabel() : base(BaseObjectTypes.UserLabel) { }
 
-        [DataMember]
+        [DataMember(Name = "UserLabelOwner")]
         public LocationRef Owner { get; set; }
     }
 

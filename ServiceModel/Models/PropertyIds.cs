@@ -246,5 +246,7 @@ namespace IXVEVO.GARROLOR.ServiceModel
         WorkflowTemplate = 3194,
         WorkflowTemplateIsLocked = 3195,
         DisplayStrings = 3196,
+        RecordAccessControl = 3197,
+        LocationAccessControl = 3198,
     }
 }

@@ -55,7 +55,11 @@ namespace IXVEVO.GARROLOR.SDK
         public virtual object GetProperty(PropertyIds id)
         {
             object value;
-            return Values.TryGetValue(id, out value) ? load(value) : null;
+            if (Values.TryGetValue(id, out value))
+                return load(value);
+            // an enum property never set holds its enum's default, as Get<T> reads it
+            var enumType = Enum.TypeOf(PropertyCatalog.Get(id).EnumType);
+            return enumType != null ? Activator.CreateInstance(enumType) : null;
         }
 
         /// <summary>An enum property given its number (as the service hands enums over) keeps the enum value.</summary>

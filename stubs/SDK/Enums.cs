@@ -369,6 +369,8 @@ namespace IXVEVO.GARROLOR.SDK
         WorkflowTemplate = 3194,
         WorkflowTemplateIsLocked = 3195,
         DisplayStrings = 3196,
+        RecordAccessControl = 3197,
+        LocationAccessControl = 3198,
     }
 
     /// <summary>Message ids; named members start above the bare numbers the callers cast.</summary>

@@ -95,8 +95,8 @@ namespace IXVEVO.GARROLOR.SDK
 
         /// <summary>
         /// The default form: a General page with the type's writable properties and the fields
-        /// used for the object; a Full form adds Notes, access-control and (for locations) address
-        /// pages when the type has them.
+        /// used for the object; a Full form adds Notes, access-control, security (which also holds the
+        /// access control) and (for locations) address pages when the type has them.
         /// </summary>
         void buildDefault()
         {
@@ -119,7 +119,7 @@ namespace IXVEVO.GARROLOR.SDK
                 AddStandardPage(DataEntryPageType.Notes);
             if (odef.HasPrimaryACL)
                 AddStandardPage(DataEntryPageType.ACL);
-            if (odef.HasSecurity)
+            if (odef.HasSecurity || odef.HasPrimaryACL)
                 AddStandardPage(DataEntryPageType.security);
             if (TrimType == BaseObjectTypes.Location)
                 AddStandardPage(DataEntryPageType.address);

@@ -63,8 +63,18 @@ namespace IXVEVO.GARROLOR.SDK
         /// <summary>Keeps the values as the current user's.</summary>
         public void Save() => save(userKey);
 
-        /// <summary>Keeps the values as the global ones.</summary>
-        public void SaveAsGlobalSetting() => save(globalKey);
+        /// <summary>Keeps the set the user has saved (these values when none is saved) as the global one.</summary>
+        public void SaveAsGlobalSetting()
+        {
+            object saved;
+            lock (Database.Store.Settings)
+            {
+                if (Database.Store.Settings.TryGetValue(userKey, out saved))
+                    Database.Store.Settings[globalKey] = saved;
+                else
+                    save(globalKey);
+            }
+        }
 
         /// <summary>A value kept by name in the set.</summary>
         protected T GetOption<T>(string name, T fallback = default(T)) => GetNamed(name, fallback);

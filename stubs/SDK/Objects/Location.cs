@@ -6,13 +6,19 @@ using System.Linq;
 namespace IXVEVO.GARROLOR.SDK
 {
     /// <summary>A person, an organization, a position ...: anything records are kept by or for.</summary>
-    public class Location : TrimMainObject, ITrimNotes, ITrimUserFields, ITrimActiveDates, ITrimLabels
+    public class Location : TrimMainObject, ITrimNotes, ITrimUserFields, ITrimActiveDates, ITrimLabels, ITrimAccessControl
     {
         Location() { }
 
         public Location(Database database) : base(database)
         {
             IsActive = true;
+        }
+
+        public TrimAccessControlList AccessControlList
+        {
+            get { return ObjectAccessControl.Of(this, BaseObjectTypes.Location); }
+            set { ObjectAccessControl.Keep(this, value); }
         }
 
         public Location(Database database, LocationType locationType) : this(database)

@@ -244,6 +244,10 @@ namespace IXVEVO.GARROLOR.SDK
             Relationships = Relationships.Where(r => r.Uri != relatedKeyword.Uri.Value).ToArray();
         }
 
+        /// <summary>A keyword has subordinates when it is broader than another, from either side of the relationship.</summary>
+        public override bool PossiblyHasSubordinates => !IsNew && (Relationships.Any(r => r.Type == KeywordRelationshipType.Narrower)
+            || ObjectSupport.All<Keyword>(Database).Any(k => k.Relationships.Any(r => r.Uri == Uri.Value && r.Type == KeywordRelationshipType.Broader)));
+
         public string Notes
         {
             get { return GetNamed<string>(nameof(Notes)) ?? string.Empty; }
