@@ -15,12 +15,6 @@ namespace IXVEVO.GARROLOR.SDK
             IsActive = true;
         }
 
-        public TrimAccessControlList AccessControlList
-        {
-            get { return ObjectAccessControl.Of(this, BaseObjectTypes.Location); }
-            set { ObjectAccessControl.Keep(this, value); }
-        }
-
         public Location(Database database, LocationType locationType) : this(database)
         {
             TypeOfLocation = locationType;
@@ -33,6 +27,12 @@ namespace IXVEVO.GARROLOR.SDK
             if (database.FindTrimObjectByUri(BaseObjectTypes.Location, uri) == null)
                 throw new TrimException("There is no location with the uri " + uri + ".");
             Refresh();
+        }
+
+        public TrimAccessControlList AccessControlList
+        {
+            get { return ObjectAccessControl.Of(this, BaseObjectTypes.Location); }
+            set { ObjectAccessControl.Keep(this, value); }
         }
 
         public LocationType TypeOfLocation
