@@ -57,8 +57,8 @@ namespace IXVEVO.GARROLOR.Service
         /// </summary>
         static Dictionary<long, string> _history_errors = new Dictionary<long, string>();
         /// <summary>
-        /// Holds the history uris of background runs that are still in progress. doRun and
-        /// throwException remove a run's uri when it finishes or fails.
+        /// Holds the history uris of background runs that are still in progress. doRun,
+        /// throwException and the background worker remove a run's uri when it finishes or fails.
         /// </summary>
         static List<long> _historyUris = new List<long>();
         static object _locker = new object();
@@ -200,6 +200,10 @@ namespace IXVEVO.GARROLOR.Service
                 {
                     startError = ex.Message;
                     _log.Error(ex.Message, ex);
+                    // A run that had started is no longer in progress, and its status gives the reason.
+                    removeHistoryUri(historyUri);
+                    if (historyUri != 0)
+                        lock (_locker) _history_errors[historyUri] = ex.Message;
                 }
                 finally 
 				{
@@ -296,7 +300,7 @@ namespace IXVEVO.GARROLOR.Service
                 _log.Error(string.Format(msg, _errorMessage));
                 removeHistoryUri(historyUri);
 
-                _history_errors[historyUri] = _errorMessage;
+                lock (_locker) _history_errors[historyUri] = _errorMessage;
                 throw new HttpError(HttpStatusCode.BadRequest, _errorMessage);
             }
         }
@@ -373,9 +377,9 @@ namespace IXVEVO.GARROLOR.Service
         {
             _log.DebugFormat("Remove history {0}", historyUri);
             //Remove from current status
-            if (_historyUris.Contains(historyUri))
+            lock (_locker)
             {
-                lock (_locker)
+                if (_historyUris.Contains(historyUri))
                 {
                     _historyUris.Remove(historyUri);
                 }
@@ -621,21 +625,24 @@ namespace IXVEVO.GARROLOR.Service
         }
 
         /// <summary>
-        /// This static cache is keyed only by PropertyIds, not by the type of object. The first
-        /// type to fill an id decides the PropertyInfo used for that id from then on, and the
-        /// dictionary has no lock.
+        /// This static cache is keyed by the type of object and PropertyIds, so each type keeps
+        /// its own PropertyInfo for an id, and it is read and filled under _locker.
         /// </summary>
-        static Dictionary<PropertyIds, PropertyInfo> recordPropertyInfos = new Dictionary<PropertyIds, PropertyInfo>();
+        static Dictionary<Tuple<System.Type, PropertyIds>, PropertyInfo> recordPropertyInfos = new Dictionary<Tuple<System.Type, PropertyIds>, PropertyInfo>();
         PropertyInfo getProperty(TrimMainObject request, PropertyIds pid)
         {
-            if (!recordPropertyInfos.ContainsKey(pid))
+            var key = Tuple.Create(request.GetType(), pid);
+            lock (_locker)
             {
-                // First throws if no serialisable property has a DataMember name equal to the id's
-                // name.
-                recordPropertyInfos.Add(pid, request.GetType().GetSerializableProperties().First(pp =>
-                    (pp.GetCustomAttribute(typeof(DataMemberAttribute)) as DataMemberAttribute).Name == pid.ToString()));
+                if (!recordPropertyInfos.ContainsKey(key))
+                {
+                    // First throws if no serialisable property has a DataMember name equal to the id's
+                    // name.
+                    recordPropertyInfos.Add(key, request.GetType().GetSerializableProperties().First(pp =>
+                        (pp.GetCustomAttribute(typeof(DataMemberAttribute)) as DataMemberAttribute).Name == pid.ToString()));
+                }
+                return recordPropertyInfos[key];
             }
-            return recordPropertyInfos[pid];
         }
 
         public PropertyOrFieldValueList ConvertToPropertyList(TrimMainObject request, IXVEVO.GARROLOR.SDK.TrimMainObject trimMainObject,  BulkDataLoader bulkLoader=null, IEnumerable<PropertyIds> propertyIds=null)

@@ -248,15 +248,15 @@ namespace IXVEVO.GARROLOR.Service
         {
             string formatStr = null;
             HttpResult result;
-            // With a template, the title and body fill {0} and {1}. Without one, the raw preview
-            // HTML is returned. Both are served inline under the suggested name with an .html
-            // extension.
+            // With a template, the HTML-encoded title and the body fill {0} and {1}. Without one,
+            // the raw preview HTML is returned. Both are served inline under the suggested name
+            // with an .html extension.
             if (
                 getFileHtml("template", out formatStr))
             {
                 using (var sr = new StreamReader(new MemoryStream(GetHtmlFile(record)), true))
                 {
-                    result = new HttpResult(string.Format(formatStr, record.Title, sr.ReadToEnd()), MimeTypes.Html);
+                    result = new HttpResult(string.Format(formatStr, WebUtility.HtmlEncode(record.Title), sr.ReadToEnd()), MimeTypes.Html);
                 }
             }
             else

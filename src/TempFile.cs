@@ -85,7 +85,7 @@ namespace IXVEVO.GARROLOR.Service
                 if (Directory.Exists(basePath))
                 {
                     if (file.StartsWith(USER_FOLDER + System.IO.Path.DirectorySeparatorChar)
-                        && _forUser != null && !file.StartsWith(System.IO.Path.Combine(USER_FOLDER, _forUser.Uri.ToString())))
+                        && _forUser != null && !file.StartsWith(System.IO.Path.Combine(USER_FOLDER, _forUser.Uri.ToString()) + System.IO.Path.DirectorySeparatorChar))
                     {
                         return false;
                     }
@@ -95,7 +95,7 @@ namespace IXVEVO.GARROLOR.Service
                         // e.g. "42\scan.tif" passes only for the user with uri 42.
                         string[] split = file.Split(System.IO.Path.DirectorySeparatorChar);
                         long folder = 0;
-                        if (long.TryParse(split[0], out folder) && folder != _forUser.Uri)
+                        if (long.TryParse(split[0], out folder) && (_forUser == null || folder != _forUser.Uri))
                         {
                             return false;
                         }

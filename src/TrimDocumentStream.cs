@@ -203,11 +203,13 @@ namespace IXVEVO.GARROLOR.Service
                 if (_cachedFile == null)
                 {
                     _cachedFile = File.Open(path, FileMode.Open, FileAccess.Read, FileShare.Read);
-                    // Only the first cached read seeks, to carry over bytes already counted; after
-                    // that the file stream keeps its own position.
-                    _cachedFile.Seek(_bytesSoFar, SeekOrigin.Begin);
                 }
-                return _cachedFile.Read(buffer, offset, count);
+                // Every cached read starts at the shared counter, which Position and Seek move,
+                // and advances it by the bytes read.
+                _cachedFile.Seek(_bytesSoFar, SeekOrigin.Begin);
+                int read = _cachedFile.Read(buffer, offset, count);
+                _bytesSoFar += read;
+                return read;
             }
 
             // Without a cache file each read runs a full extract with a notifier limited to the
@@ -224,11 +226,10 @@ namespace IXVEVO.GARROLOR.Service
                 notifier.OnChunkAvailable += (byte[] chunk, long chunkPos,
                     long chunkLen, bool lastChunk) =>
                 {
-                    // Chunks are copied to the start of the buffer, whatever offset was asked for,
-                    // and each chunk overwrites the last, so only the final chunk's length is
-                    // reported.
-                    Buffer.BlockCopy(chunk, 0, buffer, 0, Convert.ToInt32(chunkLen));
-                    _bytesRead = chunkLen;
+                    // Chunks are copied one after another from the offset asked for, and their
+                    // lengths add up to the count reported.
+                    Buffer.BlockCopy(chunk, 0, buffer, offset + Convert.ToInt32(_bytesRead), Convert.ToInt32(chunkLen));
+                    _bytesRead += chunkLen;
                     _bytesSoFar += chunkLen;
                 };
                 extractDocument();                  //doing this will call the method before....
@@ -304,9 +305,9 @@ namespace IXVEVO.GARROLOR.Service
                 notifier.OnChunkAvailable += (byte[] chunk, long chunkPos, long chunkLen, bool lastChunk) =>
                 {
                     _bytesSoFar += chunkLen;
-                    // The write is not awaited, so chunk order on the response rests on the stream
-                    // handling calls in order.
-                    responseStream.WriteAsync(chunk, 0, Convert.ToInt32(chunkLen));
+                    // Each chunk is written before the next is handed over, so the chunks reach
+                    // the response whole and in order, before the flush.
+                    responseStream.Write(chunk, 0, Convert.ToInt32(chunkLen));
              };
 
             // The notifier stays subscribed until the extract ends, because its using block wraps

@@ -31,10 +31,17 @@ namespace IXVEVO.GARROLOR.Service.Tests
         public async System.Threading.Tasks.Task AFileCheckedInOnARecordIsDownloadedBack()
         {
             var record = RecordWithText("quarterly figures");
+            var rendition = record.ChildRenditions.NewRendition(record.DocumentPathInWGSCache, SDK.RenditionType.Longevity, "copy");
+            var part = new byte[12];
+            Assert.Equal(9, TrimDocumentStream.GetStream(new ElectronicDocument(rendition)).Read(part, 3, 9));
+            Assert.Equal("quarterly", Encoding.UTF8.GetString(part, 3, 9));
 
             using (var writer = TrimDocumentStream.GetWriter(new ElectronicDocument(record), Disposition.attachment, false, null, false))
             {
-                var body = new MemoryStream();
+                Assert.Equal(9, writer.Read(part, 0, 9));
+                Assert.Equal(9, writer.Position);
+                writer.Seek(0, SeekOrigin.Begin);
+                var body = new NetworkLikeStream();
                 await writer.WriteToAsync(body);
                 Assert.Equal("quarterly figures", Encoding.UTF8.GetString(body.ToArray()));
                 Assert.Equal("attachment; filename=\"notes.txt\"", writer.Options["Content-Disposition"]);
@@ -52,6 +59,13 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
             System.IO.Compression.ZipFile.ExtractToDirectory(archive, folder);
             Assert.Contains("first line", File.ReadAllText(Path.Combine(folder, "default.html")));
+            var server = Directory.CreateDirectory(Path.Combine(folder, "html")).Parent.FullName;
+            File.WriteAllText(Path.Combine(server, "html", "template.html"), "<h1>{0}</h1>{1}");
+            record.Title = "Profit & Loss";
+            record.Save();
+            var page = (string)new DocumentBuilder(record.Database, new CachePath(Path.GetTempPath(), server)).GetHtml(new ElectronicDocument(record)).Response;
+            Assert.Contains("<h1>Profit &amp; Loss</h1>", page);
+            Assert.Contains("first line", page);
             var reply = TestHost.Send("POST", "/Record/" + record.Uri + "/AddToRecycleBin?properties=HasValidHtml,TextPage", "{}");
             Assert.Contains("\"HasValidHtml\":{\"Value\":true}", reply.Body);
             Assert.Equal("first line", reply.As<RecordsResponse>().Results.Single().TextPage);
@@ -84,6 +98,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Assert.EndsWith("scan.tif", new TempFile(@"ForUser\" + user.Uri + @"\scan.tif", false, basePath, user).Path);
             Assert.Throws<ApplicationException>(() => new TempFile(@"ForUser\" + other + @"\scan.tif", false, basePath, user).Path);
             Assert.Throws<ApplicationException>(() => new TempFile(other + @"\scan.tif", false, basePath, user).Path);
+            Assert.Throws<ApplicationException>(() => new TempFile(@"ForUser\" + user.Uri + @"0\scan.tif", false, basePath, user).Path);
         }
 
         [Fact]
@@ -140,6 +155,16 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var search = new SDK.TrimMainObjectSearch(Sdk.Connect(), SDK.BaseObjectTypes.Record);
             search.SelectAll();
             Assert.Equal("registrar", search.Cast<SDK.Record>().Single(r => r.Title == "Loaded overnight").Creator.LogsInAs);
+        }
+
+        /// <summary>A response stream whose asynchronous writes land a moment later, as a network stream's do.</summary>
+        class NetworkLikeStream : MemoryStream
+        {
+            public override async System.Threading.Tasks.Task WriteAsync(byte[] buffer, int offset, int count, System.Threading.CancellationToken token)
+            {
+                await System.Threading.Tasks.Task.Delay(100);
+                Write(buffer, offset, count);
+            }
         }
 
         /// <summary>The test host also listens on the bulk loader port, as the background service.</summary>
