@@ -127,7 +127,7 @@ namespace IXVEVO.GARROLOR.Service
     public abstract partial class MethodServiceBase : ServiceStack.Service
     {
         /// <summary>
-        /// Filled lazily without a lock and then reused for the life of the process.
+        /// Filled lazily without a lock, set only once full, and then reused for the life of the process.
         /// </summary>
         private static List<SDK.BaseObjectTypes> supportedTypes = null;
 
@@ -192,7 +192,7 @@ namespace IXVEVO.GARROLOR.Service
         {
             if (supportedTypes == null)
             {
-                supportedTypes = new List<SDK.BaseObjectTypes>();
+                var types = new List<SDK.BaseObjectTypes>();
                 // Every main object type and every child type except those whose name ends in Ref;
                 // each type name must also be a BaseObjectTypes member, or Enum.Parse throws.
                 foreach (var type in typeof(Record).Assembly.GetTypes())
@@ -201,9 +201,10 @@ namespace IXVEVO.GARROLOR.Service
                         || (type.IsSubclassOf(typeof(TrimChildObject)) && !type.Name.EndsWith("Ref"))
                     )
                     {
-                        supportedTypes.Add((SDK.BaseObjectTypes)Enum.Parse(typeof(SDK.BaseObjectTypes), type.Name));
+                        types.Add((SDK.BaseObjectTypes)Enum.Parse(typeof(SDK.BaseObjectTypes), type.Name));
                     }
                 }
+                supportedTypes = types;
             }
 
             return supportedTypes.ToArray();

@@ -17,7 +17,8 @@ namespace IXVEVO.GARROLOR.Service
   public class PropertyBuilder : IEnumerable<string>
   {
     /// <summary>
-    /// Either _tmo or _database is set by the constructors; later code picks whichever exists.
+    /// _database is set by both constructors (from the object's database when an object is
+    /// given); _tmo only by the object one, and later code picks by whether it exists.
     /// </summary>
     private IXVEVO.GARROLOR.SDK.TrimObject _tmo = null;
     private IXVEVO.GARROLOR.SDK.Database _database = null;
@@ -30,9 +31,9 @@ namespace IXVEVO.GARROLOR.Service
     protected List<string> PropertiesInList = new List<string>();
 
     /// <summary>
-    /// Static, so shared by every instance and every request; it maps a search clause name to a
-    /// field uri and is never cleared. Only fields that were found are stored, so names that miss
-    /// are looked up again each time.
+    /// Static, so shared by every instance and every request, and locked while used; it maps a
+    /// database id and search clause name to a field uri and is never cleared. Only fields that
+    /// were found are stored, so names that miss are looked up again each time.
     /// </summary>
     static Dictionary<string, long> _fieldCache = new Dictionary<string, long>();
 
@@ -54,6 +55,8 @@ namespace IXVEVO.GARROLOR.Service
 
       // This check runs after the Database test, which is fine because "is" is false for null.
       if (tmo == null) { throw new ApplicationException("TrimMainObject should not be null in PropertyBuilder."); }
+      // Any other object's own database serves for field lookups.
+      if (_database == null) { _database = tmo.Database; }
       _tmo = tmo;
       _request = request;
       _customPropertySets = ConfigManager.GetConfig().CustomPropertySets;
@@ -75,19 +78,20 @@ namespace IXVEVO.GARROLOR.Service
         else
         {
           IXVEVO.GARROLOR.SDK.FieldDefinition field;
-          if (!_fieldCache.ContainsKey(pstr))
+          string key = _database.Id + "-" + pstr;
+          lock (_fieldCache) if (!_fieldCache.ContainsKey(key))
           {
             field = IXVEVO.GARROLOR.SDK.FieldDefinition.FindFieldBySearchClauseName(_database, (IXVEVO.GARROLOR.SDK.BaseObjectTypes)_request.TrimType, pstr);
             if (field != null)
             {
-              _fieldCache[pstr] = (long)field.Uri;
+              _fieldCache[key] = (long)field.Uri;
             }
           }
           else
           {
             // A cached uri is looked up again on each call so the field object belongs to the
             // current database.
-            field = _database.FindTrimObjectByUri(IXVEVO.GARROLOR.SDK.BaseObjectTypes.FieldDefinition, _fieldCache[pstr]) as IXVEVO.GARROLOR.SDK.FieldDefinition;
+            field = _database.FindTrimObjectByUri(IXVEVO.GARROLOR.SDK.BaseObjectTypes.FieldDefinition, _fieldCache[key]) as IXVEVO.GARROLOR.SDK.FieldDefinition;
           }
 
           if (field != null)

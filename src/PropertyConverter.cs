@@ -46,11 +46,12 @@ namespace IXVEVO.GARROLOR.Service {
 
         /// <summary>
         /// Maps camel-cased data-member names to properties for a type, cached statically by the
-        /// type's short name, so two types with the same Name share one entry.
+        /// type's short name, so two types with the same Name share one entry; the cache is locked
+        /// while used.
         /// </summary>
         public static Dictionary<string, PropertyInfo> getPropertyInfos(Type requestType) {
 
-            if (!cachedPropertyInfos.ContainsKey(requestType.Name)) {
+            lock (cachedPropertyInfos) if (!cachedPropertyInfos.ContainsKey(requestType.Name)) {
 
                 // Lookups ignore case, so "RecordTitle" and "recordTitle" find the same property.
                 var results = new Dictionary<string, PropertyInfo>(PclExport.Instance.InvariantComparerIgnoreCase);
@@ -73,7 +74,7 @@ namespace IXVEVO.GARROLOR.Service {
 
                 cachedPropertyInfos[requestType.Name] = results;
             }
-            return cachedPropertyInfos[requestType.Name];
+            lock (cachedPropertyInfos) return cachedPropertyInfos[requestType.Name];
         }
 
         /// <summary>
@@ -328,9 +329,9 @@ namespace IXVEVO.GARROLOR.Service {
                     trimObject.Fields = new FieldDictionary();
                 }
 
-                // The duplicate check uses the search clause name, but the entry is stored under
-                // propName when the full name matched, so the check can miss such entries.
-                if (!trimObject.Fields.ContainsKey(fd.SearchClauseName)) {
+                // The duplicate check uses the name the entry is stored under: propName when the
+                // full name matched, else the search clause name.
+                if (!trimObject.Fields.ContainsKey(fieldFullName ? propName : fd.SearchClauseName)) {
 
                     var property = getField(tmo, fd, request);
                     if (property != null) {
@@ -451,15 +452,15 @@ namespace IXVEVO.GARROLOR.Service {
         //Objects that deliver their property details
         private static Dictionary<IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes, List<string>> rawObjectProperties = new Dictionary<IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes, List<string>>();
         /// <summary>
-        /// Default property names per object type, cached statically from the service configuration
-        /// on first use.
+        /// Default property names per object type, cached statically (and locked while used) from
+        /// the service configuration on first use.
         /// </summary>
         private List<string> getRawObjectProperties(IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes trimType) {
 
-            if (!rawObjectProperties.ContainsKey(trimType)) {
+            lock (rawObjectProperties) if (!rawObjectProperties.ContainsKey(trimType)) {
                 rawObjectProperties[trimType] = new List<string>(_serviceConfig.GetDefaultProperties(trimType));
             }
-            return rawObjectProperties[trimType];
+            lock (rawObjectProperties) return rawObjectProperties[trimType];
         }
         /// <summary>
         /// Get the default details of this type

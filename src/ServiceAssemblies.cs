@@ -18,13 +18,15 @@ namespace IXVEVO.GARROLOR.Service
 	public class ServiceAssemblies
 	{
 		/// <summary>
-		/// Shared instance created lazily by Instance; the check and assignment are not locked.
+		/// Shared instance created lazily by Instance; the check and assignment are not locked, so
+		/// two first calls may each build an instance, each seeing the override map whole.
 		/// </summary>
 		static ServiceAssemblies _serviceAssemblies;
 		Assembly[] _assemblies;
 		/// <summary>
 		/// Static, so the override map is built once by whichever instance is constructed first and
-		/// shared by all later instances.
+		/// shared by all later instances. It is set only once the scan is complete, so a scan that
+		/// throws is made again by the next instance.
 		/// </summary>
 		static Dictionary<IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes, Type> _overrideTrimMainObjects;
 
@@ -68,7 +70,7 @@ namespace IXVEVO.GARROLOR.Service
 			if (_overrideTrimMainObjects == null)
 			{
 				// Load any configuration-based overriding types.
-				_overrideTrimMainObjects = new Dictionary<IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes, Type>(); 
+				var overrideTrimMainObjects = new Dictionary<IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes, Type>(); 
 				try
 				{
 					foreach (var assembly in this.Assemblies)
@@ -82,7 +84,7 @@ namespace IXVEVO.GARROLOR.Service
 								IXVEVO.GARROLOR.ServiceModel.TrimMainObject tmo = Activator.CreateInstance(type) as IXVEVO.GARROLOR.ServiceModel.TrimMainObject;
 								// Add throws on a duplicate key, so two types reporting the same
 								// TrimType fail construction.
-								_overrideTrimMainObjects.Add(tmo.TrimType, type);
+								overrideTrimMainObjects.Add(tmo.TrimType, type);
 							}
 						}
 					}
@@ -103,6 +105,7 @@ namespace IXVEVO.GARROLOR.Service
 					}
 					throw new ApplicationException(sb.ToString());
 				}
+				_overrideTrimMainObjects = overrideTrimMainObjects;
 			}
 		}
 

@@ -29,20 +29,20 @@ namespace IXVEVO.GARROLOR.Service
         static object _propertyBuilderLock = new object();
         static Dictionary<IXVEVO.GARROLOR.ServiceModel.UserOptionSetIds, PropertyIds[]> propertyBuilders;
         /// <summary>
-        /// key : field name
+        /// key : database id, "-", field name
         /// value list of Trim type as number are NOT applicable to
         /// </summary>
         static Dictionary<string, List<BaseObjectTypes>> _fieldsNotForTrimType = new Dictionary<string, List<BaseObjectTypes>>();
 
         /// <summary>
-        /// key : field name
+        /// key : database id, "-", field name
         /// value : index in FieldDefintion.
         /// <para> only used internally </para>
         /// </summary>
         static Dictionary<string, long> _fieldsWithUris = new Dictionary<string, long>();
 
         /// <summary>
-        /// key : field name
+        /// key : database id, "-", field name
         /// value : uris of the record types the field is NOT used for
         /// </summary>
         static Dictionary<string, List<long>> _fieldsNotUsedForRecordTypes= new Dictionary<string, List<long>>();
@@ -207,11 +207,13 @@ namespace IXVEVO.GARROLOR.Service
         {
             ServiceStack.Logging.ILog log = ServiceStack.Logging.LogManager.GetLogger(typeof(TrimDatabaseManager));
             foundUsingUri = false;
+            // The static caches are shared by all managers, so their keys begin with the database's id.
+            string dbKey = _database.Id + "-";
             //use the cache we have
-            if (tmo is Record && _fieldsNotUsedForRecordTypes.ContainsKey(fieldName) )
+            lock (_fieldsNotUsedForRecordTypes) if (tmo is Record && _fieldsNotUsedForRecordTypes.ContainsKey(dbKey + fieldName) )
             {
                 long uriOfTrimType = ((Record)tmo).RecordType.Uri;
-                if (_fieldsNotUsedForRecordTypes[fieldName].Contains(uriOfTrimType))
+                if (_fieldsNotUsedForRecordTypes[dbKey + fieldName].Contains(uriOfTrimType))
                 {
                     fieldDefinition = null;
                     return false;
@@ -220,8 +222,8 @@ namespace IXVEVO.GARROLOR.Service
 
             // A field that FindFieldBySearchClauseName could not resolve for this object type is
             // never looked up again for that type. These static caches are shared by all managers
-            // and are not locked.
-            if (_fieldsNotForTrimType.ContainsKey(fieldName) && _fieldsNotForTrimType[fieldName].Contains(tmo.TrimType))
+            // and each is locked while it is read or written.
+            lock (_fieldsNotForTrimType) if (_fieldsNotForTrimType.ContainsKey(dbKey + fieldName) && _fieldsNotForTrimType[dbKey + fieldName].Contains(tmo.TrimType))
             {
                 fieldDefinition = null;
                 return false;
@@ -270,13 +272,13 @@ namespace IXVEVO.GARROLOR.Service
             fieldDefinition = null;
 
             // _fields is per manager, but _fieldsWithUris is static. That lets a new manager
-            // rebuild the definition from a Uri another manager found, without searching by name
-            // again.
+            // rebuild the definition from a Uri another manager found on the same database, without
+            // searching by name again.
             if (!_fields.ContainsKey(fieldName))
             {
-                if (_fieldsWithUris.ContainsKey(fieldName))
+                lock (_fieldsWithUris) if (_fieldsWithUris.ContainsKey(dbKey + fieldName))
                 {
-                    _fields[fieldName] = new FieldDefinition(_database, _fieldsWithUris[fieldName]);
+                    _fields[fieldName] = new FieldDefinition(_database, _fieldsWithUris[dbKey + fieldName]);
                 }
                 else
                 {
@@ -285,18 +287,18 @@ namespace IXVEVO.GARROLOR.Service
 
                     if (fd != null)
                     {
-                        _fieldsWithUris[fieldName] = fd.Uri;
+                        _fieldsWithUris[dbKey + fieldName] = fd.Uri;
                         _fields[fieldName] = fd;
                     }
-                    else
+                    else lock (_fieldsNotForTrimType)
                     {
                         //give up from here.
-                        if (!_fieldsNotForTrimType.ContainsKey(fieldName))
+                        if (!_fieldsNotForTrimType.ContainsKey(dbKey + fieldName))
                         {
-                            _fieldsNotForTrimType[fieldName] = new List<BaseObjectTypes>();
+                            _fieldsNotForTrimType[dbKey + fieldName] = new List<BaseObjectTypes>();
                         }
 
-                        _fieldsNotForTrimType[fieldName].Add(tmo.TrimType);
+                        _fieldsNotForTrimType[dbKey + fieldName].Add(tmo.TrimType);
                     }
                 }
             }
@@ -318,14 +320,14 @@ namespace IXVEVO.GARROLOR.Service
 
                     // Only records record which record type failed. Other object types fall
                     // through to the per-manager not-here map only.
-                    if (tmo is Record)
+                    if (tmo is Record) lock (_fieldsNotUsedForRecordTypes)
                     {
-                        if (!_fieldsNotUsedForRecordTypes.ContainsKey(fieldName))
+                        if (!_fieldsNotUsedForRecordTypes.ContainsKey(dbKey + fieldName))
                         {
-                            _fieldsNotUsedForRecordTypes[fieldName] = new List<long>();
+                            _fieldsNotUsedForRecordTypes[dbKey + fieldName] = new List<long>();
                         }
 
-                        _fieldsNotUsedForRecordTypes[fieldName].Add(((Record)tmo).RecordType.Uri);
+                        _fieldsNotUsedForRecordTypes[dbKey + fieldName].Add(((Record)tmo).RecordType.Uri);
                     }
                 }
             }
@@ -437,7 +439,7 @@ namespace IXVEVO.GARROLOR.Service
         }
 
         /// <summary>
-        /// The cache is filled lazily without a lock; a duplicate display name (Mono gives
+        /// The cache is filled lazily and set only once full; a duplicate display name (Mono gives
         /// abbreviations) keeps the last zone. It is keyed by DisplayName because the database
         /// time zone string is matched against display names.
         /// </summary>
@@ -446,11 +448,12 @@ namespace IXVEVO.GARROLOR.Service
         {
             if (timeZonesByName == null)
             {
-                timeZonesByName = new Dictionary<string, System.TimeZoneInfo>();
+                var zones = new Dictionary<string, System.TimeZoneInfo>();
                 foreach (System.TimeZoneInfo tz in System.TimeZoneInfo.GetSystemTimeZones())
                 {
-                    timeZonesByName[tz.DisplayName] = tz;
+                    zones[tz.DisplayName] = tz;
                 } 
+                timeZonesByName = zones;
             }
 
             string timeZoneName = _database.GetTimezoneString();
@@ -1095,8 +1098,8 @@ namespace IXVEVO.GARROLOR.Service
         public IXVEVO.GARROLOR.ServiceModel.ObjectDef[] GetObjectDefs(IXVEVO.GARROLOR.ServiceModel.ObjectDefDetails request)
         {
             ObjectDefList objs = null;
-            // A non-zero TrimType takes precedence over ObjectType. If both are unset, objs stays
-            // null and the Where call below throws.
+            // A non-zero TrimType takes precedence over ObjectType. If both are unset, the request
+            // is refused.
             if (request.TrimType != 0)
             {
                 objs = new ObjectDefList { new ObjectDef((BaseObjectTypes)request.TrimType, _database) };
@@ -1125,6 +1128,7 @@ namespace IXVEVO.GARROLOR.Service
                         break;
                 }
             }
+            else throw new ArgumentNullException("ObjectType", "Neither TrimType nor ObjectType is set.");
 
             // These type ids are always excluded from the result, whichever selection was made.
             return objs.Where(odef =>

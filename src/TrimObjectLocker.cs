@@ -124,7 +124,8 @@ namespace IXVEVO.GARROLOR.Service
             {
             GetLock (record).EnterReadLock();
             //add on a record refresh here, seems like a good place to do it....
-            record.Refresh();
+            // A refresh that throws releases the lock, as the caller never got it.
+            try { record.Refresh(); } catch { UnlockFromReading(record); throw; }
             }
         public static void UnlockFromReading(this ElectronicDocument record)
             {
@@ -133,7 +134,7 @@ namespace IXVEVO.GARROLOR.Service
         public static void LockForWriting(this ElectronicDocument record)
             {
             GetLock(record).EnterWriteLock();
-            record.Refresh();
+            try { record.Refresh(); } catch { UnlockFromWriting(record); throw; }
             }
         public static void UnlockFromWriting(this ElectronicDocument record)
             {

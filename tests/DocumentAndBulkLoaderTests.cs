@@ -57,6 +57,13 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Assert.Equal("first line", reply.As<RecordsResponse>().Results.Single().TextPage);
             var empty = TestHost.Send("POST", "/Record/" + Sdk.NewRecord("Paper").Uri + "/AddToRecycleBin?properties=TextPage", "{}");
             Assert.Null(empty.As<RecordsResponse>().Results.Single().TextPage);
+
+            // A preview of a record deleted meanwhile fails each time, and holds no lock on it after.
+            var gone = new ElectronicDocument(RecordWithText("gone"));
+            Sdk.Connect().FindTrimObjectByUri(SDK.BaseObjectTypes.Record, gone.Uri).Delete();
+            Assert.Throws<SDK.TrimException>(() => builder.GetHtmlString(gone, ""));
+            Assert.Throws<SDK.TrimException>(() => builder.GetHtmlArchive(gone));
+            Assert.Throws<SDK.TrimException>(() => builder.GetHtmlString(gone, ""));
         }
 
         [Fact]

@@ -16,9 +16,11 @@ namespace IXVEVO.GARROLOR.Service.Tests
         /// request's database, which is also the one its nested actions run on.
         /// </summary>
         static TrimMainObjectSearchResponse<T> Update<T>(T request, params string[] properties) where T : TrimMainObject
+            => UpdateOn(Sdk.Connect(), request, properties);
+
+        static TrimMainObjectSearchResponse<T> UpdateOn<T>(SDK.Database db, T request, params string[] properties) where T : TrimMainObject
         {
             var host = TestHost.Instance;
-            var db = Sdk.Connect();
             var search = new TrimMainObjectSearch { TrimType = request.TrimType, Properties = properties.ToList() };
             var updater = new TrimObjectUpdater<T>(new TrimDatabaseManager(db), search, new ServiceDefaults { Searching = new WebClientSearching() });
             RequestContext.Instance.Items["__trimDatabase"] = new TrimDatabase(db);
@@ -103,6 +105,17 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Assert.Equal("Budget", stored.Title);
             Assert.True(stored.IsInRecycleBin);
             Assert.Equal("draft", stored.RecycleBinReason);
+
+            // A native client's own connection to another database has its own field of that name.
+            var other = new SDK.Database { Id = "other" };
+            other.Connect();
+            var otherType = Sdk.Saved(new SDK.RecordType(other) { Name = "Document" });
+            var otherShelf = new SDK.FieldDefinition(other) { Name = "Shelf", Format = SDK.UserFieldFormats.String };
+            otherShelf.SetIsUsedFor(SDK.BaseObjectTypes.Record);
+            otherShelf.Save();
+            var elsewhere = UpdateOn(other, new Record { Title = new TrimStringProperty("Budget"), RecordType = new RecordTypeRef { Uri = otherType.Uri },
+                Fields = new FieldDictionary { { "Shelf", new TrimStringProperty { Value = "C7" } } } }, "RecordTitle").Results.Single();
+            Assert.Equal("C7", elsewhere.Fields["Shelf"].StringValue);
         }
 
         [Fact]

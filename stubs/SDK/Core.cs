@@ -210,7 +210,7 @@ namespace IXVEVO.GARROLOR.SDK
 
         public virtual bool IsDeleteOk() { ErrorMessage = null; return !IsNew; }
 
-        /// <summary>Reads the stored values back, dropping unsaved changes.</summary>
+        /// <summary>Reads the stored values back, dropping unsaved changes; throws when the object is no longer stored.</summary>
         public virtual void Refresh()
         {
             if (!IsNew)

@@ -70,8 +70,9 @@ namespace IXVEVO.GARROLOR.SDK
             lock (_lock)
             {
                 TrimMainObject stored;
-                if (table(obj.TrimType).TryGetValue(obj.Uri.Value, out stored))
-                    copy(stored, obj, obj.Database);
+                if (!table(obj.TrimType).TryGetValue(obj.Uri.Value, out stored))
+                    throw new TrimException("The " + obj.TrimType + " with the uri " + obj.Uri.Value + " no longer exists.");
+                copy(stored, obj, obj.Database);
             }
         }
 

@@ -124,9 +124,9 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
         }
 
         /// <summary>
-        /// A null database makes DB create and own a new SDK database. A supplied database is
-        /// wrapped but never disposed by DB, because only the parameterless DB constructor sets
-        /// disposeThis.
+        /// A null database makes DB share (creating it first) the SDK database its owning wrappers
+        /// own. A supplied database is wrapped but never disposed by DB, because only the
+        /// parameterless DB constructor sets disposeThis.
         /// </summary>
         public TrimSDKData(SDK.Database database)
         {   
@@ -180,13 +180,12 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             // parameterless constructor.
             TrimMainObject trimObj = Activator.CreateInstance(getMainObjectType<T>()) as TrimMainObject;
 
-            // When the request has Properties, that same list is used and the Add("Tooltip") below
-            // mutates the caller's list. Repeated saves with one request add "Tooltip" again each
-            // time.
+            // A copy of the request's Properties is used, so the Add("Tooltip") below leaves the
+            // caller's list as it was.
             TrimMainObjectSearch mainObjectSearch = new TrimMainObjectSearch
             {
                 TrimType = trimObj.TrimType,
-                Properties = (request.Properties == null) ? new List<string>() : request.Properties
+                Properties = (request.Properties == null) ? new List<string>() : new List<string>(request.Properties)
             };
             
             // at the moment we use Details/Tooltip for the tooltip hack
@@ -361,7 +360,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     TrimMainObjectSearch mainObjectSearch = new TrimMainObjectSearch
                     {
                         TrimType = (request as TrimMainObject).TrimType,
-                        Properties = (request as TrimMainObject).Properties == null ? new List<string>() : (request as TrimMainObject).Properties,
+                        Properties = (request as TrimMainObject).Properties == null ? new List<string>() : new List<string>((request as TrimMainObject).Properties),
                         PropertySets = (request as TrimMainObject).PropertySets,      // for dialog updates
                         PropertyValue = (request as TrimMainObject).PropertyValue ?? default(PropertyType),
                         StringDisplayType = (request as TrimMainObject).StringDisplayType // we need this value
@@ -589,8 +588,8 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                 // if we didnt get a name
                 if (String.IsNullOrWhiteSpace(fileName))
                 {
-                    // we are just counting the number of files in the temp path
-                    outFileName = Directory.GetFiles(tempPath).Count().ToString();
+                    // a name no other file in the temp path has
+                    outFileName = Guid.NewGuid().ToString();
                 }
                 else
                     outFileName = fileName;
@@ -837,6 +836,11 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             /// </summary>
             static IXVEVO.GARROLOR.SDK.Database s_db;
             /// <summary>
+            /// Owning wrappers not yet disposed; they share the database the first of them created,
+            /// and the last one disposed disposes it.
+            /// </summary>
+            static int s_owners;
+            /// <summary>
             /// True only when this wrapper created the database itself, so a caller-supplied
             /// database is never disposed here.
             /// </summary>
@@ -847,9 +851,9 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             /// </summary>
             internal DB()
             {
-                // Overwrites the static database shared by all instances, and does not dispose the
-                // previous one.
-                s_db = new IXVEVO.GARROLOR.SDK.Database();
+                // The first owner creates the static database shared by all instances; later
+                // owners share it.
+                lock (_databaseLock) if (s_owners++ == 0) s_db = new IXVEVO.GARROLOR.SDK.Database();
                 disposeThis = true;
             }
 
@@ -891,9 +895,9 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                         catch
                         {
                             // connect has failed, sorce of exception
-                            s_db.Dispose();
-                            // A failed connect disposes s_db, so later calls to get() use a
-                            // disposed database.
+                            // An owned database is disposed and replaced by a new one, so the next
+                            // get() connects again; a supplied one is left to its owner.
+                            if (disposeThis) { s_db.Dispose(); s_db = new IXVEVO.GARROLOR.SDK.Database(); }
                             throw;
                         }
 
@@ -956,8 +960,8 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             /// </summary>
             protected virtual void Dispose(bool disposing)
             {
-                // Only an owning wrapper disposes. It nulls the shared static, which affects every
-                // other instance.
+                // Only the last owning wrapper disposes. It nulls the shared static, which affects
+                // every other instance.
                 if (disposeThis)
                 {
                     // Check to see if Dispose has already been called.
@@ -968,8 +972,8 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     // and unmanaged resources.
                     if (disposing)
                     {
-                        // Dispose managed resources.
-                        if (s_db != null) { s_db.Dispose(); s_db = null; }
+                        // Dispose managed resources. The caller holds _databaseLock.
+                        if (--s_owners == 0 && s_db != null) { s_db.Dispose(); s_db = null; }
 
                         // Indicate that the instance has been disposed.
                         _disposed = true;
