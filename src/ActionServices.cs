@@ -192,14 +192,12 @@ namespace IXVEVO.GARROLOR.Service
                 var actionDef = request.ActionToAttach.FindTrimObject (Database) as ActionDef;
 
                 Location assignee = Database.CurrentUser;
-                // Any failure looking up the new assignee, including none given, leaves the
-                // current user as assignee.
-                try
+                // No new assignee given leaves the current user as assignee; a failed lookup of
+                // the one given fails the call.
+                if (request.NewAssignee != null)
                 {
                     assignee = request.NewAssignee.FindTrimObject (Database) as Location;
                 }
-                catch
-                { };
 
                 object parsedObj;
                 // A schedule start date that parses takes priority, and the insert position and
@@ -501,7 +499,7 @@ namespace IXVEVO.GARROLOR.Service
     {
         public IEnumerable<SDK.BaseObjectTypes> SupportedTrimTypes
         {
-            get { return new BaseObjectTypes[] { SDK.BaseObjectTypes.LongTextDef }; }
+            get { return new BaseObjectTypes[] { SDK.BaseObjectTypes.FieldDefinition }; }
         }
 
         public object Post(SetIsUsedFor request)

@@ -46,7 +46,12 @@ namespace IXVEVO.GARROLOR.Service
 				var upper = new IXVEVO.GARROLOR.SDK.Workflow(database, activity.Workflow.Uri);
 				if (activity.ParentActivityId != null && activity.ParentActivityId.Value.HasValue)
 				{
-					return upper.FindActivityById(activity.ParentActivityId.Value.Value).NewSubActivity();
+					var activityParents = upper.FindActivityById(activity.ParentActivityId.Value.Value);
+					if (activityParents == null)
+					{
+						throw new System.ApplicationException(string.Format("Unable to find activity {0}.", activity.ParentActivityId.Value));
+					}
+					return activityParents.NewSubActivity();
 				}
 				return upper.NewActivity();
 			}

@@ -23,11 +23,11 @@ namespace IXVEVO.GARROLOR.Service
         {
             return doPost(request, (Keyword trimMainObject) =>
             {
-                // A missing related keyword fails before the activity check, using a message from
-                // the database.
+                // A missing related keyword fails before the activity check, naming the missing
+                // parameter.
                 if (request.relatedKeyword == null)
                 {
-                    throw new ParameterRequiredException(TrimApplicationBase.GetMessage(this.Database, MessageIds.CannotRelateIfPrimaryIsKeywordAndSecondaryIsDataset));
+                    throw new ParameterRequiredException("relatedKeyword");
                 }
                 if (trimMainObject != null)
                 {

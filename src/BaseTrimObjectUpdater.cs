@@ -102,7 +102,7 @@ namespace IXVEVO.GARROLOR.Service
                         var suppressResponse = requestContext == null ? ServiceStack.HostContext.ServiceController.Execute(actionToCall) : ServiceStack.HostContext.ServiceController.Execute(actionToCall, requestContext);
                         if (suppressResponse is IHttpError)
                         {
-                            throw new HttpError(suppressResponse, (int)(suppressResponse as IHttpError).StatusCode, (suppressResponse as IHttpError).Message, actionToCall.GetType().Name, suppressResponse as Exception) { ErrorCode = actionToCall.GetType().Name, StatusCode = System.Net.HttpStatusCode.BadRequest };
+                            throw new HttpError(suppressResponse, (int)(suppressResponse as IHttpError).StatusCode, actionToCall.GetType().Name, (suppressResponse as IHttpError).Message, suppressResponse as Exception) { ErrorCode = actionToCall.GetType().Name, StatusCode = System.Net.HttpStatusCode.BadRequest };
                         }
 
 

@@ -61,10 +61,10 @@ namespace IXVEVO.GARROLOR.Service
 				}
 			}
 
-			// Any non-null SelectingTopContainers, whatever its value, picks the top-container
-			// overload with true. OnlyScheduledDisposal, AllowOutsideSchedule and
-			// ExtraLocationsToApprove are then not passed.
-			if (consignment.SelectingTopContainers != null)
+			// A SelectingTopContainers of true picks the top-container overload.
+			// OnlyScheduledDisposal, AllowOutsideSchedule and ExtraLocationsToApprove are then not
+			// passed.
+			if (consignment.SelectingTopContainers)
 			{
 				return new IXVEVO.GARROLOR.SDK.Consignment(database, (IXVEVO.GARROLOR.SDK.DisposalType)consignment.DisposalMethod.Value.Value,
 											   consignment.CutoffDate.ToTrimDateTime(database), true, srFilter, consignment.AllowOnHold,

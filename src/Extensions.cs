@@ -204,7 +204,7 @@ namespace IXVEVO.GARROLOR.Service {
 			if (Enum.TryParse<SDK.PropertyIds>(propDef.Id, true, out propertyId)) {
 				return new SDK.PropertyOrFieldDef(
 					new SDK.PropertyDef(
-						(SDK.PropertyIds)Enum.Parse(typeof(SDK.PropertyIds), propDef.Id),
+						propertyId,
 						database
 					));
 			}

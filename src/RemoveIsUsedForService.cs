@@ -8,7 +8,7 @@ namespace IXVEVO.GARROLOR.Service
 {
     /// <summary>
     /// Endpoint that clears a field definition's use for the target named in the request; it
-    /// accepts only QualifierDef objects.
+    /// accepts only FieldDefinition objects.
     /// </summary>
     public class RemoveIsUsedForService : MethodServiceBase, IMainObjectActionService
     {
@@ -16,7 +16,7 @@ namespace IXVEVO.GARROLOR.Service
         {
             get
             {
-                return new BaseObjectTypes[] { BaseObjectTypes.QualifierDef };
+                return new BaseObjectTypes[] { BaseObjectTypes.FieldDefinition };
             }
         }
 

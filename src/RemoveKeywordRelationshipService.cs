@@ -27,7 +27,7 @@ namespace IXVEVO.GARROLOR.Service
                 // AddKeywordRelationshipService.
                 if (request.relatedKeyword == null)
                 {
-                    throw new ParameterRequiredException(TrimApplicationBase.GetMessage(this.Database, MessageIds.CannotRelateIfPrimaryIsKeywordAndSecondaryIsDataset));
+                    throw new ParameterRequiredException("relatedKeyword");
                 }
                 if (trimMainObject != null)
                 {

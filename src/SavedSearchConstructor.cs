@@ -21,8 +21,8 @@ namespace IXVEVO.GARROLOR.Service
 
             if (TrimSavedSearch.ObjectType != null && TrimSavedSearch.ObjectType != ServiceModel.BaseObjectTypes.Unknown)
             {
-                // Any non-null IsGrouping value, even false, creates a grouping search.
-                if (TrimSavedSearch.IsGrouping != null) return new SDK.SavedSearch(database, (BaseObjectTypes)TrimSavedSearch.ObjectType.Value.Value, true);
+                // An IsGrouping of true creates a grouping search.
+                if (TrimSavedSearch.IsGrouping) return new SDK.SavedSearch(database, (BaseObjectTypes)TrimSavedSearch.ObjectType.Value.Value, true);
                 return new SDK.SavedSearch(database, (BaseObjectTypes)TrimSavedSearch.ObjectType.Value.Value);
             }
             else

@@ -57,9 +57,10 @@ namespace IXVEVO.GARROLOR.Service
             // call alone and never reused.
             if (!String.IsNullOrWhiteSpace(_request.Id))
             {
-                // Cached before the property list is built, so a later call with the same Id may
-                // pick up this entry.
+                // Cached in use before the property list is built, so a later call with the same
+                // Id does not pick up this entry until its first page is built.
                 this.IsNewInCache = true;
+                this.IsInUse = true;
                 this.addToCache();
             }
 
@@ -335,11 +336,14 @@ namespace IXVEVO.GARROLOR.Service
                     // only for entries that are not in use.
                     IsInUse = false;
 
-                    // The last page frees the stream and drops the entry, so a further call with
-                    // this Id starts a new search.
-                    if (!hasMoreItems)
+                    // The last page, or the only page of a search without an Id, frees the stream
+                    // and drops the entry, so a further call with this Id starts a new search.
+                    if (!hasMoreItems || String.IsNullOrWhiteSpace(_request.Id))
                     {
-                        removeFromCache();
+                        lock (_lockObject)
+                        {
+                            removeFromCache();
+                        }
                     }
                     // XmlConvert gives lowercase true or false, which is valid JSON; the tripled
                     // closing brace yields one literal brace.
@@ -353,6 +357,9 @@ namespace IXVEVO.GARROLOR.Service
             catch (Exception e)
             {
                 Log.Error(e.Message, e);
+                // A failed page is not answered as a page, and the entry is free again.
+                IsInUse = false;
+                throw;
             }
             return objectStream.ToString();
         }

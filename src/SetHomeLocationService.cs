@@ -37,13 +37,13 @@ namespace IXVEVO.GARROLOR.Service
                     // assignee that still matches the home.
                     if (!request.NewHomeAlsoSetAssignee)
                     {
-                        // Capture the Uri before the move, since HomeLocation changes once
-                        // SetHomeLocation runs.
-                        var theOriginalAssigneeUri = record.HomeLocation.Uri;
+                        // Capture the assignee before the move, since it may move with the home
+                        // once SetHomeLocation runs.
+                        var theOriginalAssignee = record.Assignee;
                         record.SetHomeLocation(request.NewHomeLocation.FindTrimObject(Database) as IXVEVO.GARROLOR.SDK.Location);
-                        // If the assignee now matches the new home, restore it from the saved Uri
-                        // so only the home moves.
-                        if (record.AssigneeStatus == RecLocSubTypes.Same) record.SetAssignee(new IXVEVO.GARROLOR.SDK.Location(Database, theOriginalAssigneeUri));
+                        // If the assignee now matches the new home, restore the saved assignee so
+                        // only the home moves.
+                        if (record.AssigneeStatus == RecLocSubTypes.Same) record.SetAssignee(theOriginalAssignee);
                     }
                     else
                     {

@@ -84,7 +84,7 @@ namespace IXVEVO.GARROLOR.Service
 				string error = "These messages are duplicated ones or something else were wrong with them: ";
 				foreach (var item in srMissed)
 				{
-					error += item;
+					error += item + " ";
 				}
 
 				ILog logger = LogManager.GetLogger(typeof(TrimMessages));

@@ -190,6 +190,9 @@ namespace IXVEVO.GARROLOR.Service
 
 
                 TrimException error = null;
+                // Each object starts with no active field, so its errors are not blamed on a
+                // field an earlier object failed to write.
+                activeField = null;
 
                 
               

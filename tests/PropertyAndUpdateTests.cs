@@ -103,6 +103,15 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Assert.Equal("Budget", stored.Title);
             Assert.True(stored.IsInRecycleBin);
             Assert.Equal("draft", stored.RecycleBinReason);
+
+            var keeper = Sdk.Saved(new SDK.Location(db) { Name = "Keeper" });
+            var consignment = Update(new Consignment { DisposalMethod = DisposalType.Transfer, CutoffDate = new TrimDateTime { DateTime = new System.DateTime(2030, 1, 1) },
+                Number = new TrimStringProperty("C1"), Description = new TrimStringProperty("Boxes"), SelectingTopContainers = false,
+                ExtraLocationsToApprove = new List<LocationRef> { new LocationRef { Uri = keeper.Uri } } }).Results.Single();
+            var approvers = new SDK.TrimMainObjectSearch(Sdk.Connect(), SDK.BaseObjectTypes.ConsignmentApprover);
+            approvers.SelectAll();
+            Assert.Contains(approvers.Cast<SDK.ConsignmentApprover>(), a => a.Consignment?.Uri.Value == consignment.Uri && a.Approver.Uri.Value == keeper.Uri.Value);
+            Assert.False(Update(new SavedSearch { ObjectType = BaseObjectTypes.Record, IsGrouping = false }, "SavedSearchIsGrouping").Results.Single().IsGrouping.Value);
         }
 
         [Fact]

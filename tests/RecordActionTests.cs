@@ -111,6 +111,9 @@ namespace IXVEVO.GARROLOR.Service.Tests
 
             Assert.Equal((long)folder.Uri, Answer(Post(record, "SetContainer", "{\"NewContainer\":" + Ref(folder) + "}", "RecordContainer")).Container.Uri);
             Assert.Equal(0, Answer(Post(record, "RemoveFromContainer", "{\"NewHomeLocation\":" + Ref(clerk) + "}", "RecordContainer")).Container.Uri);
+            Post(record, "SetAssignee", "{\"AssigneeType\":\"OtherLocation\",\"NewAssignee\":" + Ref(judge) + "}");
+            Post(record, "SetHomeLocation", "{\"NewHomeLocation\":" + Ref(judge) + "}");
+            Assert.Equal((long)judge.Uri, (long)Stored(record).Assignee.Uri);
             Post(record, "SetHomeLocation", "{\"NewHomeLocation\":" + Ref(judge) + ",\"NewHomeAlsoSetAssignee\":true}");
             Post(record, "SetAssignee", "{\"AssigneeType\":\"Missing\"}");
             Assert.Equal(SDK.RecLocSubTypes.Missing, Stored(record).AssigneeStatus);

@@ -50,6 +50,12 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var response = newSearch(Sdk.Connect()).Search<Record>(new FormSearch { TrimType = BaseObjectTypes.Record }, new NameValueCollectionWrapper(form));
 
             Assert.Equal(new long[] { beta.Uri }, response.Results.Select(r => r.Uri));
+
+            var first = Sdk.NewRecord(t + "a");
+            var second = Sdk.NewRecord(t + "b");
+            var either = new NameValueCollection { { null, "title:" + t + "a" }, { "title", t + "b" } };
+            var found = newSearch(Sdk.Connect()).Search<Record>(new FormSearch { TrimType = BaseObjectTypes.Record }, new NameValueCollectionWrapper(either));
+            Assert.Equal(new long[] { first.Uri, second.Uri }, found.Results.Select(r => r.Uri).OrderBy(u => u));
         }
 
         [Fact]
@@ -152,7 +158,7 @@ namespace IXVEVO.GARROLOR.Service.Tests
         [Fact]
         public void ColumnsChosenForATypeAreItsGridColumnsFromThenOn()
         {
-            var chosen = new PropertyOrFieldDefList { new PropertyOrFieldDef { Id = "ClassificationRecordPattern" }, new PropertyOrFieldDef { Id = "ClassificationParent" } };
+            var chosen = new PropertyOrFieldDefList { new PropertyOrFieldDef { Id = "ClassificationRecordPattern" }, new PropertyOrFieldDef { Id = "classificationParent" } };
 
             new PropertyOrFieldDefFetch(Sdk.Connect()).Update(new PropertyOrFieldDefUpdate { TrimType = BaseObjectTypes.Classification, PropertiesAndFields = chosen });
             var grid = new PropertyOrFieldDefFetch(Sdk.Connect()).Fetch(new PropertyOrFieldDefDetails { TrimType = BaseObjectTypes.Classification });

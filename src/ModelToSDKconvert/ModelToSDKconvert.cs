@@ -502,6 +502,7 @@ namespace IXVEVO.GARROLOR.Service.ModelToSDKconvert
                     if (doubleQuery != null)
                     {
                         search.SetSearchString(doubleQuery);
+                        clauseCount++;
                     }
                     // ok, we do this again, to set the query string values now
                     foreach (var kvp in (query.Original as NameValueCollection).AsKVP())
