@@ -116,6 +116,15 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var elsewhere = UpdateOn(other, new Record { Title = new TrimStringProperty("Budget"), RecordType = new RecordTypeRef { Uri = otherType.Uri },
                 Fields = new FieldDictionary { { "Shelf", new TrimStringProperty { Value = "C7" } } } }, "RecordTitle").Results.Single();
             Assert.Equal("C7", elsewhere.Fields["Shelf"].StringValue);
+
+            var keeper = Sdk.Saved(new SDK.Location(db) { Name = "Keeper" });
+            var consignment = Update(new Consignment { DisposalMethod = DisposalType.Transfer, CutoffDate = new TrimDateTime { DateTime = new System.DateTime(2030, 1, 1) },
+                Number = new TrimStringProperty("C1"), Description = new TrimStringProperty("Boxes"), SelectingTopContainers = false,
+                ExtraLocationsToApprove = new List<LocationRef> { new LocationRef { Uri = keeper.Uri } } }).Results.Single();
+            var approvers = new SDK.TrimMainObjectSearch(Sdk.Connect(), SDK.BaseObjectTypes.ConsignmentApprover);
+            approvers.SelectAll();
+            Assert.Contains(approvers.Cast<SDK.ConsignmentApprover>(), a => a.Consignment?.Uri.Value == consignment.Uri && a.Approver.Uri.Value == keeper.Uri.Value);
+            Assert.False(Update(new SavedSearch { ObjectType = BaseObjectTypes.Record, IsGrouping = false }, "SavedSearchIsGrouping").Results.Single().IsGrouping.Value);
         }
 
         [Fact]
