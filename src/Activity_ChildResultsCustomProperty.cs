@@ -17,21 +17,19 @@ namespace IXVEVO.GARROLOR.Service
         }
 		public override SDK.TrimChildObject NewChild(SDK.TrimChildObjectList list, ServiceModel.TrimObject childObject, SDK.TrimMainObject mainObject)
 		{
-            using (var db = list.Database)
+            // The list's database is the request's, so it is not disposed here.
+            var cRes = childObject as ServiceModel.ActivityResult;
+            if (cRes != null)
             {
-                var cRes = childObject as ServiceModel.ActivityResult;
-                if (cRes != null)
-                {
-                    // A rollback id selects a decline result; otherwise a plain result with the
-                    // same name and description is created.
-                    if (cRes.RollbackToId != null)
-                        return ((list as ActivityResults).NewDeclineResult(cRes.RollbackToId.Value.Value, cRes.Name, cRes.Description));
-                    else
-                        return ((list as ActivityResults).NewResult(cRes.Name, cRes.Description));
-                }
-                // A child of the wrong type yields null.
-                return null;
+                // A rollback id with a value selects a decline result; otherwise a plain result
+                // with the same name and description is created.
+                if (cRes.RollbackToId != null && cRes.RollbackToId.Value.HasValue)
+                    return ((list as ActivityResults).NewDeclineResult(cRes.RollbackToId.Value.Value, cRes.Name, cRes.Description));
+                else
+                    return ((list as ActivityResults).NewResult(cRes.Name, cRes.Description));
             }
+            // A child of the wrong type yields null.
+            return null;
 		}
 
 		public override ServiceModel.BaseObjectTypes ChildType

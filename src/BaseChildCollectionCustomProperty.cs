@@ -61,9 +61,9 @@ namespace IXVEVO.GARROLOR.Service
                     {
                         // get the property name (as referenced in the IXVEVO (not the .NET)
                         var propFullName = p.GetDataMember().Name;
-                        // Matches on the data member name only, so an entry keyed by the .NET
-                        // property name ends in First throwing instead.
-                        var kv = ObjectPropertyIdsToValidate.First(kk => kk.Key == propFullName);
+                        // The entry may be keyed by the data member name or the .NET property
+                        // name, as ValidateThis matched it.
+                        var kv = ObjectPropertyIdsToValidate.First(kk => kk.Key == propFullName || kk.Key == p.Name);
                         throw new ObjectRequiredException(database, (SDK.PropertyIds)System.Enum.Parse(typeof(SDK.PropertyIds), propFullName), kv.Value);
                     }
                 }
@@ -83,11 +83,9 @@ namespace IXVEVO.GARROLOR.Service
 
         private void updateChild(SDK.TrimObject tmo, ServiceModel.TrimChildObject childObject, SDK.TrimChildObject sdkChild)
         {
-            using (var database = tmo.Database)
-            {
-                var updater = new TrimChildObjectUpdater(new TrimDatabaseManager(database));
-                updater.update(childObject, sdkChild, tmo as SDK.TrimMainObject, this._requestContext);
-            }
+            // The object's database is the request's, so it is left open.
+            var updater = new TrimChildObjectUpdater(new TrimDatabaseManager(tmo.Database));
+            updater.update(childObject, sdkChild, tmo as SDK.TrimMainObject, this._requestContext);
         }
 
         private ServiceModel.BaseObjectTypes[] NoConstructorRequired = new ServiceModel.BaseObjectTypes[] { ServiceModel.BaseObjectTypes.AlertDetail, ServiceModel.BaseObjectTypes.WebLink };
@@ -111,10 +109,7 @@ namespace IXVEVO.GARROLOR.Service
                     if (!child.Delete)
                     {
                         // check for required properties:
-                        using (var database = tmo.Database)
-                        {
-                            Validate(child, database);
-                        }
+                        Validate(child, tmo.Database);
 
                         // Delete = true on NEW is nop.
                         var sdkChild = NewChild(sdkChildCollection, child, tmo as SDK.TrimMainObject);

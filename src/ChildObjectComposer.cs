@@ -5,6 +5,7 @@ using ServiceStack.Text;
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Web;
 
 namespace IXVEVO.GARROLOR.Service
@@ -21,9 +22,8 @@ namespace IXVEVO.GARROLOR.Service
 
         public void ParseChildProperty(string key, string propName, string val)
         {
-            // The item number is the single digit second from the end of the key, so only items 0
-            // to 9 can be told apart.
-            int curItemNo = (int)Char.GetNumericValue(key[key.Length - 2]);
+            // The item number is the last number in the key (as in "Items[12]" or "Items.12").
+            int curItemNo = int.Parse(Regex.Match(key, @"(\d+)\D*$").Groups[1].Value);
             // Pads with empty objects up to the index, so gaps in the numbering still become
             // items.
             while (interimObject.Count < curItemNo + 1)

@@ -556,6 +556,8 @@ namespace IXVEVO.GARROLOR.Service
 					object value = "";
 					if (enabler.IsBool())
 						value = enabler.AsBool();
+					if (enabler.IsString())
+						value = enabler.AsString();
 					if (enabler.IsInt())
 					{
 						value = enabler.AsInt();
@@ -648,8 +650,9 @@ namespace IXVEVO.GARROLOR.Service
 					// Address items other than AddressType read from whichever address the last
 					// AddressType item selected. This is why the address page adds AddressType
 					// before the other address properties.
-					val = currentAddress.GetProperty(pageItemDefinition.PropertyId);
-					// A null address value leaves the page item without a value.
+					val = currentAddress?.GetProperty(pageItemDefinition.PropertyId);
+					// A null address value, or no address selected yet, leaves the page item
+					// without a value.
 					if (val != null)
 					{
 						var pFieldOrValue = new PropertyOrFieldValue(pageItemDefinition.PropertyId, _source.Database);

@@ -32,8 +32,8 @@ namespace IXVEVO.GARROLOR.Service
           (_tmo as Record).SetDocument(inputDocument, false, false, "");
       }
       else _tmo = tmo;
-      // The database comes from the object passed in. Dispose disposes it, so it must not be used
-      // after this source is disposed.
+      // The database comes from the object passed in and stays the object's: Dispose lets go of it
+      // without disposing it, and Database must not be read after this source is disposed.
       _database = tmo.Database;
     }
 
@@ -87,13 +87,13 @@ namespace IXVEVO.GARROLOR.Service
 
     protected virtual void Dispose(bool disposing)
     {
-      // Only the managed path releases the database. A finalizer must not touch other managed
-      // objects, which may already be finalized.
+      // Only the managed path lets go of the database, which is the object's and is not disposed
+      // here. A finalizer must not touch other managed objects, which may already be finalized.
       if (disposing)
       {
+        m_isDisposed = true;
         if (_database != null)
         {
-          _database.Dispose();
           _database = null;
         }
       }

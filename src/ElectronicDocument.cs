@@ -34,10 +34,7 @@ namespace IXVEVO.GARROLOR.Service
     {
         get
         {
-            using (Database db = _trimObject.Database)
-            {
-                return db.CurrentUser;
-            }
+            return _trimObject.Database.CurrentUser;
         }
     }
 

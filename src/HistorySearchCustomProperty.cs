@@ -27,9 +27,8 @@ namespace IXVEVO.GARROLOR.Service
           // A sort string such as "title date" becomes the array ["title", "date"].
           ret.sortBy = tmos.SortString.Split(' ');
 
-          // Options are always read from the record search options, whatever the search's
-          // TrimType.
-          var sof = PropertyDef.GetSearchOptionProperties(BaseObjectTypes.Record, database);
+          // Options are read from the search options of the search's own TrimType.
+          var sof = PropertyDef.GetSearchOptionProperties(tmos.TrimType, database);
           List<string> soArray = new List<string>();
           foreach (var p in sof)
           {

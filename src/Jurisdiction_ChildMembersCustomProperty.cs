@@ -17,7 +17,7 @@ namespace IXVEVO.GARROLOR.Service
         if (_objectPropertyIdsToValidate == null)
         {
           _objectPropertyIdsToValidate = new Dictionary<string, BaseObjectTypes>();
-          _objectPropertyIdsToValidate.Add(PropertyIds.LocationType.ToString(), BaseObjectTypes.Jurisdiction);
+          _objectPropertyIdsToValidate.Add(PropertyIds.JurisdictionMemberJurisdiction.ToString(), BaseObjectTypes.Jurisdiction);
         }
         return _objectPropertyIdsToValidate;
       }
@@ -25,18 +25,15 @@ namespace IXVEVO.GARROLOR.Service
 
 
     /// <summary>
-    /// The database wrapping the list is disposed here once the member has been created.
+    /// The list's database is the request's, so it is left open.
     /// </summary>
     public override TrimChildObject NewChild(TrimChildObjectList list, ServiceModel.TrimObject childObject, TrimMainObject mainObject)
     {
-      using (Database db = list.Database)
-      {
-        ServiceModel.JurisdictionMember jmEntry = childObject as ServiceModel.JurisdictionMember;
-        // A jurisdiction reference that is missing or of another type gives null and is passed on
-        // to New as null.
-        var jc = jmEntry.Jurisdiction.FindTrimObject(db) as Jurisdiction;
-        return (list as JurisdictionMembers).New(jc);
-      }
+      Database db = list.Database;
+      ServiceModel.JurisdictionMember jmEntry = childObject as ServiceModel.JurisdictionMember;
+      // A jurisdiction reference that cannot be found has already been refused by Validate.
+      var jc = jmEntry.Jurisdiction.FindTrimObject(db) as Jurisdiction;
+      return (list as JurisdictionMembers).New(jc);
     }
 
     public override ServiceModel.BaseObjectTypes ChildType

@@ -98,7 +98,8 @@ namespace IXVEVO.GARROLOR.Service
 				foreach (var item in page.PageItems)
 				{
 					// Any type other than "Property" is treated as a field and looked up by its
-					// Id.
+					// Id. An item without an Id, read for a field that no longer exists, is left
+					// out.
 					if (item.Type == "Property")
 					{
 						// Enum.Parse accepts either the name or the numeric string and throws on
@@ -113,9 +114,12 @@ namespace IXVEVO.GARROLOR.Service
 							new XAttribute("Caption", searchDef.Caption)));
 
 					}
-					else
+					else if (item.Id != null)
 					{
-						FieldDefinition fieldDef = new FieldDefinitionRef { FindBy = item.Id }.FindTrimObject(database) as FieldDefinition;
+						// The Id read from a form is the field's Uri; other text is search text.
+						var fieldRef = new FieldDefinitionRef();
+						fieldRef.ParseTrimId(item.Id);
+						FieldDefinition fieldDef = fieldRef.FindTrimObject(database) as FieldDefinition;
 						xmlPage.Add(new XElement("Field",
 							new XAttribute("Id", item.Id),
 							new XAttribute("Caption", fieldDef.Caption)));
@@ -145,12 +149,11 @@ namespace IXVEVO.GARROLOR.Service
 			SearchForm form = tmo as SearchForm;
 			if (form != null)
 			{
-				using (var db = tmo.Database)
-				{
-					// The value is cast without a check, so it must be a MultiFieldSearchForm.
-					string xml = searchFormToXml((MultiFieldSearchForm)val, form.ObjectType, db);
-					form.Definition = xml;
-				}
+				// The object's database is the request's, so it is left open.
+				var db = tmo.Database;
+				// The value is cast without a check, so it must be a MultiFieldSearchForm.
+				string xml = searchFormToXml((MultiFieldSearchForm)val, form.ObjectType, db);
+				form.Definition = xml;
 			}
 		}
 

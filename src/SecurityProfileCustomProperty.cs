@@ -55,31 +55,30 @@ namespace IXVEVO.GARROLOR.Service
 					sp.AlwaysHighest = newProfile.AlwaysHighest.Value;
 				}
 
-				using (var db = tmo.Database)
+				// The object's database is the request's, so it is left open.
+				var db = tmo.Database;
+				if (newProfile.SecurityLevel != null)
 				{
-					if (newProfile.SecurityLevel != null)
+					object level;
+					// The level is set only when the conversion succeeds. Otherwise the
+					// existing level stays.
+					if (new TrimDatabaseManager(db).ToSDKFormat(newProfile.SecurityLevel, out level))
 					{
-						object level;
-						// The level is set only when the conversion succeeds. Otherwise the
-						// existing level stays.
-						if (new TrimDatabaseManager(db).ToSDKFormat(newProfile.SecurityLevel, out level))
-						{
-							sp.SecurityLevel = level as SecurityLevel;
-						}
+						sp.SecurityLevel = level as SecurityLevel;
 					}
+				}
 
-					// Each caveat is added unless it is flagged Remove. Caveats are expected to be
-					// non-null.
-					foreach (var caveat in newProfile.Caveats)
+				// Each caveat is added unless it is flagged Remove. Caveats are expected to be
+				// non-null.
+				foreach (var caveat in newProfile.Caveats)
+				{
+					if (caveat.Remove == true)
 					{
-						if (caveat.Remove == true)
-						{
-							sp.RemoveCaveat(caveat.FindTrimObject(db) as SecurityCaveat);
-						}
-						else
-						{
-							sp.AddCaveat(caveat.FindTrimObject(db) as SecurityCaveat);
-						}
+						sp.RemoveCaveat(caveat.FindTrimObject(db) as SecurityCaveat);
+					}
+					else
+					{
+						sp.AddCaveat(caveat.FindTrimObject(db) as SecurityCaveat);
 					}
 				}
 				withSecurityProfile.SecurityProfile = sp;

@@ -64,7 +64,8 @@ namespace IXVEVO.GARROLOR.Service
         {
             RecordType rt = tmo as RecordType;
             var data = val as CommandIds[];
-            if (rt != null)
+            // A value that is not an array of CommandIds changes nothing.
+            if (rt != null && data != null)
             {
                 foreach (var commandDef in CommandDef.GetAllCommands(BaseObjectTypes.Record, tmo.Database))
                 {

@@ -17,13 +17,10 @@ namespace IXVEVO.GARROLOR.Service
     {
         public override void updateProperty(TrimObject tmo, object val, PropertySet request)
         {
-            // The object's database is disposed when the update ends.
-            using (var db = tmo.Database)
-            {
-                var manager = new TrimDatabaseManager(db);
-                // A value that is not a MenuPopup arrives here as null.
-                manager.SetObjectWebMenu(tmo, val as MenuPopup);
-            }
+            // The object's database is the request's, so it is left open.
+            var manager = new TrimDatabaseManager(tmo.Database);
+            // A value that is not a MenuPopup arrives here as null.
+            manager.SetObjectWebMenu(tmo, val as MenuPopup);
         }
 
         public override object GetProperty(TrimObject tmo, Database database, IMainObjectRequest request)

@@ -43,12 +43,10 @@ namespace IXVEVO.GARROLOR.Service
         /// </summary>
         public override TrimChildObject NewChild(TrimChildObjectList list, ServiceModel.TrimObject childObject, TrimMainObject mainObject)
         {
-            // The list's database is disposed when this call ends, after the reference is created.
-            using (var db = list.Database)
-            {
-                Record r = (childObject as ServiceModel.WorkflowTemplateDocument).Record.FindTrimObject(db) as Record;
-                return (list as WorkflowTemplateDocuments).NewReference(r);
-            }
+            // The list's database is the request's, so it is left open.
+            var db = list.Database;
+            Record r = (childObject as ServiceModel.WorkflowTemplateDocument).Record.FindTrimObject(db) as Record;
+            return (list as WorkflowTemplateDocuments).NewReference(r);
         }
 
         public override ServiceModel.BaseObjectTypes ChildType

@@ -18,13 +18,16 @@ namespace IXVEVO.GARROLOR.Service.Tests
         static TrimMainObjectSearchResponse<T> Update<T>(T request, params string[] properties) where T : TrimMainObject
         {
             var host = TestHost.Instance;
-            var db = Sdk.Connect();
+            var db = s_database = Sdk.Connect();
             var search = new TrimMainObjectSearch { TrimType = request.TrimType, Properties = properties.ToList() };
             var updater = new TrimObjectUpdater<T>(new TrimDatabaseManager(db), search, new ServiceDefaults { Searching = new WebClientSearching() });
             RequestContext.Instance.Items["__trimDatabase"] = new TrimDatabase(db);
             try { return updater.update(request); }
             finally { RequestContext.Instance.Items.Remove("__trimDatabase"); }
         }
+
+        /// <summary>The request's database of the last Update; a custom property leaves it open for the rest of the request.</summary>
+        static SDK.Database s_database;
 
         [Fact]
         public void AResponseCarriesTheChosenPropertiesWithCustomOnes()
@@ -77,6 +80,27 @@ namespace IXVEVO.GARROLOR.Service.Tests
                 new JurisdictionMember { Uri = member.Uri, Delete = true } } }, "ChildMembers");
             Assert.Empty(removed.Results.Single().ChildMembers);
             Assert.Empty(((SDK.Jurisdiction)Sdk.Connect().FindTrimObjectByUri(SDK.BaseObjectTypes.Jurisdiction, north.Uri)).ChildMembers);
+
+            // Unsaved (ByPassSave) additions answer with the new child and leave the request's database open.
+            Update(new Jurisdiction { Uri = north.Uri, ByPassSave = true, ChildMembers = new List<JurisdictionMember> {
+                new JurisdictionMember { Jurisdiction = new JurisdictionRef { Uri = south.Uri } } } }, "ChildMembers");
+            Assert.True(s_database.IsConnected);
+            var report = Sdk.NewRecord("Report");
+            var template = Sdk.Saved(new SDK.WorkflowTemplate(db) { Name = "Review" });
+            var workflow = Sdk.Saved(template.NewWorkflow(report));
+            var document = Update(new Workflow { Uri = workflow.Uri, ByPassSave = true, ChildDocuments = new List<WorkflowDocument> {
+                new WorkflowDocument { Record = new RecordRef { Uri = report.Uri } } } }, "ChildDocuments").Results.Single().ChildDocuments.Single();
+            Assert.Equal((long)report.Uri, document.Record.Uri);
+            Assert.True(s_database.IsConnected);
+            var templateDocument = Update(new WorkflowTemplate { Uri = template.Uri, ByPassSave = true, ChildDocuments = new List<WorkflowTemplateDocument> {
+                new WorkflowTemplateDocument { Record = new RecordRef { Uri = report.Uri } } } }, "ChildDocuments").Results.Single().ChildDocuments.Single();
+            Assert.Equal((long)report.Uri, templateDocument.Record.Uri);
+            Assert.True(s_database.IsConnected);
+
+            // A member whose jurisdiction cannot be found is refused as a required object.
+            var missing = Assert.Throws<System.ArgumentException>(() => Update(new Jurisdiction { Uri = north.Uri, ChildMembers = new List<JurisdictionMember> {
+                new JurisdictionMember { Jurisdiction = new JurisdictionRef { Uri = 987654321 } } } }, "ChildMembers"));
+            Assert.Contains(" is required for a ", missing.Message);
         }
 
         [Fact]
@@ -114,6 +138,14 @@ namespace IXVEVO.GARROLOR.Service.Tests
             room.Save();
             recordType.SetUserFieldUsage(room, true);
             recordType.Save();
+            var form = recordType.RecordPropertiesFormDefinition;
+            var formItems = Enumerable.Range(0, (int)form.GetPage(0).ItemCount).Select(i => form.GetPage(0).GetItem((uint)i)).ToList();
+            var roomItem = formItems.Single(i => i.IsItemAFieldDefinition);
+            roomItem.EnablingPageItem = formItems.First(i => i.PropertyId == SDK.PropertyIds.RecordTitle);
+            roomItem.EnablingPageItemValue = new SDK.PropertyOrFieldValue(SDK.PropertyIds.RecordTitle);
+            roomItem.EnablingPageItemValue.SetValue("Draft");
+            recordType.RecordPropertiesFormDefinition = form;
+            recordType.Save();
 
             var reply = TestHost.Send("POST", "/RecordType/" + recordType.Uri + "/Refresh?properties=DataEntryFormDefinition", "{}");
 
@@ -121,6 +153,22 @@ namespace IXVEVO.GARROLOR.Service.Tests
             var items = reply.As<RecordTypesResponse>().Results.Single().DataEntryFormDefinition.Pages.SelectMany(p => p.PageItems).ToList();
             Assert.Contains(items.OfType<PageItemProperty>(), i => i.Name == "RecordTitle");
             Assert.Contains(items.OfType<PageItemField>(), i => i.Name == "Room" && i.Uri == room.Uri);
+            Assert.Equal("Draft", items.OfType<PageItemField>().Single(i => i.Name == "Room").EnablingPageItemValue);
+        }
+
+        [Fact]
+        public void ASearchFormReadWithAFieldThatNoLongerExistsIsSavedBackWithoutIt()
+        {
+            var db = Sdk.Connect();
+            var shelf = Sdk.Saved(new SDK.FieldDefinition(db) { Name = "Shelf", Format = SDK.UserFieldFormats.String });
+            var form = Sdk.Saved(new SDK.SearchForm(db) { Name = "Finder", Definition = "<Form Type=\"" + (int)SDK.BaseObjectTypes.Record + "\"><Page Caption=\"Main\"><SearchIdOrFieldList>"
+                + "<Field Id=\"" + shelf.Uri + "\" Caption=\"Shelf\" /><Field Id=\"987654321\" Caption=\"Gone\" /></SearchIdOrFieldList></Page></Form>" });
+
+            var read = TestHost.Send("POST", "/SearchForm/" + form.Uri + "/Refresh?properties=DefinitionForm", "{}").As<SearchFormsResponse>().Results.Single().DefinitionForm;
+            Update(new SearchForm { Uri = form.Uri, DefinitionForm = read });
+
+            Assert.Contains("<Field Id=\"" + shelf.Uri + "\" Caption=\"Shelf\"", Sdk.Stored(form).Definition);
+            Assert.DoesNotContain("987654321", Sdk.Stored(form).Definition);
         }
 
         [Fact]
@@ -150,6 +198,19 @@ namespace IXVEVO.GARROLOR.Service.Tests
             Update(new RecordType { Uri = recordType.Uri, DataEntryFormDefinition = Form("Main", "RecordTitle") });
             Assert.ThrowsAny<System.Exception>(() => Update(new RecordType { Uri = recordType.Uri, DataEntryFormDefinition = Form("Other", "NoSuchProperty") }));
             Assert.Equal("Main", Sdk.Stored(recordType).RecordPropertiesFormDefinition.GetPage(0).Caption);
+
+            // A form, a label's owner and a record's security are set without closing the request's database.
+            Update(new RecordType { Uri = recordType.Uri, ByPassSave = true, DataEntryFormDefinition = Form("Main", "RecordTitle") });
+            Assert.True(s_database.IsConnected);
+            var keeper = Sdk.Saved(new SDK.Location(Sdk.Connect()) { Name = "Keeper" });
+            var label = Update(new UserLabel { Uri = Sdk.Saved(new SDK.UserLabel(Sdk.Connect()) { Name = "Kept" }).Uri, ByPassSave = true,
+                Owner = new LocationRef { Uri = keeper.Uri } }, "UserLabelOwner").Results.Single();
+            Assert.Equal((long)keeper.Uri, label.Owner.Uri);
+            Assert.True(s_database.IsConnected);
+            var record = Update(new Record { Uri = Sdk.NewRecord("Secret").Uri, ByPassSave = true, SecurityProfile = new TrimSecurityProfile { AlwaysHighest = true } },
+                "SecurityProfile").Results.Single();
+            Assert.True(record.SecurityProfile.AlwaysHighest);
+            Assert.True(s_database.IsConnected);
         }
 
         [Fact]

@@ -30,17 +30,14 @@ namespace IXVEVO.GARROLOR.Service.CustomProperties
 
         public override void updateProperty(TrimObject tmo, object val, ServiceModel.PropertySet request)
         {
-             // The using block disposes the database taken from the object once the label is
-             // re-initialised.
-             using( SDK.Database db = (tmo as TrimPropertySet).Database )
-             {
-                 // The value must be a LocationRef; the found object is cast to Location and
-                 // passed to Init as the new owner.
-                 Location l = (val as ServiceModel.LocationRef ).FindTrimObject(db) as Location;
+             // The database is the object's (the request's), so it is left open.
+             SDK.Database db = (tmo as TrimPropertySet).Database;
+             // The value must be a LocationRef; the found object is cast to Location and
+             // passed to Init as the new owner.
+             Location l = (val as ServiceModel.LocationRef ).FindTrimObject(db) as Location;
 
-                 var ul = tmo as UserLabel;
-                 ul.Init(l);
-             }
+             var ul = tmo as UserLabel;
+             ul.Init(l);
         }
 
         public override bool IsUsedFor(TrimObject tmo, string propName)
