@@ -12,7 +12,7 @@ namespace IXVEVO.GARROLOR.Service
         /// </summary>
         protected object doPost<T>(IMainObjectActionRequest request, Action<T> action) where T : SDK.TrimObject
         {
-            SDK.TrimObject trimObject = request.getMainObject() as SDK.TrimObject ?? GetTrimMainObject(request);
+            SDK.TrimObject trimObject = request.getMainObject() ?? GetTrimMainObject(request);
             action(trimObject as T);
 
             var mainObject = trimObject as SDK.TrimMainObject;
