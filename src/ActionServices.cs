@@ -307,8 +307,7 @@ namespace IXVEVO.GARROLOR.Service
             {
                 if (request.DueForReturnByDate != null)
                 {
-                    var dueforReturn = parseDueForReturn(request.DueForReturnByDate);
-                    record.SetAssignee(assignee, dueforReturn);
+                    record.SetAssignee(assignee, parseDueForReturn(request.DueForReturnByDate));
                 }
                 else
                 {
@@ -451,8 +450,7 @@ namespace IXVEVO.GARROLOR.Service
                 {
                     // Under advanced security every request is a high-priority record request and
                     // the request body's type, notes and date are not used.
-                    RequestPriority priority = RequestPriority.High;
-                    var req = new Request(SDK.RequestTypes.RequestRecord, record, priority);
+                    var req = new Request(SDK.RequestTypes.RequestRecord, record, RequestPriority.High);
                     if (request.Requestor != null)
                     {
                         req.Requestor = request.Requestor.FindTrimObject (Database) as Location;

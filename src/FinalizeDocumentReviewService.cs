@@ -27,8 +27,7 @@ namespace IXVEVO.GARROLOR.Service
                 // The review state is set to Final before SetAsFinal runs, so that call sees the
                 // final state.
                 record.ReviewState = DocumentReviewStates.Final;
-                var purge = request.PurgeOldRevisions;
-                record.SetAsFinal(purge);
+                record.SetAsFinal(request.PurgeOldRevisions);
             });
         }
     }
