@@ -104,11 +104,11 @@ namespace IXVEVO.GARROLOR.Service
                 
                 // The object type takes precedence over the location type; zero means not set. A
                 // specific object can be added on top of either.
-                if (request.IsUsedForObjectType != 0)
+                if (request.IsUsedForObjectType != BaseObjectTypes.Unknown)
                 {
                     fieldDef.SetIsUsedFor((SDK.BaseObjectTypes)request.IsUsedForObjectType, turnUsageOn);
                 }
-                else if (request.IsUsedForLocationType != 0)
+                else if (request.IsUsedForLocationType != SDK.LocationType.NotSet)
                 {
                     fieldDef.SetIsUsedForLocation(request.IsUsedForLocationType, turnUsageOn);
                 }
