@@ -47,12 +47,12 @@ namespace IXVEVO.GARROLOR.Service
         {
             // For a path with a single segment the whole trimmed path is the segment; for example
             // "/Record" gives "record".
-            string operationName = req.PathInfo.ToLower().TrimStart(new char[] { '/' });
+            string firstPathPart = req.PathInfo.ToLower().TrimStart(new char[] { '/' });
             // With several parts, only the first part is kept, so "/Record/5" and "/Record" share
             // a key prefix.
-            if (RestPath.GetPathPartsForMatching(req.PathInfo).Length > 1) operationName = RestPath.GetPathPartsForMatching(req.PathInfo)[0];
+            if (RestPath.GetPathPartsForMatching(req.PathInfo).Length > 1) firstPathPart = RestPath.GetPathPartsForMatching(req.PathInfo)[0];
 
-            string key = operationName + req.OperationName;
+            string key = firstPathPart + req.OperationName;
 
             ServiceRouteDefaults routeDefaults = RouteDefaultsCollection(req)[key.ToLower()];
 
