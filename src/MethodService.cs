@@ -10,8 +10,8 @@ namespace IXVEVO.GARROLOR.Service
 {
     
     /// <summary>
-    /// Shared base for record open and reopen actions; subclasses supply the SDK call through
-    /// doOpenOrReopen.
+    /// Shared base for record close and reopen actions; subclasses supply the SDK call through
+    /// doCloseOrReopen.
     /// </summary>
     public abstract class BaseRecordOpenService : MethodServiceBase, IXVEVO.GARROLOR.Service.IMainObjectActionService
     {
@@ -30,7 +30,7 @@ namespace IXVEVO.GARROLOR.Service
         /// Returns null when the request is not ICloseOrReopen. A false result from the delegate
         /// becomes an ApplicationException holding the record's error message.
         /// </summary>
-        protected object basePost(BaseMainObjectMethod request, Func<SDK.Record, string, bool> doOpenOrReopen)
+        protected object basePost(BaseMainObjectMethod request, Func<SDK.Record, string, bool> doCloseOrReopen)
         {
             ICloseOrReopen requestCloseOpen = request as ICloseOrReopen;
             if (requestCloseOpen == null)
@@ -48,7 +48,7 @@ namespace IXVEVO.GARROLOR.Service
                 object result = base.doPost<SDK.Record>(request,
                     (record) =>
                     {
-                        if (!doOpenOrReopen(record, tempFile == null ? null : tempFile.Path))
+                        if (!doCloseOrReopen(record, tempFile == null ? null : tempFile.Path))
                         {
                             throw new ApplicationException(string.Format(Strings.Error_Error_In, request.GetType().Name, record.ErrorMessage));
                         }
