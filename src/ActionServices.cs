@@ -463,12 +463,12 @@ namespace IXVEVO.GARROLOR.Service
     }
 
     /// <summary>
-    /// The base class resolves the record and label and calls setFavorite; this subclass applies
+    /// The base class resolves the record and label and calls changeUserLabel; this subclass applies
     /// the label.
     /// </summary>
     public class SetUserLabelService : UserLabelServiceBase
     {
-        protected override void setFavorite (ITrimLabels record, SDK.UserLabel label)
+        protected override void changeUserLabel (ITrimLabels record, SDK.UserLabel label)
         {
             record.ApplyUserLabel(label);
         }
@@ -483,7 +483,7 @@ namespace IXVEVO.GARROLOR.Service
     /// </summary>
     public class RemoveUserLabelService : UserLabelServiceBase
         {
-        protected override void setFavorite (ITrimLabels record, SDK.UserLabel label)
+        protected override void changeUserLabel (ITrimLabels record, SDK.UserLabel label)
             {
             record.DetachUserLabel(label);
             }

@@ -14,7 +14,7 @@ namespace IXVEVO.GARROLOR.Service
         /// <summary>
         /// Does nothing here; subclasses apply or remove the label.
         /// </summary>
-        protected virtual void setFavorite(SDK.ITrimLabels record, SDK.UserLabel label)
+        protected virtual void changeUserLabel(SDK.ITrimLabels record, SDK.UserLabel label)
         {
 
         }
@@ -49,7 +49,7 @@ namespace IXVEVO.GARROLOR.Service
                 }
                 foreach (SDK.UserLabel label in labels)
                 {
-                    setFavorite(trimMainObject as SDK.ITrimLabels, label);
+                    changeUserLabel(trimMainObject as SDK.ITrimLabels, label);
                 }
 
             }
