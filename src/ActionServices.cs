@@ -307,8 +307,7 @@ namespace IXVEVO.GARROLOR.Service
             {
                 if (request.DueForReturnByDate != null)
                 {
-                    var dueforReturn = parseDueForReturn(request.DueForReturnByDate);
-                    record.SetAssignee(assignee, dueforReturn);
+                    record.SetAssignee(assignee, parseDueForReturn(request.DueForReturnByDate));
                 }
                 else
                 {
@@ -451,8 +450,7 @@ namespace IXVEVO.GARROLOR.Service
                 {
                     // Under advanced security every request is a high-priority record request and
                     // the request body's type, notes and date are not used.
-                    RequestPriority priority = RequestPriority.High;
-                    var req = new Request(SDK.RequestTypes.RequestRecord, record, priority);
+                    var req = new Request(SDK.RequestTypes.RequestRecord, record, RequestPriority.High);
                     if (request.Requestor != null)
                     {
                         req.Requestor = request.Requestor.FindTrimObject (Database) as Location;
@@ -465,12 +463,12 @@ namespace IXVEVO.GARROLOR.Service
     }
 
     /// <summary>
-    /// The base class resolves the record and label and calls setFavorite; this subclass applies
+    /// The base class resolves the record and label and calls changeUserLabel; this subclass applies
     /// the label.
     /// </summary>
     public class SetUserLabelService : UserLabelServiceBase
     {
-        protected override void setFavorite (ITrimLabels record, SDK.UserLabel label)
+        protected override void changeUserLabel (ITrimLabels record, SDK.UserLabel label)
         {
             record.ApplyUserLabel(label);
         }
@@ -485,7 +483,7 @@ namespace IXVEVO.GARROLOR.Service
     /// </summary>
     public class RemoveUserLabelService : UserLabelServiceBase
         {
-        protected override void setFavorite (ITrimLabels record, SDK.UserLabel label)
+        protected override void changeUserLabel (ITrimLabels record, SDK.UserLabel label)
             {
             record.DetachUserLabel(label);
             }
