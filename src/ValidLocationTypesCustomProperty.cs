@@ -24,12 +24,12 @@ namespace IXVEVO.GARROLOR.Service
         {
             // IsUsedFor limits this property to FieldDefinition objects, so the cast is expected
             // to succeed here.
-            var DSWTmo = tmo as FieldDefinition;
+            var fieldDefinition = tmo as FieldDefinition;
             List<LocationType> li = new List<LocationType>();
 
             foreach (LocationType locationType in Enum.GetValues(typeof(LocationType)))
             {
-                    if (DSWTmo.IsLocationTypeValid(locationType))
+                    if (fieldDefinition.IsLocationTypeValid(locationType))
                     {
                         li.Add(locationType);
                     }
