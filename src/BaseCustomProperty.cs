@@ -88,10 +88,10 @@ namespace IXVEVO.GARROLOR.Service
                             }
                             if (this.useCustomProperty(tmpPropName, tb, tmo))
                             {
-                                var sdkType = ServiceAssemblies.Instance.GetOverridingType((ServiceModel.BaseObjectTypes)tb);
+                                var overridingType = ServiceAssemblies.Instance.GetOverridingType((ServiceModel.BaseObjectTypes)tb);
 
-                                if (sdkType != null)
-                                    result.Add(sdkType);
+                                if (overridingType != null)
+                                    result.Add(overridingType);
                                 else
                                     result.Add(t);
                             }
