@@ -32,9 +32,9 @@ namespace IXVEVO.GARROLOR.Service
          {
             ServiceModel.RecordRendition frommodel = childObject as ServiceModel.RecordRendition;
             IConfig config = ConfigManager.GetConfig();
-            using (TempFile path = new TempFile(frommodel.FromFileName, false, config.UploadBasePath, db.CurrentUser))
+            using (TempFile file = new TempFile(frommodel.FromFileName, false, config.UploadBasePath, db.CurrentUser))
             {
-               return (list as RecordRenditions).NewRendition(path.Path, frommodel.TypeOfRendition.Value.Value, frommodel.Description);
+               return (list as RecordRenditions).NewRendition(file.Path, frommodel.TypeOfRendition.Value.Value, frommodel.Description);
             }
          }
       }
