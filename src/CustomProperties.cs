@@ -102,7 +102,7 @@ namespace IXVEVO.GARROLOR.Service
       var r = (tmo as IXVEVO.GARROLOR.SDK.Record).FindCurrentRequest();
       // No outstanding request returns null instead of an empty model.
       if (r == null) { return null; }
-      return ModelToSDKconvert.ModelToSDKconvert.ToModel(r as IXVEVO.GARROLOR.SDK.Request, IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes.Request);
+      return ModelToSDKconvert.ModelToSDKconvert.ToModel(r, IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes.Request);
     }
 
     public override string PropertyName { get { return "CurrentRequest"; } }

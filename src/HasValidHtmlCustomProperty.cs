@@ -33,7 +33,7 @@ namespace IXVEVO.GARROLOR.Service
 
                     // Bitmask types can't be converted to HTML. Ref TF-11216
                     // We are just going to check the output contains something.
-                    var output = docBuilder.GetHtmlString(new ElectronicDocument(tmo), string.Format("{0}/File/resource", (object)tmo.Uri));
+                    var output = docBuilder.GetHtmlString(new ElectronicDocument(tmo), string.Format("{0}/File/resource", tmo.Uri));
                     // Any non-empty output counts as success; the content itself is not checked.
                     rtnVal.Value = output.Length > 0;
                 }

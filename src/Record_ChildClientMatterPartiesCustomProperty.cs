@@ -43,7 +43,7 @@ namespace IXVEVO.GARROLOR.Service
 
         // The party is created on the main record's own collection rather than the list that was
         // passed in.
-        return (mainObject as Record).ChildClientMatterParties.NewParty(loc, cmpEntry.PartyType.Value, (ClientMatterInterestTypes)interest);
+        return (mainObject as Record).ChildClientMatterParties.NewParty(loc, cmpEntry.PartyType.Value, interest);
       }
     }
 

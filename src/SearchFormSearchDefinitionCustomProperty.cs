@@ -50,7 +50,7 @@ namespace IXVEVO.GARROLOR.Service
 						// list.
 						item.EnumItems = item.EnumName.GetFormEnumItems(database, null);
 					}
-					BaseObjectTypes type = (BaseObjectTypes)searchDef.GetObjectTypeParameter(trimType);
+					BaseObjectTypes type = searchDef.GetObjectTypeParameter(trimType);
 					item.ObjectType = (IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes)type;
 				}
 				else
