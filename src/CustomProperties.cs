@@ -34,10 +34,10 @@ namespace IXVEVO.GARROLOR.Service
     {
       // IsDeleteOk must run before ErrorMessage is read, since the reason text is taken from the
       // object after the check.
-      bool retObj = (tmo as IXVEVO.GARROLOR.SDK.TrimMainObject).IsDeleteOk();
+      bool result = (tmo as IXVEVO.GARROLOR.SDK.TrimMainObject).IsDeleteOk();
       // Reason may hold a warning even when Value is true, so clients should not treat a non-empty
       // Reason as failure.
-      return new BooleanWithReason() { Value = retObj, Reason = tmo.ErrorMessage };
+      return new BooleanWithReason() { Value = result, Reason = tmo.ErrorMessage };
     }
 
     public override string PropertyName { get { return "IsDeleteOk"; } }
@@ -52,8 +52,8 @@ namespace IXVEVO.GARROLOR.Service
     public override object GetProperty(IXVEVO.GARROLOR.SDK.TrimObject tmo, IXVEVO.GARROLOR.SDK.Database database, IMainObjectRequest request)
     {
       // The check fills ErrorMessage, which becomes the Reason, so the call has to come first.
-      bool retObj = (tmo as IXVEVO.GARROLOR.SDK.Record).CanUndispose();
-      return new BooleanWithReason() { Value = retObj, Reason = tmo.ErrorMessage };
+      bool result = (tmo as IXVEVO.GARROLOR.SDK.Record).CanUndispose();
+      return new BooleanWithReason() { Value = result, Reason = tmo.ErrorMessage };
     }
 
     public override string PropertyName { get { return "CanUndispose"; } }
@@ -67,8 +67,8 @@ namespace IXVEVO.GARROLOR.Service
   {
     public override object GetProperty(IXVEVO.GARROLOR.SDK.TrimObject tmo, IXVEVO.GARROLOR.SDK.Database database, IMainObjectRequest request)
     {
-      bool retObj = (tmo as IXVEVO.GARROLOR.SDK.Record).CanMakeActive();
-      return new BooleanWithReason() { Value = retObj, Reason = tmo.ErrorMessage };
+      bool result = (tmo as IXVEVO.GARROLOR.SDK.Record).CanMakeActive();
+      return new BooleanWithReason() { Value = result, Reason = tmo.ErrorMessage };
     }
 
     public override string PropertyName { get { return "CanMakeActive"; } }
