@@ -12,7 +12,7 @@ namespace IXVEVO.GARROLOR.Service
     {
       // Not null-checked; IsUsedFor excludes only a null object.
       TrimIcon icon = tmo.Icon;
-      var i = new ServiceModel.TrimIcon()
+      return new ServiceModel.TrimIcon()
       {
         FileType = icon.FileType, 
         Id = icon.Id,
@@ -20,7 +20,6 @@ namespace IXVEVO.GARROLOR.Service
         IsInternalIcon = icon.IsInternalIcon,
         IsValid = icon.IsValid
       };
-      return i;
     }
 
     public override string PropertyName

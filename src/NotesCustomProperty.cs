@@ -12,8 +12,7 @@ namespace IXVEVO.GARROLOR.Service
     public override object GetProperty(TrimObject tmo, Database database, ServiceModel.IMainObjectRequest request)
     {
 
-      var cast = (tmo as ITrimNotes);
-      return cast.Notes;
+      return (tmo as ITrimNotes).Notes;
     }
 
     public override bool ReadOnly { get { return false; } }

@@ -50,8 +50,7 @@ namespace IXVEVO.GARROLOR.Service
 						// list.
 						item.EnumItems = item.EnumName.GetFormEnumItems(database, null);
 					}
-					BaseObjectTypes type = searchDef.GetObjectTypeParameter(trimType);
-					item.ObjectType = (IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes)type;
+					item.ObjectType = (IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes)searchDef.GetObjectTypeParameter(trimType);
 				}
 				else
 				{
@@ -152,8 +151,7 @@ namespace IXVEVO.GARROLOR.Service
 				// The object's database is the request's, so it is left open.
 				var db = tmo.Database;
 				// The value is cast without a check, so it must be a MultiFieldSearchForm.
-				string xml = searchFormToXml((MultiFieldSearchForm)val, form.ObjectType, db);
-				form.Definition = xml;
+				form.Definition = searchFormToXml((MultiFieldSearchForm)val, form.ObjectType, db);
 			}
 		}
 
