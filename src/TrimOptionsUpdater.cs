@@ -1030,7 +1030,7 @@ namespace IXVEVO.GARROLOR.Service
 
         TrimObjectListEnumerator _enumerator;
 
-        string[] gn<R>() where R : ServiceModel.TrimObject
+        string[] getSavedSearchXml<R>() where R : ServiceModel.TrimObject
         {
 
 
