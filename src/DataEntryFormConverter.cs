@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel;
-using LocationFields = IXVEVO.GARROLOR.Service.ModelToSDKconvert;
 using IXVEVO.GARROLOR.Service;
 using IXVEVO.GARROLOR.Framework.Services;
 using ServiceStack.Logging;
@@ -503,7 +502,7 @@ namespace IXVEVO.GARROLOR.Service
 					case "LocationAccessControl":
 						if (_source.HasAcl)
 						{
-							picast.CustomValue = LocationFields.ModelToSDKconvert.AccessControlToModel(_source.AccessControl.AccessControlList);
+							picast.CustomValue = ModelToSDKconvert.ModelToSDKconvert.AccessControlToModel(_source.AccessControl.AccessControlList);
 						}
 						break;
 
