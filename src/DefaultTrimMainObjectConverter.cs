@@ -20,7 +20,7 @@ namespace IXVEVO.GARROLOR.Service
 
 		private static object _locker = new object();
 
-		static List<ITrimMainObjectConstructor> _getTrimMainObjects = null;
+		static List<ITrimMainObjectConstructor> _trimMainObjectConstructors = null;
 
 		public static List<ITrimMainObjectConstructor> TrimMainObjectConstructors
 		{
@@ -30,13 +30,13 @@ namespace IXVEVO.GARROLOR.Service
 				// the same time.
 				lock (_locker)
 				{
-					if (_getTrimMainObjects == null)
+					if (_trimMainObjectConstructors == null)
 					{
-						_getTrimMainObjects = new List<ITrimMainObjectConstructor>();
+						_trimMainObjectConstructors = new List<ITrimMainObjectConstructor>();
 						getTrimMainObjects();
 					}
 
-					return _getTrimMainObjects;
+					return _trimMainObjectConstructors;
 				}
 			}
 		}
@@ -54,7 +54,7 @@ namespace IXVEVO.GARROLOR.Service
 			{
 				if (t.HasInterface(assembly) && !t.IsAbstract)
 				{
-					_getTrimMainObjects.Add(Activator.CreateInstance(t) as ITrimMainObjectConstructor);
+					_trimMainObjectConstructors.Add(Activator.CreateInstance(t) as ITrimMainObjectConstructor);
 				}
 			}
 		}
