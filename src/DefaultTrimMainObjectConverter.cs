@@ -33,7 +33,7 @@ namespace IXVEVO.GARROLOR.Service
 					if (_trimMainObjectConstructors == null)
 					{
 						_trimMainObjectConstructors = new List<ITrimMainObjectConstructor>();
-						getTrimMainObjects();
+						loadTrimMainObjectConstructors();
 					}
 
 					return _trimMainObjectConstructors;
@@ -46,7 +46,7 @@ namespace IXVEVO.GARROLOR.Service
 		/// created once and so must have a parameterless constructor. This includes
 		/// DefaultTrimMainObjectConverter itself, with type None.
 		/// </summary>
-		private static void getTrimMainObjects()
+		private static void loadTrimMainObjectConstructors()
 		{
 			var assembly = typeof(ITrimMainObjectConstructor);
 
