@@ -48,11 +48,11 @@ namespace IXVEVO.GARROLOR.Service
 		/// </summary>
 		private static void loadTrimMainObjectConstructors()
 		{
-			var assembly = typeof(ITrimMainObjectConstructor);
+			var constructorInterface = typeof(ITrimMainObjectConstructor);
 
-			foreach (System.Type t in assembly.Assembly.GetTypes())
+			foreach (System.Type t in constructorInterface.Assembly.GetTypes())
 			{
-				if (t.HasInterface(assembly) && !t.IsAbstract)
+				if (t.HasInterface(constructorInterface) && !t.IsAbstract)
 				{
 					_trimMainObjectConstructors.Add(Activator.CreateInstance(t) as ITrimMainObjectConstructor);
 				}
