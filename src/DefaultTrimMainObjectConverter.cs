@@ -65,11 +65,11 @@ namespace IXVEVO.GARROLOR.Service
 		{
 			// The first match in assembly type order wins. Two constructors for one type make the
 			// choice depend on that order.
-			foreach (var body in TrimMainObjectConstructors)
+			foreach (var constructor in TrimMainObjectConstructors)
 			{
-				if (body.WillConvert(trimType))
+				if (constructor.WillConvert(trimType))
 				{
-					return body;
+					return constructor;
 				}
 			}
 
