@@ -444,8 +444,8 @@ namespace IXVEVO.GARROLOR.Service
                {
                   var pDef = new PropertyDef(propertyOrFieldDef.PropertyId, _source.Database);
                   var enumValue = propValue.GetCurrentValue().AsInt();
-                  var enumValue2 = new EnumItem(pDef.EnumType, enumValue);
-                  picast.Value = enumValue2.Name;
+                  var enumItem = new EnumItem(pDef.EnumType, enumValue);
+                  picast.Value = enumItem.Name;
                }
 				}
             else if (picast.Format == PropertyOrFieldFormat.Integer)
