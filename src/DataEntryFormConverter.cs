@@ -147,7 +147,7 @@ namespace IXVEVO.GARROLOR.Service
 			TrimObject tmo = _source.SourceObject;
 			if (_location != null)
 			{
-				tmo = (TrimObject)_location;
+				tmo = _location;
 			}
 
 			TrimDatabaseManager tdm = new TrimDatabaseManager(_source.Database);
@@ -460,7 +460,7 @@ namespace IXVEVO.GARROLOR.Service
             }
             else if (picast.Format == PropertyOrFieldFormat.Number)
             {
-               picast.Value = (decimal)propValue.GetCurrentValue().AsDecimal();
+               picast.Value = propValue.GetCurrentValue().AsDecimal();
 
             }
             else if (picast.Format == PropertyOrFieldFormat.String255)

@@ -202,7 +202,7 @@ namespace IXVEVO.GARROLOR.Service {
                             break;
 
                         case UserFieldFormats.Decimal:
-                            ((TrimProperty<decimal>)property).Value = (decimal)fieldValue.AsDecimal();
+                            ((TrimProperty<decimal>)property).Value = fieldValue.AsDecimal();
                             break;
 
                         case UserFieldFormats.Date:
