@@ -206,8 +206,8 @@ namespace IXVEVO.GARROLOR.Service
                     activeField = propName;
                     DataMemberAttribute dataMemberAttribute = prop.GetCustomAttribute<System.Runtime.Serialization.DataMemberAttribute>(false);
                     // The DataMember name, when present, is the property name used for lookup.
-                    if (dataMemberAttribute != null && !string.IsNullOrEmpty((dataMemberAttribute as DataMemberAttribute).Name))
-                        propName = (dataMemberAttribute as DataMemberAttribute).Name;
+                    if (dataMemberAttribute != null && !string.IsNullOrEmpty(dataMemberAttribute.Name))
+                        propName = dataMemberAttribute.Name;
                         
                     addReturnProperty(propName);
                     BaseCustomProperty customProperty;

@@ -142,7 +142,7 @@ namespace IXVEVO.GARROLOR.Service {
 
 		public static SDK.TrimDateTime ToTrimDateTime(this ServiceModel.TrimDateTime dateTime, SDK.Database database) {
 
-			ITrimDatabaseManager mgr = new TrimDatabaseManager(database as SDK.Database);
+			ITrimDatabaseManager mgr = new TrimDatabaseManager(database);
 			if (dateTime != null) {
 				if (dateTime.DateTime.HasValue) {
 					return mgr.ToTrimDateTime(dateTime.DateTime.Value);
@@ -287,7 +287,7 @@ namespace IXVEVO.GARROLOR.Service {
 			long numericId = 0;
 			// Text that parses as a number is treated as a URI; any other text is used as search
 			// text.
-			if (long.TryParse((string)id, out numericId)) {
+			if (long.TryParse(id, out numericId)) {
 				trimObjectRef.Uri = numericId;
 			} else {
 				trimObjectRef.FindBy = id;
@@ -303,7 +303,7 @@ namespace IXVEVO.GARROLOR.Service {
 			var trimObjectRef = new ServiceModel.TrimMainObjectRef() {
 				TrimType = request.TrimType
 			};
-			ParseTrimId(trimObjectRef, (string)request.Id);
+			ParseTrimId(trimObjectRef, request.Id);
 			return trimObjectRef.FindTrimObject(database);
 		}
 		public static SDK.TrimMainObject FindTrimObject(this ServiceModel.TrimMainObjectRef trimObjectRef, SDK.Database database) {
@@ -320,7 +320,7 @@ namespace IXVEVO.GARROLOR.Service {
 
 					// Asking for at most two URIs is enough to tell exactly one match from
 					// several. Zero or more than one match falls through to the exception below.
-					var uris = (long[])search.GetResultAsUriArray(2);
+					var uris = search.GetResultAsUriArray(2);
 					if (uris.Length == 1) {
 						return database.FindTrimObjectByUri((SDK.BaseObjectTypes)trimObjectRef.TrimType, uris[0]);
 					}

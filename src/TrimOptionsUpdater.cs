@@ -647,7 +647,7 @@ namespace IXVEVO.GARROLOR.Service
             }
 
             // parse the request and search object into the search object
-            SDK.TrimParserException error = ModelToSDKconvert.ModelToSDKconvert.SetSearch(uriSearch, request, query as ServiceStack.Web.INameValueCollection, _config as IXVEVO.GARROLOR.Web.Configuration.WebClientSearching );
+            SDK.TrimParserException error = ModelToSDKconvert.ModelToSDKconvert.SetSearch(uriSearch, request, query, _config );
 
             // do we need to throw the exception.
             if (error.Bad)

@@ -361,7 +361,7 @@ namespace IXVEVO.GARROLOR.Service.ModelToSDKconvert
             log.Debug("Setting Stack");
             foreach (var item in fromStack)
             {
-                TrimSearchStackItem searchItem = (TrimSearchStackItem)item;
+                TrimSearchStackItem searchItem = item;
                 // Stack items are applied in order. Any operator other than And or Not is applied
                 // as Or.
                 if (searchItem.IsOperator)
