@@ -256,9 +256,9 @@ namespace IXVEVO.GARROLOR.Service
                         {
                             // if we have warnings then we need to preemptivly call verify();
 
-                            bool d = request.FailOnWarnings == true;
+                            bool failOnWarnings = request.FailOnWarnings == true;
                             // The caller's warning is added only when FailOnWarnings is set.
-                            if (error != null && error.Warning && d)
+                            if (error != null && error.Warning && failOnWarnings)
                             {
 
                                 setWarningEx(responseStatus, error);
@@ -269,7 +269,7 @@ namespace IXVEVO.GARROLOR.Service
                             // these is a call second because the first call doesnt actually do the best verify as some of the tests 
                             // exclude checking (like dates) when object isn't created
                             // hopefully tmo.Save() actually does a Verify(true) Call
-                            if (!tmo.Verify(d))
+                            if (!tmo.Verify(failOnWarnings))
                             {
                                 setWarning(responseStatus, tmo);
 
@@ -287,7 +287,7 @@ namespace IXVEVO.GARROLOR.Service
                             // With FailOnWarnings set, any error or warning collected so far
                             // returns before Save, so nothing is written. This also ends a batch
                             // at the current object.
-                            if (d && responseStatus.Errors != null && responseStatus.Errors.Count > 0)
+                            if (failOnWarnings && responseStatus.Errors != null && responseStatus.Errors.Count > 0)
                             {
                                 return new TrimMainObjectSearchResponse<T>{ ResponseStatus = responseStatus ,
                                      TrimType = (ServiceModel.BaseObjectTypes)tmo.TrimType};
