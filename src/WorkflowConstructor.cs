@@ -22,10 +22,10 @@ namespace IXVEVO.GARROLOR.Service
             ServiceModel.Workflow TrimWorkflow = trimObject as ServiceModel.Workflow;
             if (TrimWorkflow.Template != null )
             {
-                Record intState = null;
+                Record initiator = null;
                 // The initiator is optional; a null initiator is passed on to the template.
-                if (TrimWorkflow.Initiator != null) intState = TrimWorkflow.Initiator.FindOrCreateTrimObject(database) as Record;
-                return ((TrimWorkflow.Template.FindOrCreateTrimObject(database))as WorkflowTemplate).NewWorkflow(intState);
+                if (TrimWorkflow.Initiator != null) initiator = TrimWorkflow.Initiator.FindOrCreateTrimObject(database) as Record;
+                return ((TrimWorkflow.Template.FindOrCreateTrimObject(database))as WorkflowTemplate).NewWorkflow(initiator);
             }
 
             return new Workflow(database);
