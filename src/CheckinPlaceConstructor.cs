@@ -22,15 +22,15 @@ namespace IXVEVO.GARROLOR.Service
 			if ((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).CheckinAs != null)
 			{
 				// PlaceType defaults to Directory when the request leaves it out.
-				CheckinPlaceTypes typeCheckinAs = CheckinPlaceTypes.Directory;
+				CheckinPlaceTypes placeType = CheckinPlaceTypes.Directory;
 				if ((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceType != null)
 				{
-					typeCheckinAs = (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceType.Value.Value;
+					placeType = (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceType.Value.Value;
 				}
 
 				// The style referenced by CheckinAs is looked up in this database, and the place
 				// comes from it with the chosen type and PlaceId.
-				return (((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).CheckinAs as CheckinStyleRef).FindTrimObject(database) as IXVEVO.GARROLOR.SDK.CheckinStyle).FindOrCreatePlace(typeCheckinAs, (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceId);
+				return (((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).CheckinAs as CheckinStyleRef).FindTrimObject(database) as IXVEVO.GARROLOR.SDK.CheckinStyle).FindOrCreatePlace(placeType, (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceId);
 			}
 
 			throw new ParameterRequiredException(PropertyIds.CheckinStyle);
