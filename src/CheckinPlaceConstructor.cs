@@ -30,7 +30,7 @@ namespace IXVEVO.GARROLOR.Service
 
 				// The style referenced by CheckinAs is looked up in this database, and the place
 				// comes from it with the chosen type and PlaceId.
-				return (((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).CheckinAs as CheckinStyleRef).FindTrimObject(database) as IXVEVO.GARROLOR.SDK.CheckinStyle).FindOrCreatePlace(placeType, (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceId);
+				return ((trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).CheckinAs.FindTrimObject(database) as IXVEVO.GARROLOR.SDK.CheckinStyle).FindOrCreatePlace(placeType, (trimObject as IXVEVO.GARROLOR.ServiceModel.CheckinPlace).PlaceId);
 			}
 
 			throw new ParameterRequiredException(PropertyIds.CheckinStyle);
