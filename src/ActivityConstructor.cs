@@ -30,14 +30,14 @@ namespace IXVEVO.GARROLOR.Service
 				var upper = new WorkflowTemplate(database, activity.Template.Uri);
 				if (activity.ParentActivityId != null && activity.ParentActivityId.Value.HasValue)
 				{
-					var activityParents = upper.FindActivityById(activity.ParentActivityId.Value.Value);
+					var parentActivity = upper.FindActivityById(activity.ParentActivityId.Value.Value);
 					// A parent id not found in the template is reported with the id in the
 					// message.
-					if (activityParents == null)
+					if (parentActivity == null)
 					{
 						throw new System.ApplicationException(string.Format("Unable to find activity {0}.", activity.ParentActivityId.Value));
 					}
-					return activityParents.NewSubActivity();                    
+					return parentActivity.NewSubActivity();                    
 				}
 				return upper.NewActivity();
 			}
@@ -46,12 +46,12 @@ namespace IXVEVO.GARROLOR.Service
 				var upper = new IXVEVO.GARROLOR.SDK.Workflow(database, activity.Workflow.Uri);
 				if (activity.ParentActivityId != null && activity.ParentActivityId.Value.HasValue)
 				{
-					var activityParents = upper.FindActivityById(activity.ParentActivityId.Value.Value);
-					if (activityParents == null)
+					var parentActivity = upper.FindActivityById(activity.ParentActivityId.Value.Value);
+					if (parentActivity == null)
 					{
 						throw new System.ApplicationException(string.Format("Unable to find activity {0}.", activity.ParentActivityId.Value));
 					}
-					return activityParents.NewSubActivity();
+					return parentActivity.NewSubActivity();
 				}
 				return upper.NewActivity();
 			}
