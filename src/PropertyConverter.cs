@@ -590,11 +590,11 @@ namespace IXVEVO.GARROLOR.Service {
             var modelType = typeof(IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes).Assembly.GetType(string.Format("IXVEVO.GARROLOR.ServiceModel.{0}", enumType));
             var trimProp = Activator.CreateInstance(genericType.MakeGenericType(modelType));
 
-            var trimObject = trimProp.GetType().GetProperty("Value");
+            var valueProperty = trimProp.GetType().GetProperty("Value");
 
             // Value is a nullable enum, so the underlying enum type is used for the conversion.
-            var nullEnum = Enum.ToObject(Nullable.GetUnderlyingType(trimObject.PropertyType), enumVal);
-            trimObject.SetValue(trimProp, nullEnum, null);
+            var nullEnum = Enum.ToObject(Nullable.GetUnderlyingType(valueProperty.PropertyType), enumVal);
+            valueProperty.SetValue(trimProp, nullEnum, null);
             return trimProp;
         }
 
