@@ -64,13 +64,13 @@ namespace IXVEVO.GARROLOR.Service
                 this.addToCache();
             }
 
-            var propsTask = new PropertyBuilder(request, database);
+            var propertyBuilder = new PropertyBuilder(request, database);
             if (_search != null)
             {
                 var searchXml = ModelToSDKconvert.ModelToSDKconvert.GetSavedSearchXml(_search);
-                propsTask.SetSearchXmlFinder(() => searchXml);
+                propertyBuilder.SetSearchXmlFinder(() => searchXml);
             }
-            _propList = propsTask.AsPropertyOrFieldDefList();
+            _propList = propertyBuilder.AsPropertyOrFieldDefList();
         }
 
         public SDK.BaseObjectTypes TrimType
