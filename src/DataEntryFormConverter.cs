@@ -677,9 +677,9 @@ namespace IXVEVO.GARROLOR.Service
 			{
 				var newProperty = (PropertyIds)
 					 Enum.Parse(typeof(PropertyIds), fullName);
-				var val = new PropertyDef(newProperty, _source.Database);
+				var propDef = new PropertyDef(newProperty, _source.Database);
 				pageDefinition.AddPropertyItem(newProperty)
-					 .Caption = val.Caption;
+					 .Caption = propDef.Caption;
 			}
 		}
 
