@@ -546,7 +546,7 @@ namespace IXVEVO.GARROLOR.Service {
 
 				// redirect rule has been hit, the url will be different
 				var retVal = new ServiceModel.RecordDownload();
-				var req = absoluteURi.Split(new char[] { '/' });
+				var segments = absoluteURi.Split(new char[] { '/' });
 				var idParts = new List<string>();
 				bool isId = false;
 				bool isFileFormat = false;
@@ -556,7 +556,7 @@ namespace IXVEVO.GARROLOR.Service {
 				// The order of the checks matters. The "file" check clears isId before the id
 				// check runs, so "file" is never added to the id. The "record" check comes after
 				// the id check, so "record" itself is not added either.
-				foreach (var p in req) {
+				foreach (var p in segments) {
 					if (isResource) {
 						if (!string.IsNullOrEmpty(retVal.ResourceId)) {
 							retVal.Path = retVal.ResourceId;
