@@ -34,8 +34,7 @@ namespace IXVEVO.GARROLOR.Service {
 		}
 
 		public static string GmtParameter(this IRequest request) {
-			var gmtOffset = request.Headers["gmtOffset"] ?? request.GetParam("gmtOffset");
-			return gmtOffset;
+			return request.Headers["gmtOffset"] ?? request.GetParam("gmtOffset");
 		}
 
 		public static bool IsNull(this ServiceModel.TrimMainObjectRef trimObjectRef) {
@@ -604,8 +603,7 @@ namespace IXVEVO.GARROLOR.Service {
 			search.TrimType = ServiceModel.BaseObjectTypes.FieldDef;
 			var properties = new PropertyBuilder(fieldDef, search);
 			var propertyConverter = new PropertyConverter(fieldDef.Database);
-			var item = propertyConverter.Convert(fieldDef, search, properties, true, null) as ServiceModel.FieldDefinitionRef;
-			return item;
+			return propertyConverter.Convert(fieldDef, search, properties, true, null) as ServiceModel.FieldDefinitionRef;
 		}
 
     public static ServiceModel.ObjectDef[] GetObjectDefs(this ServiceModel.ObjectDefDetails request, SDK.Database database) {

@@ -368,8 +368,7 @@ namespace IXVEVO.GARROLOR.Service
       string pName;
       if (pfdef.IsAProperty)
       {
-        IXVEVO.GARROLOR.SDK.PropertyIds idd = pfdef.PropertyId;
-        pName = idd.ToString();
+        pName = pfdef.PropertyId.ToString();
 
         properties.Add(pName);
       }

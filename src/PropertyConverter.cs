@@ -502,8 +502,7 @@ namespace IXVEVO.GARROLOR.Service {
                 };
             }
             else if (rawValue is TrimMainObject) {
-                var item = rawValue as TrimObject;
-                return this.GetRawObjectValue(item, properties);
+                return this.GetRawObjectValue(rawValue as TrimObject, properties);
             }
             else if (rawValue is IXVEVO.GARROLOR.SDK.TrimDateTime) {
 

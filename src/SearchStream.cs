@@ -347,8 +347,7 @@ namespace IXVEVO.GARROLOR.Service
                     }
                     // XmlConvert gives lowercase true or false, which is valid JSON; the tripled
                     // closing brace yields one literal brace.
-                    string final = $"], \"HasMoreItems\": {XmlConvert.ToString(hasMoreItems)}}}";
-                    objectStream.Append(final);
+                    objectStream.Append($"], \"HasMoreItems\": {XmlConvert.ToString(hasMoreItems)}}}");
 
                     Log.Debug("finish stream iteration");
                 }
