@@ -277,11 +277,11 @@ namespace IXVEVO.GARROLOR.Service
 
                             Action onWarning = () => setWarning(responseStatus, tmo);
 
-                            List<IMainObjectActionRequest> listAMethods = request.ActionsToCall == null ? new List<IMainObjectActionRequest>() : request.ActionsToCall;
+                            List<IMainObjectActionRequest> actionsToCall = request.ActionsToCall == null ? new List<IMainObjectActionRequest>() : request.ActionsToCall;
 
                             // these are two checks if we want to stop the quasiSave....
                             if (!_saveButDoNotContinue)
-                                callActions(listAMethods, request.TrimType, requestContext, tmo, onWarning);
+                                callActions(actionsToCall, request.TrimType, requestContext, tmo, onWarning);
 
 
                             // With FailOnWarnings set, any error or warning collected so far
@@ -340,7 +340,7 @@ namespace IXVEVO.GARROLOR.Service
                                             // warnings will also come back in responseStatus.Errors[i] where below i = results.count -1
                                             if (tmor.Results.Count == 1)
                                             {
-                                                foreach (IMainObjectActionRequest method in listAMethods)
+                                                foreach (IMainObjectActionRequest method in actionsToCall)
                                                 {
                                                     if (method is BaseMainObjectMethod)
                                                     {
