@@ -1,6 +1,5 @@
 using IXVEVO.GARROLOR.ServiceModel;
 using System;
-using EDRMS_RM = IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.SDK;
 using IXVEVO.GARROLOR.ServiceModel.DataModel.Core;
 using IXVEVO.GARROLOR.Service.ModelToSDKconvert;
@@ -33,7 +32,7 @@ namespace IXVEVO.GARROLOR.Service.MainObjectConstructors
                 throw new ParameterRequiredException(PropertyIds.ArchiveEventOccurrenceType);
 
             }
-            return new EDRMS_RM.ArchiveEvent(database, ae.OccurrenceType.Value.Value); 
+            return new SDK.ArchiveEvent(database, ae.OccurrenceType.Value.Value); 
         }
     }
 }
