@@ -82,7 +82,7 @@ namespace IXVEVO.GARROLOR.Service
             {
                 foreach (IMainObjectActionRequest actionToCall in actionsToCall)
                 {
-                    if (actionToCall.TrimType == 0)
+                    if (actionToCall.TrimType == BaseObjectTypes.Unknown)
                         actionToCall.TrimType = trimType;
                     if (actionToCall is BaseMainObjectMethod)
                     {
