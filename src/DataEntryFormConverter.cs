@@ -14,7 +14,6 @@ using DataEntryPageType = IXVEVO.GARROLOR.SDK.DataEntryPageType;
 
 namespace IXVEVO.GARROLOR.Service
 {
-	using Service = IXVEVO.GARROLOR.ServiceModel;
 	using Record = IXVEVO.GARROLOR.SDK.Record;
 	using Location = IXVEVO.GARROLOR.SDK.Location;
 	using LocationAddress = IXVEVO.GARROLOR.SDK.LocationAddress;
@@ -103,18 +102,18 @@ namespace IXVEVO.GARROLOR.Service
 					foreach (var item in page.PageItems)
 					{
 						PageItemDefinition pi = null;
-						if (item is Service.PageItemProperty)
+						if (item is ServiceModel.PageItemProperty)
 						{
-							Service.PageItemProperty spi = item as Service.PageItemProperty;
+							ServiceModel.PageItemProperty spi = item as ServiceModel.PageItemProperty;
 							pi = pd.AddPropertyItem((PropertyIds)Enum.Parse(typeof(PropertyIds), spi.Name));
 							pi.Caption = spi.Caption == null ? "" : spi.Caption;
 							// A negative user character limit throws OverflowException on
 							// conversion to UInt32.
 							pi.CharacterLimit = Convert.ToUInt32(spi.UserCharacterLimit);
 						}
-						else if (item is Service.PageItemField)
+						else if (item is ServiceModel.PageItemField)
 						{
-							Service.PageItemField spi = item as Service.PageItemField;
+							ServiceModel.PageItemField spi = item as ServiceModel.PageItemField;
 							pi = pd.AddFieldDefinitionItem(new FieldDefinition(_source.Database, (TrimURI)spi.Uri));
 						}
 						else switch (item.Type)
@@ -127,9 +126,9 @@ namespace IXVEVO.GARROLOR.Service
 									pd.AddTabItem();
 									break;
 							}
-						if (item is Service.PageItemPropertyAndFieldBase)
+						if (item is ServiceModel.PageItemPropertyAndFieldBase)
 						{
-							Service.PageItemPropertyAndFieldBase fbase = item as Service.PageItemPropertyAndFieldBase;
+							ServiceModel.PageItemPropertyAndFieldBase fbase = item as ServiceModel.PageItemPropertyAndFieldBase;
 							pi.IsFullWidth = fbase.FullWidth;
 							pi.IsMandatory = fbase.Mandatory;
 							pi.IsReadOnly = fbase.Readonly;
@@ -163,7 +162,7 @@ namespace IXVEVO.GARROLOR.Service
 				{
 					foreach (var item in page.PageItems)
 					{
-						Service.PageItemPropertyAndFieldBase pipbase = item as Service.PageItemPropertyAndFieldBase; ;
+						ServiceModel.PageItemPropertyAndFieldBase pipbase = item as ServiceModel.PageItemPropertyAndFieldBase; ;
 						if (pipbase != null)
 						{
 							if (pipbase.Readonly)
@@ -191,7 +190,7 @@ namespace IXVEVO.GARROLOR.Service
 							}
 
 						}
-						var pi = item as Service.PageItemPropertyAndFieldBase;
+						var pi = item as ServiceModel.PageItemPropertyAndFieldBase;
 						if (pi == null) continue; // items could be lines, etc
 						// The record number is never written from the form.
 						if (pi.Name == PropertyIds.RecordNumber.ToString())
@@ -255,13 +254,13 @@ namespace IXVEVO.GARROLOR.Service
 								}
 								break;
 						}
-						var sp = item as Service.PageItemProperty;
+						var sp = item as ServiceModel.PageItemProperty;
 						if (sp != null)
 						{
 							PropertyIds id;
 							// The name is parsed against the service enum and then cast to the SDK
 							// enum, so the two enums must share numeric values for each name.
-							id = (PropertyIds)Enum.Parse(typeof(Service.PropertyIds), pi.Name);
+							id = (PropertyIds)Enum.Parse(typeof(ServiceModel.PropertyIds), pi.Name);
 							if (isAddress)
 							{
 								if (addressType == AddressTypes.Street)
@@ -285,7 +284,7 @@ namespace IXVEVO.GARROLOR.Service
 						}
 						else
 						{
-							Service.PageItemField pif = item as Service.PageItemField;
+							ServiceModel.PageItemField pif = item as ServiceModel.PageItemField;
 							FieldDefinition field = new FieldDefinition(_source.Database, (TrimURI)pif.Uri);
 								ITrimUserFields utmo = tmo as ITrimUserFields;
 								utmo.SetFieldValue(field, UserFieldValue.FromDotNetObject(value));
@@ -309,11 +308,11 @@ namespace IXVEVO.GARROLOR.Service
 			return fromAddress;
 		}
 
-		public Service.DataEntryForm ParseFormXml(Classification classification = null)
+		public ServiceModel.DataEntryForm ParseFormXml(Classification classification = null)
 		{
 			var formdef = _source.GetFormDefinition(classification);
 
-			var df = new Service.DataEntryForm();
+			var df = new ServiceModel.DataEntryForm();
 			df.Version = "1";
 			df.SupportsElectronicDocs = _source.SupportsElectronic;
 			if (_source.TitlingMethod.HasValue)
@@ -338,7 +337,7 @@ namespace IXVEVO.GARROLOR.Service
 				if (pd.ChildTypeOfPage != 0)
 				{
 					newpage.Type = DataEntryPageType.child;
-					newpage.ChildType = (Service.BaseObjectTypes)pd.ChildTypeOfPage;
+					newpage.ChildType = (ServiceModel.BaseObjectTypes)pd.ChildTypeOfPage;
 				}
 				else
 				{
@@ -376,7 +375,7 @@ namespace IXVEVO.GARROLOR.Service
 			return null;
 		}
 
-		private void parseValue(PageItemDefinition pageItemDefinition, Service.PageItem pageItem, PropertyOrFieldDef propertyOrFieldDef, PropertyOrFieldValue propValue)
+		private void parseValue(PageItemDefinition pageItemDefinition, ServiceModel.PageItem pageItem, PropertyOrFieldDef propertyOrFieldDef, PropertyOrFieldValue propValue)
 		{
 
 			var pi = pageItem as PageItemPropertyAndFieldBase;
@@ -387,7 +386,7 @@ namespace IXVEVO.GARROLOR.Service
 				if (picast.Format == PropertyOrFieldFormat.Date || picast.Format == PropertyOrFieldFormat.DateTime)
 				{
 					var d = propValue.GetCurrentValue().AsDate();
-					pi.Value = new Service.TrimDateTime
+					pi.Value = new ServiceModel.TrimDateTime
 					{
 						IsClear = d.IsClear,
 						DateTime = tdm.ToUtc(d),
@@ -416,7 +415,7 @@ namespace IXVEVO.GARROLOR.Service
 									new PropertySelector[] { "NameString", "Icon", "Tooltip" });
 								if (obj is Record)
 								{
-									((Service.Record)picast.Value).Title = (obj as Record).Title;
+									((ServiceModel.Record)picast.Value).Title = (obj as Record).Title;
 								}
 							}
 							else
@@ -426,7 +425,7 @@ namespace IXVEVO.GARROLOR.Service
 						}
 						else if (propertyOrFieldDef.PropertyId == PropertyIds.Authors)
 						{
-							picast.Value = new Service.Location { NameString = getAuthorList() };
+							picast.Value = new ServiceModel.Location { NameString = getAuthorList() };
 						}
 						else
 						{
@@ -526,7 +525,7 @@ namespace IXVEVO.GARROLOR.Service
 			if (pf != null)
 			{
 				(pageItem as PageItemPropertyAndFieldBase).Format = (ServiceModel.PropertyOrFieldFormat)(int)pf.PFFormat;
-				(pageItem as PageItemPropertyAndFieldBase).ObjectType = (Service.BaseObjectTypes)pf.ObjectType;
+				(pageItem as PageItemPropertyAndFieldBase).ObjectType = (ServiceModel.BaseObjectTypes)pf.ObjectType;
 			}
 
 			var itemcast = (pageItem as PageItemPropertyAndFieldBase);
@@ -574,7 +573,7 @@ namespace IXVEVO.GARROLOR.Service
 					// Multi-line items get a fixed display height of 5.
 					itemcast.Height = 5;
 				}
-				if (itemcast.Format == Service.PropertyOrFieldFormat.EnumValue)
+				if (itemcast.Format == ServiceModel.PropertyOrFieldFormat.EnumValue)
 				{
 					if (pf != null)
 					{
@@ -598,21 +597,21 @@ namespace IXVEVO.GARROLOR.Service
 			else if (pageItemDefinition.IsItemAFieldDefinition)
 			{
 				FieldDefinition field = pageItemDefinition.Field;
-				(pageItem as Service.PageItemField).Name = field.GetServiceName();
+				(pageItem as ServiceModel.PageItemField).Name = field.GetServiceName();
 				// The list of used names lasts for the converter's lifetime and spans every page,
 				// so a field that appears twice on the form throws.
-				if (_fieldsAlreadyUsed.Contains((pageItem as Service.PageItemField).Name))
+				if (_fieldsAlreadyUsed.Contains((pageItem as ServiceModel.PageItemField).Name))
 				{
-					throw new ApplicationException(string.Format(Strings.Error_DuplicateFields, (pageItem as Service.PageItemField).Name));
+					throw new ApplicationException(string.Format(Strings.Error_DuplicateFields, (pageItem as ServiceModel.PageItemField).Name));
 				}
-				_fieldsAlreadyUsed.Add((pageItem as Service.PageItemField).Name);
-				(pageItem as Service.PageItemField).Uri = (long)field.Uri;
+				_fieldsAlreadyUsed.Add((pageItem as ServiceModel.PageItemField).Name);
+				(pageItem as ServiceModel.PageItemField).Uri = (long)field.Uri;
 				if (field.LookupSet != null)
 				{
                Log.Debug("Getting lookupset items.");
-               (pageItem as Service.PageItemField).LookupSetUri = (long)field.LookupSet.Uri;
-					(pageItem as Service.PageItemField).LookupSetName = field.LookupSet.Name;
-					(pageItem as Service.PageItemField).LookupValues = Extensions.ItemsAsArray(field.LookupSet);
+               (pageItem as ServiceModel.PageItemField).LookupSetUri = (long)field.LookupSet.Uri;
+					(pageItem as ServiceModel.PageItemField).LookupSetName = field.LookupSet.Name;
+					(pageItem as ServiceModel.PageItemField).LookupValues = Extensions.ItemsAsArray(field.LookupSet);
 				}
 			}
 
@@ -744,13 +743,13 @@ namespace IXVEVO.GARROLOR.Service
 		{
 			if (pageItemDefinition.IsItemAFieldDefinition)
 			{
-				return new Service.PageItemField();
+				return new ServiceModel.PageItemField();
 			}
 			else if (pageItemDefinition.IsItemAProperty)
 			{
-				return new Service.PageItemProperty();
+				return new ServiceModel.PageItemProperty();
 			}
-		   return new Service.PageItem();
+		   return new ServiceModel.PageItem();
 		}
 
 
