@@ -20,7 +20,7 @@ namespace IXVEVO.GARROLOR.Service
 
 		private static object _locker = new object();
 
-		static List<ITrimMainObjectConstructor> _getTrimMainObjects = null;
+		static List<ITrimMainObjectConstructor> _trimMainObjectConstructors = null;
 
 		public static List<ITrimMainObjectConstructor> TrimMainObjectConstructors
 		{
@@ -30,13 +30,13 @@ namespace IXVEVO.GARROLOR.Service
 				// the same time.
 				lock (_locker)
 				{
-					if (_getTrimMainObjects == null)
+					if (_trimMainObjectConstructors == null)
 					{
-						_getTrimMainObjects = new List<ITrimMainObjectConstructor>();
-						getTrimMainObjects();
+						_trimMainObjectConstructors = new List<ITrimMainObjectConstructor>();
+						loadTrimMainObjectConstructors();
 					}
 
-					return _getTrimMainObjects;
+					return _trimMainObjectConstructors;
 				}
 			}
 		}
@@ -46,15 +46,15 @@ namespace IXVEVO.GARROLOR.Service
 		/// created once and so must have a parameterless constructor. This includes
 		/// DefaultTrimMainObjectConverter itself, with type None.
 		/// </summary>
-		private static void getTrimMainObjects()
+		private static void loadTrimMainObjectConstructors()
 		{
-			var assembly = typeof(ITrimMainObjectConstructor);
+			var constructorInterface = typeof(ITrimMainObjectConstructor);
 
-			foreach (System.Type t in assembly.Assembly.GetTypes())
+			foreach (System.Type t in constructorInterface.Assembly.GetTypes())
 			{
-				if (t.HasInterface(assembly) && !t.IsAbstract)
+				if (t.HasInterface(constructorInterface) && !t.IsAbstract)
 				{
-					_getTrimMainObjects.Add(Activator.CreateInstance(t) as ITrimMainObjectConstructor);
+					_trimMainObjectConstructors.Add(Activator.CreateInstance(t) as ITrimMainObjectConstructor);
 				}
 			}
 		}
@@ -65,11 +65,11 @@ namespace IXVEVO.GARROLOR.Service
 		{
 			// The first match in assembly type order wins. Two constructors for one type make the
 			// choice depend on that order.
-			foreach (var body in TrimMainObjectConstructors)
+			foreach (var constructor in TrimMainObjectConstructors)
 			{
-				if (body.WillConvert(trimType))
+				if (constructor.WillConvert(trimType))
 				{
-					return body;
+					return constructor;
 				}
 			}
 

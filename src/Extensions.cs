@@ -34,8 +34,7 @@ namespace IXVEVO.GARROLOR.Service {
 		}
 
 		public static string GmtParameter(this IRequest request) {
-			var gmtOffset = request.Headers["gmtOffset"] ?? request.GetParam("gmtOffset");
-			return gmtOffset;
+			return request.Headers["gmtOffset"] ?? request.GetParam("gmtOffset");
 		}
 
 		public static bool IsNull(this ServiceModel.TrimMainObjectRef trimObjectRef) {
@@ -142,7 +141,7 @@ namespace IXVEVO.GARROLOR.Service {
 
 		public static SDK.TrimDateTime ToTrimDateTime(this ServiceModel.TrimDateTime dateTime, SDK.Database database) {
 
-			ITrimDatabaseManager mgr = new TrimDatabaseManager(database as SDK.Database);
+			ITrimDatabaseManager mgr = new TrimDatabaseManager(database);
 			if (dateTime != null) {
 				if (dateTime.DateTime.HasValue) {
 					return mgr.ToTrimDateTime(dateTime.DateTime.Value);
@@ -287,7 +286,7 @@ namespace IXVEVO.GARROLOR.Service {
 			long numericId = 0;
 			// Text that parses as a number is treated as a URI; any other text is used as search
 			// text.
-			if (long.TryParse((string)id, out numericId)) {
+			if (long.TryParse(id, out numericId)) {
 				trimObjectRef.Uri = numericId;
 			} else {
 				trimObjectRef.FindBy = id;
@@ -303,7 +302,7 @@ namespace IXVEVO.GARROLOR.Service {
 			var trimObjectRef = new ServiceModel.TrimMainObjectRef() {
 				TrimType = request.TrimType
 			};
-			ParseTrimId(trimObjectRef, (string)request.Id);
+			ParseTrimId(trimObjectRef, request.Id);
 			return trimObjectRef.FindTrimObject(database);
 		}
 		public static SDK.TrimMainObject FindTrimObject(this ServiceModel.TrimMainObjectRef trimObjectRef, SDK.Database database) {
@@ -320,7 +319,7 @@ namespace IXVEVO.GARROLOR.Service {
 
 					// Asking for at most two URIs is enough to tell exactly one match from
 					// several. Zero or more than one match falls through to the exception below.
-					var uris = (long[])search.GetResultAsUriArray(2);
+					var uris = search.GetResultAsUriArray(2);
 					if (uris.Length == 1) {
 						return database.FindTrimObjectByUri((SDK.BaseObjectTypes)trimObjectRef.TrimType, uris[0]);
 					}
@@ -546,7 +545,7 @@ namespace IXVEVO.GARROLOR.Service {
 
 				// redirect rule has been hit, the url will be different
 				var retVal = new ServiceModel.RecordDownload();
-				var req = absoluteURi.Split(new char[] { '/' });
+				var segments = absoluteURi.Split(new char[] { '/' });
 				var idParts = new List<string>();
 				bool isId = false;
 				bool isFileFormat = false;
@@ -556,7 +555,7 @@ namespace IXVEVO.GARROLOR.Service {
 				// The order of the checks matters. The "file" check clears isId before the id
 				// check runs, so "file" is never added to the id. The "record" check comes after
 				// the id check, so "record" itself is not added either.
-				foreach (var p in req) {
+				foreach (var p in segments) {
 					if (isResource) {
 						if (!string.IsNullOrEmpty(retVal.ResourceId)) {
 							retVal.Path = retVal.ResourceId;
@@ -604,8 +603,7 @@ namespace IXVEVO.GARROLOR.Service {
 			search.TrimType = ServiceModel.BaseObjectTypes.FieldDef;
 			var properties = new PropertyBuilder(fieldDef, search);
 			var propertyConverter = new PropertyConverter(fieldDef.Database);
-			var item = propertyConverter.Convert(fieldDef, search, properties, true, null) as ServiceModel.FieldDefinitionRef;
-			return item;
+			return propertyConverter.Convert(fieldDef, search, properties, true, null) as ServiceModel.FieldDefinitionRef;
 		}
 
     public static ServiceModel.ObjectDef[] GetObjectDefs(this ServiceModel.ObjectDefDetails request, SDK.Database database) {

@@ -202,7 +202,7 @@ namespace IXVEVO.GARROLOR.Service {
                             break;
 
                         case UserFieldFormats.Decimal:
-                            ((TrimProperty<decimal>)property).Value = (decimal)fieldValue.AsDecimal();
+                            ((TrimProperty<decimal>)property).Value = fieldValue.AsDecimal();
                             break;
 
                         case UserFieldFormats.Date:
@@ -502,8 +502,7 @@ namespace IXVEVO.GARROLOR.Service {
                 };
             }
             else if (rawValue is TrimMainObject) {
-                var item = rawValue as TrimObject;
-                return this.GetRawObjectValue(item, properties);
+                return this.GetRawObjectValue(rawValue as TrimObject, properties);
             }
             else if (rawValue is IXVEVO.GARROLOR.SDK.TrimDateTime) {
 
@@ -590,11 +589,11 @@ namespace IXVEVO.GARROLOR.Service {
             var modelType = typeof(IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes).Assembly.GetType(string.Format("IXVEVO.GARROLOR.ServiceModel.{0}", enumType));
             var trimProp = Activator.CreateInstance(genericType.MakeGenericType(modelType));
 
-            var trimObject = trimProp.GetType().GetProperty("Value");
+            var valueProperty = trimProp.GetType().GetProperty("Value");
 
             // Value is a nullable enum, so the underlying enum type is used for the conversion.
-            var nullEnum = Enum.ToObject(Nullable.GetUnderlyingType(trimObject.PropertyType), enumVal);
-            trimObject.SetValue(trimProp, nullEnum, null);
+            var nullEnum = Enum.ToObject(Nullable.GetUnderlyingType(valueProperty.PropertyType), enumVal);
+            valueProperty.SetValue(trimProp, nullEnum, null);
             return trimProp;
         }
 

@@ -64,13 +64,13 @@ namespace IXVEVO.GARROLOR.Service
                 this.addToCache();
             }
 
-            var propsTask = new PropertyBuilder(request, database);
+            var propertyBuilder = new PropertyBuilder(request, database);
             if (_search != null)
             {
                 var searchXml = ModelToSDKconvert.ModelToSDKconvert.GetSavedSearchXml(_search);
-                propsTask.SetSearchXmlFinder(() => searchXml);
+                propertyBuilder.SetSearchXmlFinder(() => searchXml);
             }
-            _propList = propsTask.AsPropertyOrFieldDefList();
+            _propList = propertyBuilder.AsPropertyOrFieldDefList();
         }
 
         public SDK.BaseObjectTypes TrimType
@@ -347,8 +347,7 @@ namespace IXVEVO.GARROLOR.Service
                     }
                     // XmlConvert gives lowercase true or false, which is valid JSON; the tripled
                     // closing brace yields one literal brace.
-                    string final = $"], \"HasMoreItems\": {XmlConvert.ToString(hasMoreItems)}}}";
-                    objectStream.Append(final);
+                    objectStream.Append($"], \"HasMoreItems\": {XmlConvert.ToString(hasMoreItems)}}}");
 
                     Log.Debug("finish stream iteration");
                 }

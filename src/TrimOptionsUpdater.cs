@@ -256,9 +256,9 @@ namespace IXVEVO.GARROLOR.Service
                         {
                             // if we have warnings then we need to preemptivly call verify();
 
-                            bool d = request.FailOnWarnings == true;
+                            bool failOnWarnings = request.FailOnWarnings == true;
                             // The caller's warning is added only when FailOnWarnings is set.
-                            if (error != null && error.Warning && d)
+                            if (error != null && error.Warning && failOnWarnings)
                             {
 
                                 setWarningEx(responseStatus, error);
@@ -269,7 +269,7 @@ namespace IXVEVO.GARROLOR.Service
                             // these is a call second because the first call doesnt actually do the best verify as some of the tests 
                             // exclude checking (like dates) when object isn't created
                             // hopefully tmo.Save() actually does a Verify(true) Call
-                            if (!tmo.Verify(d))
+                            if (!tmo.Verify(failOnWarnings))
                             {
                                 setWarning(responseStatus, tmo);
 
@@ -277,17 +277,17 @@ namespace IXVEVO.GARROLOR.Service
 
                             Action onWarning = () => setWarning(responseStatus, tmo);
 
-                            List<IMainObjectActionRequest> listAMethods = request.ActionsToCall == null ? new List<IMainObjectActionRequest>() : request.ActionsToCall;
+                            List<IMainObjectActionRequest> actionsToCall = request.ActionsToCall == null ? new List<IMainObjectActionRequest>() : request.ActionsToCall;
 
                             // these are two checks if we want to stop the quasiSave....
                             if (!_saveButDoNotContinue)
-                                callActions(listAMethods, request.TrimType, requestContext, tmo, onWarning);
+                                callActions(actionsToCall, request.TrimType, requestContext, tmo, onWarning);
 
 
                             // With FailOnWarnings set, any error or warning collected so far
                             // returns before Save, so nothing is written. This also ends a batch
                             // at the current object.
-                            if (d && responseStatus.Errors != null && responseStatus.Errors.Count > 0)
+                            if (failOnWarnings && responseStatus.Errors != null && responseStatus.Errors.Count > 0)
                             {
                                 return new TrimMainObjectSearchResponse<T>{ ResponseStatus = responseStatus ,
                                      TrimType = (ServiceModel.BaseObjectTypes)tmo.TrimType};
@@ -340,7 +340,7 @@ namespace IXVEVO.GARROLOR.Service
                                             // warnings will also come back in responseStatus.Errors[i] where below i = results.count -1
                                             if (tmor.Results.Count == 1)
                                             {
-                                                foreach (IMainObjectActionRequest method in listAMethods)
+                                                foreach (IMainObjectActionRequest method in actionsToCall)
                                                 {
                                                     if (method is BaseMainObjectMethod)
                                                     {
@@ -647,7 +647,7 @@ namespace IXVEVO.GARROLOR.Service
             }
 
             // parse the request and search object into the search object
-            SDK.TrimParserException error = ModelToSDKconvert.ModelToSDKconvert.SetSearch(uriSearch, request, query as ServiceStack.Web.INameValueCollection, _config as IXVEVO.GARROLOR.Web.Configuration.WebClientSearching );
+            SDK.TrimParserException error = ModelToSDKconvert.ModelToSDKconvert.SetSearch(uriSearch, request, query, _config );
 
             // do we need to throw the exception.
             if (error.Bad)
@@ -1030,7 +1030,7 @@ namespace IXVEVO.GARROLOR.Service
 
         TrimObjectListEnumerator _enumerator;
 
-        string[] gn<R>() where R : ServiceModel.TrimObject
+        string[] getSavedSearchXml<R>() where R : ServiceModel.TrimObject
         {
 
 
