@@ -54,7 +54,7 @@ namespace IXVEVO.GARROLOR.Service
         }
 
 
-        static string ValueFromeJsonOrJsv(string r, string key = "Value")
+        static string ValueFromJsonOrJsv(string r, string key = "Value")
         {
             var jobj = jsvJsonParse(r);
             // Null when the text could not be read as an object; otherwise whatever the key holds,
@@ -127,7 +127,7 @@ namespace IXVEVO.GARROLOR.Service
                     // Remove is read separately so that it works for both JSON and JSV input.
                     if (rval is IRemoveAble)
                     {
-                        var bvalue = ValueFromeJsonOrJsv(r, "Remove");
+                        var bvalue = ValueFromJsonOrJsv(r, "Remove");
                         if (string.IsNullOrEmpty(bvalue) == false)
                             (rval as IRemoveAble).Remove = System.Xml.XmlConvert.ToBoolean(bvalue);
                     }
