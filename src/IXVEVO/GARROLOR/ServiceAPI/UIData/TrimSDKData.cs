@@ -350,7 +350,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                         // The path is remembered only when the save is bypassed, and is copied
                         // onto the first result after the update.
                         if ((request as Record).ByPassSave == true)  // apparently some clients (Core.TrimClient) try to bypas this, notably the zip download process
-                            checkinFilePath = (string) (request as Record).FilePath;
+                            checkinFilePath = (request as Record).FilePath;
                     }
 
                     // From here on the request is assumed to be a TrimMainObject. Any other
@@ -380,10 +380,10 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     // A check-in callback is supplied only when the Record carries a non-blank
                     // FilePath. Otherwise the updater gets null and performs a plain save.
                     Action<SDK.TrimMainObject, bool> innerfilecheckin = null;
-                    if (request is Record && !String.IsNullOrWhiteSpace((string) (request as Record).FilePath))  // documenting
+                    if (request is Record && !String.IsNullOrWhiteSpace((request as Record).FilePath))  // documenting
                     {   innerfilecheckin = delegate (SDK.TrimMainObject tmo, bool failOnWarnings)
                         { 
-                            (tmo as SDK.Record).DoCheckin((string) (request as Record).FilePath, request as Record, null, null);
+                            (tmo as SDK.Record).DoCheckin((request as Record).FilePath, request as Record, null, null);
                         };
                     }
                      
