@@ -424,7 +424,7 @@ namespace IXVEVO.GARROLOR.Service
             srcPropVal.SetValueFromString(val);
 
             // A result of 0 means no match. Callers treat 0 as "try the next key".
-            return (long)bulkLoader.FindLocation(srcPropVal);
+            return bulkLoader.FindLocation(srcPropVal);
         }
 
         /// <summary>
@@ -460,7 +460,7 @@ namespace IXVEVO.GARROLOR.Service
                             // The object is a Record AND has no URI, need to attempt a lookup on the number
                             uriValueTrimRef = (rawValue as RecordRef).Number;
                             if (!string.IsNullOrWhiteSpace(uriValueTrimRef))
-                                bulkURI = (long)bulkLoader.FindRecord(uriValueTrimRef);
+                                bulkURI = bulkLoader.FindRecord(uriValueTrimRef);
                         }
                         if (bulkURI > 0)
                         {
@@ -503,8 +503,8 @@ namespace IXVEVO.GARROLOR.Service
                             if (lr.DateOfBirth != null)
                                 _databaseManager.ToSDKFormat(lr.DateOfBirth, out tDt);
 
-                            bulkURI = (long)bulkLoader.FindPerson(lr.Surname, lr.GivenNames, lr.Initials,
-                                (TrimDateTime)(tDt == null ? new TrimDateTime() : (TrimDateTime)tDt));
+                            bulkURI = bulkLoader.FindPerson(lr.Surname, lr.GivenNames, lr.Initials,
+                                tDt == null ? new TrimDateTime() : (TrimDateTime)tDt);
                         }
                         if (bulkURI > 0)
                         {
@@ -556,8 +556,8 @@ namespace IXVEVO.GARROLOR.Service
                     if (lr.DateOfBirth != null)
                         _databaseManager.ToSDKFormat(lr.DateOfBirth, out tDt);
 
-                    bulkURI = (long)_bulkLoader.FindPerson(lr.Surname, lr.GivenNames, lr.Initials,
-                        (TrimDateTime)(tDt == null ? new TrimDateTime() : (TrimDateTime)tDt));
+                    bulkURI = _bulkLoader.FindPerson(lr.Surname, lr.GivenNames, lr.Initials,
+                        tDt == null ? new TrimDateTime() : (TrimDateTime)tDt);
                 }
                 if (bulkURI > 0)
                 {
