@@ -255,8 +255,7 @@ namespace IXVEVO.GARROLOR.Service
             // Asks the background service on localhost, whose IsProcessing answers from its own
             // static lists.
             WebClient wc = getWebClient(ServiceDefaults.Instance);
-            var x = wc.DownloadString(string.Format("BulkLoader?historyUri={0}", historyUri));
-            return x.FromJson<BooleanWithReason>();
+            return wc.DownloadString(string.Format("BulkLoader?historyUri={0}", historyUri)).FromJson<BooleanWithReason>();
         }
 
         public static BooleanWithReason IsProcessing(long historyUri)

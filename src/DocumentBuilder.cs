@@ -46,9 +46,7 @@ namespace IXVEVO.GARROLOR.Service
         {
             // The current user's uri is passed as the caching key, so each user builds previews in
             // their own folder.
-            long contentCaching = 0;
-            contentCaching = (long)_database.CurrentUser.Uri;
-            return _serverPaths.getHtmlPreviewPath(recordUri, contentCaching, createFolder);
+            return _serverPaths.getHtmlPreviewPath(recordUri, (long)_database.CurrentUser.Uri, createFolder);
         }
 
         public bool BypassLogging { get; set; }
