@@ -1221,10 +1221,9 @@ namespace IXVEVO.GARROLOR.Service
                     result.ExtraPurposeObjectTypes = new IXVEVO.GARROLOR.ServiceModel.BaseObjectTypeByKeyDictionary();
                     Assembly assembly = typeof(IXVEVO.GARROLOR.SDK.AllEnumerations).Assembly;
                     string sdknameSpace = typeof(IXVEVO.GARROLOR.SDK.AllEnumerations).Namespace;
-                    string dot = ".";
                     // The purpose enum type is found by name in the SDK assembly's namespace. If
                     // no such type exists, GetType returns null and Enum.GetValues throws.
-                    foreach (var eenum in Enum.GetValues(assembly.GetType(sdknameSpace + dot + odef.PurposeEnum)))
+                    foreach (var eenum in Enum.GetValues(assembly.GetType(sdknameSpace + "." + odef.PurposeEnum)))
                     {
                         if (odef.HasExtraPurposeParameter((int)eenum))
                         {
