@@ -161,9 +161,9 @@ namespace IXVEVO.GARROLOR.Service
         /// <summary>
         /// Puts the command into a list where appropriate
         /// </summary>
-        /// <param name="record"></param>
+        /// <param name="trimType"></param>
         /// <returns></returns>
-        IList<ServiceModel.MenuItem> GetObjectMenu(ServiceModel.BaseObjectTypes record);
+        IList<ServiceModel.MenuItem> GetObjectMenu(ServiceModel.BaseObjectTypes trimType);
 
         /// <summary>
         /// Reads the web menu held for the given TRIM object.
