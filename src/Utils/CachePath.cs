@@ -43,11 +43,11 @@ namespace IXVEVO.GARROLOR.Service.Utils
             return string.Format(@"{0}\{1}",_baseWorkPath.TrimEnd(new char[] { '\\' }), subPath);
         }
 
-        public string getHtmlLivePath(string recordUri, bool createFolder = true)
+        public string getHtmlLivePath(string recordId, bool createFolder = true)
         {
             string cachePath = getCachePath(CachePaths.html);
             // The trailing backslash marks a folder, e.g. "C:\work\htmlLive\42\".
-            string returnVal = string.Format(@"{0}\{1}\", cachePath, recordUri);
+            string returnVal = string.Format(@"{0}\{1}\", cachePath, recordId);
 
                 if (createFolder)
                 {
