@@ -289,12 +289,12 @@ namespace IXVEVO.GARROLOR.Service
         public async Task WriteToAsync(Stream responseStream, System.Threading.CancellationToken token = default(System.Threading.CancellationToken))
         { 
             // Write directly to the Response output stream
-            await WriteToAsync2(responseStream, token);
+            await WriteDocumentAsync(responseStream, token);
             // The flush runs after every notified chunk has been handed to the response stream.
             await responseStream.FlushAsync(token);
         }
 
-        private async Task WriteToAsync2(Stream responseStream, System.Threading.CancellationToken token)
+        private async Task WriteDocumentAsync(Stream responseStream, System.Threading.CancellationToken token)
         {
             // A length of -1 asks for the document from the current position to its end, in chunks
             // of 4096.
