@@ -688,7 +688,6 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                 // The cache lives under the system temp path.
                 DocumentBuilder dp = new DocumentBuilder(db.get(), new IXVEVO.GARROLOR.Service.Utils.CachePath(Path.GetTempPath(), AppDomain.CurrentDomain.BaseDirectory));
 
-                Record rec = null;
                 SDK.Record sdkRecord = getRecord(record.Uri);
                 string arch = dp.GetHtmlArchive(new IXVEVO.GARROLOR.Service.ElectronicDocument(sdkRecord)).FileInfo.FullName;
                 // CreateDirectory then Delete(true) leaves the path absent, which
