@@ -503,8 +503,7 @@ namespace IXVEVO.GARROLOR.Service
             }
             else
             {
-                TimeZoneInfo timezoneInfo = getTimeZoneInfo();
-                dateTimeUtc = System.TimeZoneInfo.ConvertTimeToUtc(dateTime.ToDateTime(), timezoneInfo);//local time->utc
+                dateTimeUtc = System.TimeZoneInfo.ConvertTimeToUtc(dateTime.ToDateTime(), getTimeZoneInfo());//local time->utc
             }
             return dateTimeUtc;
         }
@@ -525,8 +524,7 @@ namespace IXVEVO.GARROLOR.Service
                 return dateTime;
             }
 
-            TimeZoneInfo timezoneInfo = getTimeZoneInfo();
-            return System.TimeZoneInfo.ConvertTime(dateTime, timezoneInfo);
+            return System.TimeZoneInfo.ConvertTime(dateTime, getTimeZoneInfo());
         }
 
         public PropertyConverter MakePropertyConverter()
@@ -1025,9 +1023,7 @@ namespace IXVEVO.GARROLOR.Service
                                 }
                                 else
                                 {
-                                    UserFieldValue ufv = UserFieldValue.FromDotNetObject(val);
-
-                                    updateFieldValue(kv.Key, fieldDef, ufv);
+                                    updateFieldValue(kv.Key, fieldDef, UserFieldValue.FromDotNetObject(val));
                                 }
                             }
 
