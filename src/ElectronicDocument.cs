@@ -74,8 +74,7 @@ namespace IXVEVO.GARROLOR.Service
       {
         try
         {
-          var fh = new FileInfo(cachedFile);
-          return fh.LastWriteTime == DateModified;
+          return new FileInfo(cachedFile).LastWriteTime == DateModified;
         }catch{}
       }
       return false;

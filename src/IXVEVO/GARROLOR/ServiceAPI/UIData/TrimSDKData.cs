@@ -160,8 +160,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             // T must derive directly from a generic base whose first type argument is the main
             // object type. A non-generic base yields an empty array and First() throws
             // InvalidOperationException.
-            Type[] types = typeof(T).BaseType.GenericTypeArguments;
-            return types.First();
+            return typeof(T).BaseType.GenericTypeArguments.First();
         }
 
         /// <summary>
