@@ -173,7 +173,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
         protected override SearchResponse SaveFromDataEntryForm<T>(TrimMainObject request)
         {
             // work out which type of service to call
-            Type searchStackType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<T>()); 
+            Type updaterType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<T>()); 
 
             // Creates a throwaway instance only to read its TrimType, so the type needs a public
             // parameterless constructor.
@@ -196,7 +196,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             lock (_databaseLock) // spinny
             {
                 // go execute the updater method - has to be reflection, no other way to do it
-                object updater = Activator.CreateInstance(searchStackType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
+                object updater = Activator.CreateInstance(updaterType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
 
                 // update
                 return new SearchResponse(updater.GetType().GetMethod("update").Invoke(updater, new object[] { request, null , null}) as ITrimMainObjectSearchResponse);
@@ -355,7 +355,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     // From here on the request is assumed to be a TrimMainObject. Any other
                     // IReturn makes (request as TrimMainObject) null and throws, which the general
                     // catch wraps.
-                    Type searchStackType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<TResponse>());
+                    Type updaterType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<TResponse>());
                     TrimMainObjectSearch mainObjectSearch = new TrimMainObjectSearch
                     {
                         TrimType = (request as TrimMainObject).TrimType,
@@ -374,7 +374,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
 
 
                     // go execute the searchStack - has to be reflection, no other way to do it
-                    object searchStack = Activator.CreateInstance(searchStackType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
+                    object searchStack = Activator.CreateInstance(updaterType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
 
                     // A check-in callback is supplied only when the Record carries a non-blank
                     // FilePath. Otherwise the updater gets null and performs a plain save.
