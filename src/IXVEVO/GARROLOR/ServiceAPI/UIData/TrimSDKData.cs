@@ -373,8 +373,8 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     mainObjectSearch.Properties.Add("Tooltip");
 
 
-                    // go execute the searchStack - has to be reflection, no other way to do it
-                    object searchStack = Activator.CreateInstance(updaterType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
+                    // go execute the updater - has to be reflection, no other way to do it
+                    object updater = Activator.CreateInstance(updaterType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
 
                     // A check-in callback is supplied only when the Record carries a non-blank
                     // FilePath. Otherwise the updater gets null and performs a plain save.
@@ -390,7 +390,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     RequestContext.Instance.Items["__trimDatabase"] = new TrimDatabase(db.get());
                     
                     // update
-                    TResponse response = (searchStack.GetType().GetMethodInfo("update").Invoke(searchStack, new object[] { request, null, innerfilecheckin }) as ITrimMainObjectSearchResponse).ToServiceResponse() as TResponse;
+                    TResponse response = (updater.GetType().GetMethodInfo("update").Invoke(updater, new object[] { request, null, innerfilecheckin }) as ITrimMainObjectSearchResponse).ToServiceResponse() as TResponse;
 
                     // was staged for checkin, so we cannot use filecheckin stuff for numbers of reasons
                     // Dont commonly see Files endpoint being called (as per docuemntation say) so resorting to this
