@@ -503,8 +503,7 @@ namespace IXVEVO.GARROLOR.Service
             }
             else
             {
-                TimeZoneInfo timezoneInfo = getTimeZoneInfo();
-                dateTimeUtc = System.TimeZoneInfo.ConvertTimeToUtc(dateTime.ToDateTime(), timezoneInfo);//local time->utc
+                dateTimeUtc = System.TimeZoneInfo.ConvertTimeToUtc(dateTime.ToDateTime(), getTimeZoneInfo());//local time->utc
             }
             return dateTimeUtc;
         }
@@ -525,8 +524,7 @@ namespace IXVEVO.GARROLOR.Service
                 return dateTime;
             }
 
-            TimeZoneInfo timezoneInfo = getTimeZoneInfo();
-            return System.TimeZoneInfo.ConvertTime(dateTime, timezoneInfo);
+            return System.TimeZoneInfo.ConvertTime(dateTime, getTimeZoneInfo());
         }
 
         public PropertyConverter MakePropertyConverter()
@@ -1025,9 +1023,7 @@ namespace IXVEVO.GARROLOR.Service
                                 }
                                 else
                                 {
-                                    UserFieldValue ufv = UserFieldValue.FromDotNetObject(val);
-
-                                    updateFieldValue(kv.Key, fieldDef, ufv);
+                                    updateFieldValue(kv.Key, fieldDef, UserFieldValue.FromDotNetObject(val));
                                 }
                             }
 
@@ -1221,10 +1217,9 @@ namespace IXVEVO.GARROLOR.Service
                     result.ExtraPurposeObjectTypes = new IXVEVO.GARROLOR.ServiceModel.BaseObjectTypeByKeyDictionary();
                     Assembly assembly = typeof(IXVEVO.GARROLOR.SDK.AllEnumerations).Assembly;
                     string sdknameSpace = typeof(IXVEVO.GARROLOR.SDK.AllEnumerations).Namespace;
-                    string dot = ".";
                     // The purpose enum type is found by name in the SDK assembly's namespace. If
                     // no such type exists, GetType returns null and Enum.GetValues throws.
-                    foreach (var eenum in Enum.GetValues(assembly.GetType(sdknameSpace + dot + odef.PurposeEnum)))
+                    foreach (var eenum in Enum.GetValues(assembly.GetType(sdknameSpace + "." + odef.PurposeEnum)))
                     {
                         if (odef.HasExtraPurposeParameter((int)eenum))
                         {

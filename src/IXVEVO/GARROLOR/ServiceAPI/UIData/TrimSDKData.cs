@@ -160,8 +160,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             // T must derive directly from a generic base whose first type argument is the main
             // object type. A non-generic base yields an empty array and First() throws
             // InvalidOperationException.
-            Type[] types = typeof(T).BaseType.GenericTypeArguments;
-            return types.First();
+            return typeof(T).BaseType.GenericTypeArguments.First();
         }
 
         /// <summary>
@@ -174,7 +173,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
         protected override SearchResponse SaveFromDataEntryForm<T>(TrimMainObject request)
         {
             // work out which type of service to call
-            Type searchStackType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<T>()); 
+            Type updaterType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<T>()); 
 
             // Creates a throwaway instance only to read its TrimType, so the type needs a public
             // parameterless constructor.
@@ -197,7 +196,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
             lock (_databaseLock) // spinny
             {
                 // go execute the updater method - has to be reflection, no other way to do it
-                object updater = Activator.CreateInstance(searchStackType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
+                object updater = Activator.CreateInstance(updaterType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
 
                 // update
                 return new SearchResponse(updater.GetType().GetMethod("update").Invoke(updater, new object[] { request, null , null}) as ITrimMainObjectSearchResponse);
@@ -350,13 +349,13 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                         // The path is remembered only when the save is bypassed, and is copied
                         // onto the first result after the update.
                         if ((request as Record).ByPassSave == true)  // apparently some clients (Core.TrimClient) try to bypas this, notably the zip download process
-                            checkinFilePath = (string) (request as Record).FilePath;
+                            checkinFilePath = (request as Record).FilePath;
                     }
 
                     // From here on the request is assumed to be a TrimMainObject. Any other
                     // IReturn makes (request as TrimMainObject) null and throws, which the general
                     // catch wraps.
-                    Type searchStackType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<TResponse>());
+                    Type updaterType = typeof(TrimObjectUpdater<>).MakeGenericType(getMainObjectType<TResponse>());
                     TrimMainObjectSearch mainObjectSearch = new TrimMainObjectSearch
                     {
                         TrimType = (request as TrimMainObject).TrimType,
@@ -374,16 +373,16 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     mainObjectSearch.Properties.Add("Tooltip");
 
 
-                    // go execute the searchStack - has to be reflection, no other way to do it
-                    object searchStack = Activator.CreateInstance(searchStackType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
+                    // go execute the updater - has to be reflection, no other way to do it
+                    object updater = Activator.CreateInstance(updaterType, new object[] { _databaseManager, mainObjectSearch, new ServiceDefaults { Searching = new WebClientSearching() } });
 
                     // A check-in callback is supplied only when the Record carries a non-blank
                     // FilePath. Otherwise the updater gets null and performs a plain save.
                     Action<SDK.TrimMainObject, bool> innerfilecheckin = null;
-                    if (request is Record && !String.IsNullOrWhiteSpace((string) (request as Record).FilePath))  // documenting
+                    if (request is Record && !String.IsNullOrWhiteSpace((request as Record).FilePath))  // documenting
                     {   innerfilecheckin = delegate (SDK.TrimMainObject tmo, bool failOnWarnings)
                         { 
-                            (tmo as SDK.Record).DoCheckin((string) (request as Record).FilePath, request as Record, null, null);
+                            (tmo as SDK.Record).DoCheckin((request as Record).FilePath, request as Record, null, null);
                         };
                     }
                      
@@ -391,7 +390,7 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                     RequestContext.Instance.Items["__trimDatabase"] = new TrimDatabase(db.get());
                     
                     // update
-                    TResponse response = (searchStack.GetType().GetMethodInfo("update").Invoke(searchStack, new object[] { request, null, innerfilecheckin }) as ITrimMainObjectSearchResponse).ToServiceResponse() as TResponse;
+                    TResponse response = (updater.GetType().GetMethodInfo("update").Invoke(updater, new object[] { request, null, innerfilecheckin }) as ITrimMainObjectSearchResponse).ToServiceResponse() as TResponse;
 
                     // was staged for checkin, so we cannot use filecheckin stuff for numbers of reasons
                     // Dont commonly see Files endpoint being called (as per docuemntation say) so resorting to this
@@ -688,7 +687,6 @@ namespace IXVEVO.GARROLOR.ServiceAPI.UIData
                 // The cache lives under the system temp path.
                 DocumentBuilder dp = new DocumentBuilder(db.get(), new IXVEVO.GARROLOR.Service.Utils.CachePath(Path.GetTempPath(), AppDomain.CurrentDomain.BaseDirectory));
 
-                Record rec = null;
                 SDK.Record sdkRecord = getRecord(record.Uri);
                 string arch = dp.GetHtmlArchive(new IXVEVO.GARROLOR.Service.ElectronicDocument(sdkRecord)).FileInfo.FullName;
                 // CreateDirectory then Delete(true) leaves the path absent, which
