@@ -6,7 +6,7 @@ using SDK = IXVEVO.GARROLOR.SDK;
 
 namespace IXVEVO.GARROLOR.Service.Tests
 {
-    /// <summary>The record action services (issue 8), each posted through the pipeline.</summary>
+    /// <summary>The record action services, each posted through the pipeline.</summary>
     public class RecordActionTests
     {
         static Reply Post(SDK.Record record, string action, string json = "{}", string properties = null)
