@@ -34,7 +34,7 @@ namespace IXVEVO.GARROLOR.Service.UI
         /// </summary>
         protected bool setFilePath(Record record)
         {
-            string path = (string)record.FilePath;
+            string path = record.FilePath;
             return !string.IsNullOrWhiteSpace(path) && File.Exists(path);
         }
 
