@@ -70,13 +70,13 @@ namespace IXVEVO.GARROLOR.SDK
 
         public string GetDefaultRecordSearchForm() => GetDefaultSearchForm(BaseObjectTypes.Record);
 
+        /// <summary>Takes the service model's FavoriteType as the SDK's (same names and numbers).</summary>
+        public UserLabel GetFavoritesLabel(System.Enum favoriteType) => GetFavoritesLabel(EnumBridge.To<FavoriteType>(favoriteType));
+
         /// <summary>
         /// The current user's favorites label of the type ("Favorites", or "Favorites (type)"),
         /// made and stored the first time it is asked for.
         /// </summary>
-        /// <summary>Takes the service model's FavoriteType as the SDK's (same names and numbers).</summary>
-        public UserLabel GetFavoritesLabel(System.Enum favoriteType) => GetFavoritesLabel(EnumBridge.To<FavoriteType>(favoriteType));
-
         public UserLabel GetFavoritesLabel(FavoriteType favoriteType)
         {
             var name = favoriteType == FavoriteType.Default ? "Favorites" : "Favorites (" + PropertyCatalog.caption(favoriteType.ToString()) + ")";
