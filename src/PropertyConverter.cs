@@ -51,30 +51,32 @@ namespace IXVEVO.GARROLOR.Service {
         /// </summary>
         public static Dictionary<string, PropertyInfo> getPropertyInfos(Type requestType) {
 
-            lock (cachedPropertyInfos) if (!cachedPropertyInfos.ContainsKey(requestType.Name)) {
+            lock (cachedPropertyInfos) {
+                if (!cachedPropertyInfos.ContainsKey(requestType.Name)) {
 
-                // Lookups ignore case, so "RecordTitle" and "recordTitle" find the same property.
-                var results = new Dictionary<string, PropertyInfo>(PclExport.Instance.InvariantComparerIgnoreCase);
-                foreach (var propertyInfo in requestType.GetProperties()) {
+                    // Lookups ignore case, so "RecordTitle" and "recordTitle" find the same property.
+                    var results = new Dictionary<string, PropertyInfo>(PclExport.Instance.InvariantComparerIgnoreCase);
+                    foreach (var propertyInfo in requestType.GetProperties()) {
 
-                    string name = propertyInfo.Name;
-                    // Only readable properties marked as data members are exposed; a DataMember
-                    // Name overrides the CLR name.
-                    if (propertyInfo.CanRead && propertyInfo.IsDefined(typeof(System.Runtime.Serialization.DataMemberAttribute), true)) {
+                        string name = propertyInfo.Name;
+                        // Only readable properties marked as data members are exposed; a DataMember
+                        // Name overrides the CLR name.
+                        if (propertyInfo.CanRead && propertyInfo.IsDefined(typeof(System.Runtime.Serialization.DataMemberAttribute), true)) {
 
-                        var dataMember = propertyInfo.FirstAttribute<System.Runtime.Serialization.DataMemberAttribute>();
-                        if (!string.IsNullOrEmpty(dataMember.Name)) {
+                            var dataMember = propertyInfo.FirstAttribute<System.Runtime.Serialization.DataMemberAttribute>();
+                            if (!string.IsNullOrEmpty(dataMember.Name)) {
 
-                            name = dataMember.Name;
+                                name = dataMember.Name;
+                            }
+
+                            results[name.ToCamelCase()] = propertyInfo;
                         }
-
-                        results[name.ToCamelCase()] = propertyInfo;
                     }
-                }
 
-                cachedPropertyInfos[requestType.Name] = results;
+                    cachedPropertyInfos[requestType.Name] = results;
+                }
+                return cachedPropertyInfos[requestType.Name];
             }
-            lock (cachedPropertyInfos) return cachedPropertyInfos[requestType.Name];
         }
 
         /// <summary>
@@ -457,10 +459,12 @@ namespace IXVEVO.GARROLOR.Service {
         /// </summary>
         private List<string> getRawObjectProperties(IXVEVO.GARROLOR.ServiceModel.BaseObjectTypes trimType) {
 
-            lock (rawObjectProperties) if (!rawObjectProperties.ContainsKey(trimType)) {
-                rawObjectProperties[trimType] = new List<string>(_serviceConfig.GetDefaultProperties(trimType));
+            lock (rawObjectProperties) {
+                if (!rawObjectProperties.ContainsKey(trimType)) {
+                    rawObjectProperties[trimType] = new List<string>(_serviceConfig.GetDefaultProperties(trimType));
+                }
+                return rawObjectProperties[trimType];
             }
-            lock (rawObjectProperties) return rawObjectProperties[trimType];
         }
         /// <summary>
         /// Get the default details of this type
